@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[CreateAssetMenu(menuName = "PreloadAssets")]
+public class PreloadAssets : ScriptableObject {
+	[SerializeField]
+	private ScriptableObject[] _assets;
+}

@@ -1,0 +1,7 @@
+namespace Countly
+{
+    public interface LogListener
+    {
+        void log(string logText);
+    }
+}

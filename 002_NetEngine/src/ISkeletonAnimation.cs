@@ -1,0 +1,10 @@
+public delegate void UpdateBonesDelegate(SkeletonRenderer skeletonRenderer);
+
+public interface ISkeletonAnimation
+{
+    event UpdateBonesDelegate UpdateLocal;
+    event UpdateBonesDelegate UpdateWorld;
+    event UpdateBonesDelegate UpdateComplete;
+    void LateUpdate();
+    Spine.Skeleton Skeleton { get; }
+}
