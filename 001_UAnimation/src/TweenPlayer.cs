@@ -289,25 +289,21 @@ public class TweenPlayer : MonoBehaviour
             // 1.5.
             if (inverse)
             {
+                tween.GoInverse();
                 if (_syncMode)
                 {
                     // Counting down from the mirrored phase keeps inverse playback aligned with
                     // the global clock.
                     tween.currentTime = _duration - Time.time % _duration;
                 }
-                else
-                {
-                    tween.currentTime = _duration;
-                }
-                tween.GoInverse();
             }
             else
             {
+                tween.Go();
                 if (_syncMode)
                 {
                     tween.currentTime = Time.time % _duration;
                 }
-                tween.Go();
             }
 
             // Only stored after a successful build, so a failed build leaves no tween and the next

@@ -117,7 +117,8 @@ namespace UAnimation
                 {
                     continue;
                 }
-                if(ev.time >=  fromTime && ev.time <= toTime)
+                float evTime = ev.time + _loopCount * _seconds;
+                if(evTime >=  fromTime && evTime <= toTime)
                 {
                     ev.Invoke();
                 }
@@ -394,7 +395,7 @@ namespace UAnimation
         public Tween GoInverse()
         {
             Prepare();
-            TimeScale(-1);
+            TimeScale(-Mathf.Abs(_timeScale));
             normalizedTime = 1f;
             Resume();
             return this;
@@ -581,6 +582,12 @@ namespace UAnimation
             if(loop > _loopCount)
             {
                 _loopCount = loop;
+                // A new pass fires its events again from the loop's start.
+                foreach (var ev in _eventList)
+                {
+                    ev.Reset();
+                }
+                TryToFireEvent(lastTime, currentTime);
                 if(_onCompleteOnce!=null)
                 {
                     _onCompleteOnce(_loopCount);
@@ -663,15 +670,15 @@ namespace UAnimation
             }
 
             /// <summary>
-            /// Uses the fourth power despite the name, e.g. 0.25 gives 0.5*0.5^4 = 0.03125.
+            /// Cubic in the first half and out in the second, e.g. 0.25 gives 0.5*0.5^3 = 0.0625.
             /// </summary>
             public static float EaseInOutCubic (float t)
             {
                 t *= 2;
                 if (t < 1)
-                    return (0.5f * t * t * t * t);
+                    return (0.5f * t * t * t);
                 t -= 2;
-                return -0.5f * (t * t * t * t - 2);
+                return 0.5f * (t * t * t + 2);
             }
 
             public static float EaseInElastic (float t)
@@ -683,7 +690,7 @@ namespace UAnimation
                 var a = 10f;
                 var m2 = t - 1;
                 t = m2;
-                return -Mathf.Pow(s, a * m2) * Mathf.Sin((t * 2 * Mathf.PI) / p);
+                return -Mathf.Pow(s, a * m2) * Mathf.Sin(((t - p / 4) * 2 * Mathf.PI) / p);
             }
 
 

@@ -59,9 +59,9 @@ namespace UAnimation
             float segLength = 1.0f / _beziers.Count;
             // With 4 curves, t 0.6 maps to curve 2 at local t 0.4; t 1 or more clamps to the end
             // of the last curve.
-            int index = (int)(t / segLength);
+            int index = Mathf.Max(0, (int)(t / segLength));
             Bezier bezier = null;
-            float segT = (t % segLength) * Count;
+            float segT = t * Count - index;
             if (index > Count - 1)
             {
                 bezier = _beziers[_beziers.Count - 1];

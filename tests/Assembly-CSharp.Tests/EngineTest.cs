@@ -1,0 +1,35 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Base of every test: an empty world, a fresh stand-in root folder, and helpers that tick the
+/// player loop as Unity would.
+/// </summary>
+public abstract class EngineTest : IDisposable
+{
+    protected readonly string root;
+
+    protected EngineTest()
+    {
+        PlayerLoop.Reset();
+        root = Path.Combine(Path.GetTempPath(), "unity-tests", Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(root);
+        Application.root = root;
+    }
+
+    public virtual void Dispose()
+    {
+        PlayerLoop.Reset();
+        try { Directory.Delete(root, true); } catch (IOException) { }
+    }
+
+    /// <summary>Ticks frames of <paramref name="dt"/> seconds until <paramref name="seconds"/> have passed.</summary>
+    protected static void Run(float seconds, float dt = 0.02f)
+    {
+        for (float t = 0; t < seconds - 1e-4f; t += dt) PlayerLoop.Tick(dt);
+    }
+}
