@@ -8,7 +8,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public class Component : Object
+    public partial class Component : Object
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject?.transform;
@@ -53,7 +53,7 @@ namespace UnityEngine
         }
     }
 
-    public class Behaviour : Component
+    public partial class Behaviour : Component
     {
         bool _enabled = true;
         internal bool awoken;
@@ -114,7 +114,7 @@ namespace UnityEngine
         internal virtual void OnDeactivated() { }
     }
 
-    public class MonoBehaviour : Behaviour
+    public partial class MonoBehaviour : Behaviour
     {
         internal static readonly List<MonoBehaviour> all = new List<MonoBehaviour>();
         internal bool started;

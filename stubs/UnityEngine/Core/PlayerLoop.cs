@@ -243,7 +243,7 @@ namespace UnityEngine
         public override bool keepWaiting => _predicate();
     }
 
-    public class AsyncOperation : YieldInstruction
+    public partial class AsyncOperation : YieldInstruction
     {
         bool _done;
         public bool isDone => _done;

@@ -11,7 +11,7 @@ namespace UnityEngine
 {
     public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
 
-    public static class Debug
+    public static partial class Debug
     {
         public static bool isDebugBuild { get; set; } = true;
 
@@ -63,7 +63,7 @@ namespace UnityEngine
 
     public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
 
-    public static class Application
+    public static partial class Application
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
         public static event LogCallback logMessageReceived;
@@ -175,7 +175,7 @@ namespace UnityEngine
         public static void DeleteAll() { Values.Clear(); Save(); }
     }
 
-    public class ScriptableObject : Object
+    public partial class ScriptableObject : Object
     {
         public static ScriptableObject CreateInstance(string className)
         {
@@ -193,7 +193,7 @@ namespace UnityEngine
         public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
     }
 
-    public class TextAsset : Object
+    public partial class TextAsset : Object
     {
         byte[] _bytes;
         public TextAsset() : this("") { }
@@ -215,7 +215,7 @@ namespace UnityEngine
     /// TextAsset, <c>.asset</c> files as a ScriptableObject of the asked type filled by JsonUtility.
     /// A host may also <see cref="Register"/> an object under a path (the prefabs a build would hold).
     /// </summary>
-    public static class Resources
+    public static partial class Resources
     {
         static readonly Dictionary<string, Object> _registered = new Dictionary<string, Object>();
         static readonly Dictionary<string, Object> _loaded = new Dictionary<string, Object>();

@@ -4,7 +4,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.EventSystems
 {
-    public abstract class UIBehaviour : MonoBehaviour
+    public abstract partial class UIBehaviour : MonoBehaviour
     {
         public virtual bool IsActive() { return isActiveAndEnabled; }
         public bool IsDestroyed() { return this == null; }
@@ -13,7 +13,7 @@ namespace UnityEngine.EventSystems
 
 namespace UnityEngine
 {
-    public sealed class CanvasGroup : Behaviour
+    public sealed partial class CanvasGroup : Behaviour
     {
         public float alpha { get; set; } = 1f;
         public bool interactable { get; set; } = true;
@@ -24,21 +24,21 @@ namespace UnityEngine
 
 namespace UnityEngine.UI
 {
-    public abstract class Graphic : UIBehaviour
+    public abstract partial class Graphic : UIBehaviour
     {
         [SerializeField] Color m_Color = Color.white;
         public virtual Color color { get => m_Color; set => m_Color = value; }
     }
 
-    public abstract class MaskableGraphic : Graphic { }
+    public abstract partial class MaskableGraphic : Graphic { }
 
-    public class Image : MaskableGraphic
+    public partial class Image : MaskableGraphic
     {
         [SerializeField] float m_FillAmount = 1f;
         public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
     }
 
-    public class RawImage : MaskableGraphic
+    public partial class RawImage : MaskableGraphic
     {
         [SerializeField] Rect m_UVRect = new Rect(0f, 0f, 1f, 1f);
         public Rect uvRect { get => m_UVRect; set => m_UVRect = value; }
