@@ -27,6 +27,17 @@ public abstract class EngineTest : IDisposable
         try { Directory.Delete(root, true); } catch (IOException) { }
     }
 
+    /// <summary>Sets a serialized field, as Unity's loader does for a scene or prefab.</summary>
+    protected static void SetField(object target, string field, object value)
+    {
+        for (var t = target.GetType(); t != null; t = t.BaseType)
+        {
+            var f = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
+            if (f != null) { f.SetValue(target, value); return; }
+        }
+        throw new MissingFieldException(target.GetType().Name, field);
+    }
+
     /// <summary>Ticks frames of <paramref name="dt"/> seconds until <paramref name="seconds"/> have passed.</summary>
     protected static void Run(float seconds, float dt = 0.02f)
     {

@@ -172,7 +172,12 @@ namespace UnityEngine
             if (depth > 7) return;
             foreach (var f in SerializedFields(target.GetType()))
             {
-                if (f.GetValue(target) != null) continue;
+                object current = f.GetValue(target);
+                if (current != null)
+                {
+                    if (IsSerializableClass(current.GetType())) FillSerialized(current, depth + 1);
+                    continue;
+                }
                 Type t = f.FieldType;
                 object v = null;
                 if (t == typeof(string)) v = "";

@@ -18,10 +18,10 @@ namespace UnityEngine
     [Serializable]
     public struct Keyframe
     {
-        private float m_Time;
-        private float m_Value;
-        private float m_InTangent;
-        private float m_OutTangent;
+        [SerializeField] private float m_Time;
+        [SerializeField] private float m_Value;
+        [SerializeField] private float m_InTangent;
+        [SerializeField] private float m_OutTangent;
 
         public Keyframe(float time, float value)
         {
@@ -49,9 +49,9 @@ namespace UnityEngine
     public class AnimationCurve
     {
         // Always sorted by time.
-        private Keyframe[] m_Curve;
-        private WrapMode m_PreInfinity = WrapMode.Clamp;
-        private WrapMode m_PostInfinity = WrapMode.Clamp;
+        [SerializeField] private Keyframe[] m_Curve;
+        [SerializeField] private WrapMode m_PreInfinity = WrapMode.Clamp;
+        [SerializeField] private WrapMode m_PostInfinity = WrapMode.Clamp;
 
         public AnimationCurve(params Keyframe[] keys)
         {

@@ -40,9 +40,9 @@ namespace UnityEngine
     [Serializable]
     public class Gradient
     {
-        private GradientColorKey[] m_ColorKeys;
-        private GradientAlphaKey[] m_AlphaKeys;
-        private GradientMode m_Mode = GradientMode.Blend;
+        [SerializeField] private GradientColorKey[] m_ColorKeys;
+        [SerializeField] private GradientAlphaKey[] m_AlphaKeys;
+        [SerializeField] private GradientMode m_Mode = GradientMode.Blend;
 
         public Gradient()
         {
