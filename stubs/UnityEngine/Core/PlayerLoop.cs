@@ -61,6 +61,7 @@ namespace UnityEngine
             foreach (var mb in Snapshot()) foreach (var co in mb.coroutines.ToArray()) co.Step(Coroutine.Phase.Update);
             foreach (var mb in Snapshot()) if (mb.started && mb.isActiveAndEnabled) Messages.Send(mb, "LateUpdate");
             onLateFrame?.Invoke();
+            foreach (var mb in Snapshot()) if (mb.started && mb.isActiveAndEnabled) Messages.Send(mb, "OnGUI");
             foreach (var mb in Snapshot()) foreach (var co in mb.coroutines.ToArray()) co.Step(Coroutine.Phase.EndOfFrame);
             RunDestroys();
         }
