@@ -18,7 +18,7 @@ public class BTAction : BTNode
     public override void Loop(float deltaTime,object context)
     {
         // onAction fires only once. The node stays Running until Verify ends it.
-        if (status == BTNodeStatus.NotRun)
+        if (status == BTNodeStatus.Inited)
         {
             status = BTNodeStatus.Running;
             onAction(this,context);
