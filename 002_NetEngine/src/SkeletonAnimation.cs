@@ -332,7 +332,8 @@ public class SkeletonAnimation : SkeletonRenderer, ISkeletonAnimation
     {
         get
         {
-            return skeleton.GetColor();
+            Color color = skeleton.GetColor();
+            return new Color(color.r, color.g, color.b);
         }
         set
         {
