@@ -163,7 +163,7 @@ namespace UnityEngine
                 case null: return phase == Phase.Update && _frame != Time.frameCount;
                 case WaitForEndOfFrame _: return phase == Phase.EndOfFrame;
                 case WaitForSeconds _: return phase == Phase.Update && Time.time >= _waitUntil;
-                case CustomYieldInstruction c: return phase == Phase.Update && !c.keepWaiting;
+                case CustomYieldInstruction c: return phase == Phase.Update && _frame != Time.frameCount && !c.keepWaiting;
                 case AsyncOperation op: return phase == Phase.Update && op.isDone;
                 case Coroutine co: return phase == Phase.Update && co.isDone;
                 default: return phase == Phase.Update && _frame != Time.frameCount;
@@ -193,7 +193,7 @@ namespace UnityEngine
                     continue;
                 }
                 object y = top.Current;
-                if (y is IEnumerator nested) { _stack.Push(nested); continue; }
+                if (y is IEnumerator nested && !(y is CustomYieldInstruction)) { _stack.Push(nested); continue; }
                 _waiting = y;
                 _frame = Time.frameCount;
                 if (y is WaitForSeconds w) _waitUntil = Time.time + w.seconds;
