@@ -239,6 +239,7 @@ public class GameClient
         message.senderID = _session.userID;
         message.topic = BinUtils.toBytes(topic);
         message.topicLength = (short)message.topic.Length;
+        message.message = msg;
         _session.SendAsync(message, null);
     }
 

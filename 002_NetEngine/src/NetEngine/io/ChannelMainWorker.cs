@@ -177,6 +177,7 @@ namespace NetEngine.io
                             // A new sender is built for each connection because Disconnect stops
                             // the old one and sets it to null.
                             _sender = new MessageSender(_client);
+                            _sender.uid = _userId;
                             _sender.onConnectionBroken   += OnConnectionBroken;
                             _sender.Start();
 
@@ -537,8 +538,8 @@ namespace NetEngine.io
         }
         /// <summary>
         /// Returns 0 without sending when not connected; otherwise returns the value the sender
-        /// returns. With a callback, a response waiter is registered under message.msgIdx right
-        /// after the send, so msgIdx must be set by then.
+        /// returns. With a callback, a response waiter is registered under the msgIdx the sender
+        /// gives the message, before the message is queued, so even a fast reply finds it.
         /// </summary>
         public int SendAsync(TMessage message, OnResponseV2 callback)
         {
@@ -552,8 +553,7 @@ namespace NetEngine.io
             int len = 0;
             if (callback != null)
             {
-                len = _sender.SendRequestAsync(message);
-                _receiver.AddResponseWaiter(message.msgIdx, callback, responseWaitTime);
+                len = _sender.SendRequestAsync(message, (msgIdx) => _receiver.AddResponseWaiter(msgIdx, callback, responseWaitTime));
             }
             else
             {

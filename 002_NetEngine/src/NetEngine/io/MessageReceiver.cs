@@ -181,10 +181,9 @@ namespace NetEngine.io
                                 {
                                 foreach (int msgIndex in timeZone.msgIndexes)
                                 {
-                                    // A timed-out waiter is not removed from _responseWaiters, so
-                                    // IsPending stays true. A late reply can still invoke the same
-                                    // callback again, this time with success.
-                                    var waiter = GetResponseWaiter(msgIndex);
+                                    // A timed-out waiter is removed, so IsPending turns false and a
+                                    // late reply or a later bucket finds nothing to call.
+                                    var waiter = GetAndRemoveResponseWaiter(msgIndex);
                                     if (waiter == null)
                                     {
                                         continue;

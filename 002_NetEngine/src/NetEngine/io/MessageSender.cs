@@ -125,11 +125,12 @@ namespace NetEngine.io
 		//用户ID
 		public int uid{ get;set; }
 
-		public int SendRequestAsync (TMessage message)
+		public int SendRequestAsync (TMessage message, Action<int> onIndexed)
 		{
 			message.msgIdx = _msgIndex ++;
 			message.userId = this.uid;
 			logger.debug ("send request {0}", message);
+			onIndexed (message.msgIdx);
 			lock (_toBeSendMessages) {
 				_toBeSendMessages.Add (message);
 			}
