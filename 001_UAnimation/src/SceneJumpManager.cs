@@ -447,11 +447,11 @@ public class SceneJumpManager : MonoBehaviour
             Debug.LogError("Scene is in jumping,Can not jump now!");
             yield break;
         }
-        _jumping = true;
 
         var fromScene = SceneJumpManager.current;
         // The entry is popped before any handler can cancel, so a cancelled Back still loses it.
         SceneInfos toSceneInfos = SceneJumpManager.PopScene();
+        _jumping = true;
 
         List<string> loadedSceneNames = GetAllLoadedSceneNames();
         List<string> shouldUnloadScenes = loadedSceneNames.Except(toSceneInfos.otherScenes).ToList();
@@ -542,7 +542,7 @@ public class SceneJumpManager : MonoBehaviour
         {
             // Unloads every scene not in keepingScene, including the target and its companions,
             // before the target is loaded.
-            for (int i = 0; i < SceneManager.sceneCount; i++)
+            for (int i = SceneManager.sceneCount - 1; i >= 0; i--)
             {
                 Scene sceneAt = SceneManager.GetSceneAt(i);
                 if (keepingScene.Contains(sceneAt.name))

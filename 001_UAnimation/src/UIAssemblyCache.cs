@@ -14,6 +14,8 @@ public class UIAssemblyCache : MonoBehaviour
     {
         Direct,//直接从工程目录读
         Custom,//需要提供自定义加载方法
+        PreCache,//预缓存
+        FromAsset,//从资源加载
     }
 
     public static Func<string, UIAssembly> loader;
