@@ -13,6 +13,8 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         bool _activeSelf = true;
         internal bool dontDestroyOnLoad;
+        /// <summary>Types whose RequireComponent are being met, so two types requiring each other are added once.</summary>
+        readonly List<Type> _adding = new List<Type>();
         /// <summary>The scene the object was made in (stand-in bookkeeping).</summary>
         internal object sceneHandle = SceneHook.current?.Invoke();
 
@@ -87,9 +89,11 @@ namespace UnityEngine
                 AttachWithoutMessages(rt);
                 return rt;
             }
+            _adding.Add(type);
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (var r in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                    if (r != null && GetComponent(r) == null) AddComponent(r);
+                    if (r != null && GetComponent(r) == null && !_adding.Any(r.IsAssignableFrom)) AddComponent(r);
+            _adding.Remove(type);
             if (type.IsDefined(typeof(DisallowMultipleComponent), true) && GetComponent(type) != null) return null;
             var c = (Component)Activator.CreateInstance(type, true);
             FillSerialized(c);
