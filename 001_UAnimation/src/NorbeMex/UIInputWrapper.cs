@@ -25,11 +25,11 @@ namespace NorbeMex
         {
             get
             {
-                return field.text;
+                return this.field.text;
             }
             set
             {
-                field.text = value;
+                this.field.text = value;
             }
         }
 

@@ -80,7 +80,7 @@ namespace NorbeMex
         {
             // The length picked here is never used; the cycle below always follows colorsLeft.
             var length = colorsLeft.Length;
-            if (gradient.direction == UIColorGradient.Direction.Vertical)
+            if (gradient.direction == UIColorGradient.GradientDirection.Vertical)
             {
                 length = colorsTop.Length;
             }

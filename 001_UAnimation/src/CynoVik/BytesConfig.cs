@@ -1,0 +1,6 @@
+/// <summary>
+/// Binary config tables. Sound.cs imports the namespace; nothing in it is used there.
+/// </summary>
+namespace BytesConfig
+{
+}
