@@ -1117,7 +1117,7 @@ public class AssetBundleGroup : MonoBehaviour
             }
 
             // only for LOAD_ALL
-            if (GameRes.actualLoadMode == GameRes.LoadMode.LoadAll)
+            if (GameRes.actualLoadMode == GameResLoadMode.Release)
             {
                 // In LoadAll mode the bundle is loaded here only so the new version reaches the
                 // cache, and it is released straight away.

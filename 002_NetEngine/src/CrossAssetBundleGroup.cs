@@ -68,7 +68,7 @@ public class CrossAssetBundleGroup
         /// </summary>
         public AssetBundleGroup.Request LoadAsync()
         {
-            if ( GameRes.actualLoadMode == GameResLoadMode.Editor )
+            if ( GameRes.actualLoadMode == GameResLoadMode.Direct )
             {
                 var req = new AssetBundleGroup.Request();
                 req.NotifyDone( null, true );
@@ -92,7 +92,7 @@ public class CrossAssetBundleGroup
         /// </summary>
         public AssetBundleGroup.Request ReloadIfDirty( bool unloadAll )
         {
-            if ( GameRes.actualLoadMode == GameResLoadMode.Editor )
+            if ( GameRes.actualLoadMode == GameResLoadMode.Direct )
             {
                 var req = new AssetBundleGroup.Request();
                 req.NotifyDone( null, true );
@@ -377,7 +377,7 @@ public class CrossAssetBundleGroup
     {
         get
         {
-            if ( actualLoadMode == GameResLoadMode.Editor )
+            if ( actualLoadMode == GameResLoadMode.Direct )
             {
                 return false;
             }
@@ -390,7 +390,7 @@ public class CrossAssetBundleGroup
     {
         get
         {
-            if ( actualLoadMode == GameResLoadMode.Editor )
+            if ( actualLoadMode == GameResLoadMode.Direct )
             {
                 return true;
             }
@@ -403,7 +403,7 @@ public class CrossAssetBundleGroup
     {
         get
         {
-            if ( actualLoadMode == GameResLoadMode.Editor )
+            if ( actualLoadMode == GameResLoadMode.Direct )
             {
                 return true;
             }
@@ -464,7 +464,7 @@ public class CrossAssetBundleGroup
         {
             // Editor mode never reports dirty, so wrappers are rebuilt here instead of through the
             // reload path.
-            if ( actualLoadMode == GameResLoadMode.Editor )
+            if ( actualLoadMode == GameResLoadMode.Direct )
             {
                 LoadResSettingInEditor ();
                 GenerateBundleWrappers (); 
@@ -556,7 +556,7 @@ public class CrossAssetBundleGroup
 
     IEnumerator _LoadSettingAndManifest ( string[] variantsFallback, Action onDone )
     {
-        if ( actualLoadMode == GameResLoadMode.Editor
+        if ( actualLoadMode == GameResLoadMode.Direct
             || actualLoadMode == GameResLoadMode.LocalSimulation )
         {
             LoadResSettingInEditor ();
