@@ -122,4 +122,202 @@ public class AssetTests : EngineTest
         req.AddOnDone(v => late = true);
         Assert.True(late);
     }
+
+    [Fact]
+    public void GroupUpgradesAndReloadsBundlesFromUrlsWhenTheirHashChanges()
+    {
+        using (var server = new Server())
+        {
+            var ui = Bundle("ui", "Assets/UI/Hello.txt", "v1");
+            var lua = Bundle("lua", "Assets/Lua/main.lua.txt", "return 1");
+            server["ui"] = ui.ToArray();
+            server["lua"] = lua.ToArray();
+            server["main"] = new AssetBundleBuilder("main").AddManifestEntry("ui", ui.hash).AddManifestEntry("lua", lua.hash).ToArray();
+
+            var group = AssetBundleGroup.CreateManager("main", new[] { server.url + "main" });
+            var req = group.LoadManifest(null);
+            WaitFor(() => req.isDone);
+            Assert.True(req.success);
+            foreach (var loader in group.GetAllBundleLoaders()) loader.UpdateUrl(new[] { server.url + "gone/" + loader.name, server.url + loader.name });
+            Assert.Equal(2, group.GetUncachedLoaders().Length);
+
+            var upgrade = group.UpgradeAssetBundles();
+            var progress = new List<float>();
+            WaitFor(() => { progress.Add(upgrade.progress); return upgrade.isDone; });
+            Assert.True(upgrade.success);
+            Assert.Equal(progress.OrderBy(p => p), progress);
+            Assert.Equal(1, server.Requests("gone/ui"));
+            Assert.True(group.CheckIsAllAssetBundlesCached());
+            Assert.Empty(group.loadedBundleNames);
+
+            var all = group.LoadAllAssetBundles();
+            WaitFor(() => all.isDone);
+            Assert.Equal(1, server.Requests("ui"));
+            var v1 = GameRes.Load("assets/ui/hello.txt", typeof(TextAsset));
+            Assert.Equal("v1", Text(v1));
+
+            ui = Bundle("ui", "Assets/UI/Hello.txt", "v2");
+            server["ui"] = ui.ToArray();
+            server["main"] = new AssetBundleBuilder("main").AddManifestEntry("ui", ui.hash).AddManifestEntry("lua", lua.hash).ToArray();
+            req = group.LoadManifest(null);
+            WaitFor(() => req.isDone);
+            Assert.True(group.HasAssetBundleDirty());
+            Assert.Equal(new[] { "ui" }, group.GetUncachedLoaders().Select(l => l.name));
+
+            var reload = group.ReloadDirtyAssetBundles(true);
+            WaitFor(() => reload.isDone);
+            Assert.True(reload.success);
+            Assert.Equal(1, reload.value);
+            Assert.True(v1 == null);
+            Assert.Equal("v2", Text(GameRes.Load("assets/ui/hello.txt", typeof(TextAsset))));
+            Assert.False(group.HasAssetBundleDirty());
+        }
+    }
+
+    [Fact]
+    public void LoaderReadsTheCacheByVersionAndByHashAndFallsBackToStreamingAssets()
+    {
+        using (var server = new Server())
+        {
+            server["cfg"] = Bundle("cfg", "Assets/Cfg/a.txt", "one").ToArray();
+            var loader = new AssetBundleLoader("cfg", 1, new[] { server.url + "cfg" });
+            Assert.False(loader.IsVersionCached());
+            var req = loader.LoadAsync();
+            WaitFor(() => req.isDone);
+            Assert.IsType<AssetBundle>(req.value);
+            Assert.True(loader.IsVersionCached());
+            Assert.Equal("one", Text(loader.LoadAsset<TextAsset>("Assets/Cfg/a.txt")));
+
+            server["cfg"] = Bundle("cfg", "Assets/Cfg/a.txt", "two").ToArray();
+            req = loader.ReloadIfDirtyAsync(true);
+            Assert.True(req.isDone && req.success && req.value == null);
+            loader.UpdateVersion(2);
+            Assert.True(loader.IsLoadedVersionDirty());
+            req = loader.ReloadIfDirtyAsync(true);
+            WaitFor(() => req.isDone);
+            Assert.Equal("two", Text(loader.LoadAsset("assets/cfg/a.txt", typeof(TextAsset))));
+            Assert.Equal(2, server.Requests("cfg"));
+
+            loader.Unload(true);
+            var byHash = new AssetBundleLoader("cfg", new Hash128(1, 2, 3, 4), new[] { server.url + "cfg" });
+            for (int i = 0; i < 2; i++)
+            {
+                req = byHash.LoadAsync();
+                WaitFor(() => req.isDone);
+                Assert.True(req.success);
+                byHash.Unload(true);
+            }
+            Assert.Equal(3, server.Requests("cfg"));
+
+            Bundle("cfg", "Assets/Cfg/a.txt", "shipped").Save(SA("cfg"));
+            var local = new AssetBundleLoader("cfg", -1, null);
+            Assert.True(local.isInternal);
+            req = local.LoadAsync();
+            WaitFor(() => req.isDone);
+            Assert.Equal("shipped", Text(local.LoadAsset<TextAsset>("a")));
+            Assert.Throws<Exception>(() => local.LoadAsync());
+
+            req = new AssetBundleLoader("none", 1, new[] { server.url + "none", "file:///nowhere/none" }).LoadAsync();
+            WaitFor(() => req.isDone);
+            Assert.False(req.success);
+        }
+    }
+
+    /// <summary>
+    /// Lays out StreamingAssets for the "game" manifest: game_meta with its GameResSetting (ui with the
+    /// variants hd and sd, lua), ui.hd, ui.sd and lua. Returns the bundles' hashes.
+    /// </summary>
+    static Dictionary<string, Hash128> LayOutGame()
+    {
+        string setting = "{\"_manifestName\":\"game\",\"assetBundlePaths\":[" +
+            "{\"srcPath\":\"Assets/UI\",\"outputName\":\"ui\",\"_variants\":[{\"_variant\":\"hd\",\"_textureScale\":1},{\"_variant\":\"sd\",\"_textureScale\":0.5}]}," +
+            "{\"srcPath\":\"Assets/Lua\",\"outputName\":\"lua\"}]}";
+        var manifest = new AssetBundleBuilder("game");
+        var hashes = new Dictionary<string, Hash128>();
+        foreach (var (name, b) in new[] {
+            ("game_meta", new AssetBundleBuilder("game_meta").Add("GameResSetting", "Assets/Settings/game.asset", System.Text.Encoding.UTF8.GetBytes(setting))),
+            ("ui.hd", Bundle("ui.hd", "Assets/UI/title.txt", "HD")), ("ui.sd", Bundle("ui.sd", "Assets/UI@sd/title.txt", "SD")),
+            ("lua", Bundle("lua", "Assets/Lua/main.lua.txt", "v1")) })
+            manifest.AddManifestEntry(name, hashes[name] = b.Save(SA(name)));
+        manifest.Save(SA("game"));
+        return hashes;
+    }
+
+    [Fact]
+    public void CrossGroupTakesVariantsFromItsMetaSettingAndLoadsItsBundles()
+    {
+        LayOutGame();
+        var group = GameRes.GetOrCreateGroup("game");
+        Assert.Same(group, GameRes.GetOrCreateGroup("game"));
+        group.SetVariants(new[] { "sd", "hd" });
+        Assert.True(group.IsManifestDirty);
+        var req = group.ReloadManifestIfDirty();
+        WaitFor(() => req.isDone);
+        Assert.True(req.success);
+        Assert.False(group.IsManifestDirty);
+        Assert.Equal(new[] { "ui", "lua" }, group.GetAllBundleNames());
+        Assert.False(group.shouldManifestDownload);
+        Assert.False(group.shouldAssetBundlesDownload);
+
+        var all = group.LoadAllBundlesAsync();
+        WaitFor(() => all.isDone);
+        Assert.True(group.IsBundleLoaded("ui"));
+        Assert.Equal(new[] { "ui.sd", "lua" }, AssetBundleGroup.GetManager("game").loadedBundleNames);
+        Assert.Equal("SD", Text(GameRes.Load("Assets/UI@sd/title.txt", typeof(TextAsset))));
+
+        Assert.True(group.TryLoadAsset("Assets/Lua/main.lua.txt", typeof(TextAsset), out var script));
+        Assert.Equal("v1", Text(script));
+        Assert.Same(script, group.LoadAsset("Assets/Lua/main.lua.txt", typeof(TextAsset)));
+        Object loaded = null;
+        group.LoadAssetAsync("Assets/Lua/main.lua.txt", typeof(TextAsset), o => loaded = o);
+        Run(0.1f);
+        Assert.Same(script, loaded);
+
+        group.UnloadBundle("lua");
+        Assert.False(group.IsBundleLoaded("lua"));
+        Assert.False(GameRes.ContainsAsset("Assets/Lua/main.lua.txt"));
+        GameRes.UnloadResGroup("game");
+        Assert.Null(GameRes.GetResGroup("game"));
+        Assert.Empty(AssetBundleGroup.GetManager("game").loadedBundleNames);
+    }
+
+    [Fact]
+    public void CrossGroupDownloadsANewManifestVersionAndItsChangedBundles()
+    {
+        var hashes = LayOutGame();
+        using (var server = new Server())
+        {
+            var lua = Bundle("lua", "Assets/Lua/main.lua.txt", "v2");
+            server["lua"] = lua.ToArray();
+            hashes["lua"] = lua.hash;
+            var manifest = new AssetBundleBuilder("game");
+            foreach (var h in hashes) manifest.AddManifestEntry(h.Key, h.Value);
+            server["game"] = manifest.ToArray();
+
+            var group = GameRes.GetOrCreateGroup("game");
+            var req = group.ReloadManifestIfDirty();
+            WaitFor(() => req.isDone);
+            var all = group.LoadAllBundlesAsync();
+            WaitFor(() => all.isDone);
+            Assert.Equal("v1", Text(group.LoadAsset("Assets/Lua/main.lua.txt", typeof(TextAsset))));
+
+            group.UpdateURL(new[] { server.url + "game" });
+            group.UpdateVersion(2);
+            group.UpdateURL("lua", new[] { server.url + "lua" });
+            Assert.True(group.shouldManifestDownload);
+            req = group.ReloadManifestIfDirty();
+            WaitFor(() => req.isDone);
+            Assert.True(req.success);
+            Assert.False(group.shouldManifestDownload);
+            Assert.True(group.shouldAssetBundlesDownload);
+            Assert.Equal(new[] { "lua" }, group.GetUncachedBundleNames());
+
+            var reload = group.ReloadAllDirtyBundles();
+            WaitFor(() => reload.isDone);
+            Assert.True(reload.success);
+            Assert.False(group.shouldAssetBundlesDownload);
+            Assert.Equal("v2", Text(group.LoadAsset("Assets/Lua/main.lua.txt", typeof(TextAsset))));
+            Assert.Equal(1, server.Requests("game"));
+        }
+    }
 }
