@@ -810,7 +810,9 @@ public class AssetBundleGroup : MonoBehaviour
                   _manifestLoader.Unload(false);
                   if (manifest == null)
                   {
-                      throw new Exception("Load manifest failed! : " + manifestName);
+                      Debug.LogError("Load manifest failed! : " + manifestName);
+                      req.NotifyDone(null, false);
+                      return;
                   }
 
                   _manifestWrapper = new AssetBundleManifestWrapper(manifest,variantsFallback);
@@ -844,7 +846,9 @@ public class AssetBundleGroup : MonoBehaviour
                      internalManifestLoader.Unload(false);
                      if (manifest == null)
                      {
-                         throw new Exception("Load manifest failed! : " + manifestName);
+                         Debug.LogError("Load manifest failed! : " + manifestName);
+                         req.NotifyDone(null, false);
+                         return;
                      }
 
                      _internalManifestWrapper = new AssetBundleManifestWrapper(manifest,variantsFallback);

@@ -738,7 +738,7 @@ public class CrossAssetBundleGroup
     public bool ContainsAsset ( string assetPath )
     {
         var bundleName = AssetBundleLoader.FindAssetBundleName( assetPath );
-        return _gameBundleLoaders.ContainsKey ( bundleName );
+        return bundleName != null && _gameBundleLoaders.ContainsKey ( bundleName );
     }
 
     public bool CheckIsAllAssetBundlesCached()

@@ -320,4 +320,47 @@ public class AssetTests : EngineTest
             Assert.Equal(1, server.Requests("game"));
         }
     }
+
+    [Fact]
+    public void CrossGroupAnswersNoForAnAssetNoBundleHolds()
+    {
+        LayOutGame();
+        var group = GameRes.GetOrCreateGroup("game");
+        var req = group.ReloadManifestIfDirty();
+        WaitFor(() => req.isDone);
+        var all = group.LoadAllBundlesAsync();
+        WaitFor(() => all.isDone);
+
+        Assert.False(group.TryLoadAsset("Assets/Lua/none.txt", typeof(TextAsset), out var result));
+        Assert.Null(group.LoadAsset("Assets/Lua/none.txt", typeof(TextAsset)));
+        Object loaded = new TextAsset("unset");
+        group.LoadAssetAsync("Assets/Lua/none.txt", typeof(TextAsset), o => loaded = o);
+        Assert.Null(loaded);
+    }
+
+    [Fact]
+    public void LoadManifestFailsWhenTheManifestBundleHoldsNoManifest()
+    {
+        var missing = AssetBundleGroup.CreateManager("missing").LoadManifest(null);
+        Run(0.1f);
+        Assert.True(missing.isDone);
+        Assert.False(missing.success);
+
+        Bundle("shipped", "Assets/readme.txt", "no manifest here").Save(SA("shipped"));
+        var shipped = AssetBundleGroup.CreateManager("shipped").LoadManifest(null);
+        Run(0.1f);
+        Assert.True(shipped.isDone);
+        Assert.False(shipped.success);
+
+        using (var server = new Server())
+        {
+            server["remote"] = Bundle("remote", "Assets/readme.txt", "no manifest here").ToArray();
+            var remote = AssetBundleGroup.CreateManager("remote", new[] { server.url + "remote" }).LoadManifest(null);
+            for (int i = 0; i < 200 && server.Requests("remote") == 0; i++) { PlayerLoop.Tick(0.02f); Thread.Sleep(5); }
+            Run(0.5f);
+            Assert.True(remote.isDone);
+            Assert.False(remote.success);
+        }
+    }
 }
+
