@@ -362,5 +362,89 @@ public class AssetTests : EngineTest
             Assert.False(remote.success);
         }
     }
+
+    [Fact]
+    public void BuildSettingIsReadFromTheResourcesAsset()
+    {
+        Directory.CreateDirectory(Resources.folder);
+        File.WriteAllText(Path.Combine(Resources.folder, "buildSetting.asset"),
+            "{\"_development\":true,\"_mode\":\"release\",\"_channel\":\"gp\",\"_appVersion\":\"1.4.2.37\"}");
+        Assert.Equal("release", GameBuildSetting.mode);
+        Assert.Equal("gp", GameBuildSetting.channel);
+        Assert.True(GameBuildSetting.development);
+        Assert.False(GameBuildSetting.forceUpdate);
+        Assert.Equal(37, GameBuildSetting.versionCode);
+        Assert.Equal("1.4.2", GameBuildSetting.appShortVersion);
+
+        GameBuildSetting.appVersion = "2.0";
+        Assert.Equal(0, GameBuildSetting.versionCode);
+        Assert.Throws<Exception>(() => GameBuildSetting.appShortVersion);
+    }
+
+    /// <summary>Saves a bundle to StreamingAssets and loads it there, so GameRes finds its assets.</summary>
+    static AssetBundleLoader LoadShipped(AssetBundleBuilder bundle, string name)
+    {
+        bundle.Save(SA(name));
+        var loader = new AssetBundleLoader(name, -1, null);
+        var req = loader.LoadAsync();
+        WaitFor(() => req.isDone);
+        return loader;
+    }
+
+    static Texture2D Filled(Color color)
+    {
+        var t = new Texture2D(2, 2);
+        t.SetPixels(Enumerable.Repeat(color, 4).ToArray());
+        return t;
+    }
+
+    [Fact]
+    public void AtlasSettingFindsItsSpritesByName()
+    {
+        LoadShipped(new AssetBundleBuilder("atlas").Add("Assets/Atlas/red.png", Filled(Color.red)).Add("Assets/Atlas/blue.png", Filled(Color.blue))
+            .Add("AtlasSetting", "Assets/Atlas/icons.asset", System.Text.Encoding.UTF8.GetBytes("{\"sprites\":[\"Assets/Atlas/red.png\"]}")), "atlas");
+        var atlas = (AtlasSetting)GameRes.Load("Assets/Atlas/icons.asset", typeof(AtlasSetting));
+        var red = atlas.GetSprite("red");
+        Assert.Equal(Color.red, red.texture.GetPixels()[3]);
+        Assert.Null(atlas.GetSprite("blue"));
+
+        atlas.sprites = new[] { red, (Sprite)GameRes.Load("Assets/Atlas/blue.png", typeof(Sprite)) };
+        Assert.Equal(Color.blue, atlas.GetSprite("blue").texture.GetPixelBilinear(0.3f, 0.8f));
+    }
+
+    [Fact]
+    public void AudioLoaderLoadsClipsThroughTheHostsLoader()
+    {
+        LoadShipped(new AssetBundleBuilder("audio").Add("Assets/Audio/click.wav", (Object)Activator.CreateInstance(typeof(AudioClip), true)), "audio");
+        AudioLoader.loader = name => (AudioClip)GameRes.Load("Assets/Audio/" + name + ".wav", typeof(AudioClip));
+        Assert.Equal("click", AudioLoader.Load("click").name);
+        Assert.Null(AudioLoader.Load("missing"));
+        AudioLoader.loader = null;
+    }
+
+    [Fact]
+    public void IOUtilWritesAndReadsUtf8Files()
+    {
+        string path = Path.Combine(root, "note.txt");
+        Assert.False(IOUtil.Exist(path));
+        IOUtil.WriteFile(path, "héllo");
+        Assert.True(IOUtil.Exist(path));
+        Assert.Equal("héllo", IOUtil.ReadFile(path));
+        Assert.Equal(new byte[] { 0x68, 0xC3, 0xA9 }, IOUtil.ReadBytes(path).Skip(3).Take(3));
+    }
+
+    [Fact]
+    public void MemoryCacheKeepsValuesUntilOverwritten()
+    {
+        string key = Guid.NewGuid().ToString();
+        Assert.False(MemoryCache.Contains(key));
+        Assert.True(MemoryCache.GetBoolean(key, true));
+        MemoryCache.SetBoolean(key, false);
+        Assert.False(MemoryCache.GetBoolean(key, true));
+        MemoryCache.Set(key, null);
+        Assert.True(MemoryCache.Contains(key));
+        Assert.Null(MemoryCache.Get(key, "default"));
+        Assert.Equal("default", MemoryCache.Get(key + "x", "default"));
+    }
 }
 
