@@ -446,5 +446,82 @@ public class AssetTests : EngineTest
         Assert.Null(MemoryCache.Get(key, "default"));
         Assert.Equal("default", MemoryCache.Get(key + "x", "default"));
     }
+
+#if STORAGE_MANAGER
+    // StorageManager joins the build with SLua's CustomLuaClass, MainThreadRunner and the Android
+    // bridge (README, files left out); drop this #if then. These tests passed against stand-ins of those.
+    static void ResetStorage(string uuidPath)
+    {
+        StorageManager.Root = Application.persistentDataPath;
+        var t = typeof(StorageManager);
+        t.GetField("_assetVersion", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 0);
+        t.GetField("_isNewUser", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        t.GetField("UUIDPATH", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, uuidPath);
+    }
+
+    [Fact]
+    public void StorageKeepsTheAssetVersionAndPackagesUnderItsRoot()
+    {
+        ResetStorage(Path.Combine(root, "uuid"));
+        Assert.Equal(0, StorageManager.LoadAssetsVersion());
+        StorageManager.SaveAssetsVersion(258);
+        string versionFile = Path.Combine(Application.persistentDataPath, "package", "version");
+        Assert.Equal(new byte[] { 0, 0, 1, 2 }, File.ReadAllBytes(versionFile));
+        ResetStorage(Path.Combine(root, "uuid"));
+        Assert.Equal(258, StorageManager.LoadAssetsVersion());
+
+        StorageManager.SaveAssetBundle(new byte[] { 1 }, "ui/a.bundle");
+        StorageManager.SaveAssetBundle(new byte[] { 2 }, "b.bundle");
+        Assert.Throws<ArgumentException>(() => StorageManager.SaveAssetBundle(new byte[] { 3 }, "../escape"));
+        StorageManager.TryDeleteAllExternalPackages();
+        Assert.True(File.Exists(StorageManager.GetExternalAssetBundlePath("ui/a.bundle")));
+        Assert.False(File.Exists(StorageManager.GetExternalAssetBundlePath("b.bundle")));
+        Assert.Equal("file://" + SA("x"), StorageManager.GetInternalAssetBundlePath("x"));
+    }
+
+    [Fact]
+    public void StorageDownloadsImagesAndCachesOnlyThoseWiderThanTenPixels()
+    {
+        ResetStorage(Path.Combine(root, "uuid"));
+        var image = new Texture2D(16, 12);
+        image.SetPixels(Enumerable.Range(0, 16 * 12).Select(i => (Color)new Color32((byte)(i * 7), (byte)(i * 3), 128, 255)).ToArray());
+        using (var server = new Server())
+        {
+            server["img/avatar.png"] = image.EncodeToPNG();
+            server["img/dot.png"] = new Texture2D(4, 4).EncodeToPNG();
+            var got = new Dictionary<string, Texture2D>();
+            foreach (var name in new[] { "avatar.png", "dot.png", "none.png" })
+                StorageManager.DownImageFromServer(server.url + "img/" + name, tex => got[name] = tex);
+            WaitFor(() => got.Count == 3);
+            Assert.Equal(image.GetPixels(), got["avatar.png"].GetPixels());
+            Assert.Null(got["dot.png"]);
+            Assert.Null(got["none.png"]);
+            Assert.True(StorageManager.ExistImage("avatar.png"));
+            Assert.False(StorageManager.ExistImage("dot.png"));
+        }
+
+        Texture2D cached = null;
+        StorageManager.LoadImageFromCache("avatar.png", tex => cached = tex);
+        Run(0.1f);
+        Assert.Equal(image.GetPixels(), cached.GetPixels());
+        var half = StorageManager.ScaleTexture(cached, 8, 6);
+        Assert.Equal(8 * 6, half.GetPixels().Length);
+        Assert.Equal(cached.GetPixelBilinear(0.125f, 0.5f), half.GetPixels()[3 * 8 + 1]);
+    }
+
+    [Fact]
+    public void StorageReadsTheSavedUuidAndTellsANewUser()
+    {
+        string uuidDir = Path.Combine(root, "st");
+        ResetStorage(uuidDir);
+        Assert.True(StorageManager.IsNewUser());
+        Directory.CreateDirectory(uuidDir);
+        StorageManager.SaveUUID("device-1");
+        Assert.Equal("device-1", StorageManager.LoadUUID());
+        Assert.True(StorageManager.IsNewUser());
+        ResetStorage(uuidDir);
+        Assert.False(StorageManager.IsNewUser());
+    }
+#endif
 }
 
