@@ -175,6 +175,29 @@ public class AssetTests : EngineTest
     }
 
     [Fact]
+    public void ReloadingDirtyBundlesStopsAtTheFirstThatFails()
+    {
+        using (var server = new Server())
+        {
+            var a = Bundle("a", "Assets/A/a.txt", "a");
+            server["a"] = a.ToArray();
+            server["main"] = new AssetBundleBuilder("main").AddManifestEntry("a", a.hash).AddManifestEntry("b", new Hash128(0, 0, 0, 9))
+                .AddManifestEntry("c", new Hash128(0, 0, 0, 7)).ToArray();
+            var group = AssetBundleGroup.CreateManager("main", new[] { server.url + "main" });
+            var req = group.LoadManifest(null);
+            WaitFor(() => req.isDone);
+            foreach (var loader in group.GetAllBundleLoaders()) loader.UpdateUrl(new[] { server.url + loader.name });
+
+            var reload = group.ReloadDirtyAssetBundles(false);
+            WaitFor(() => reload.isDone);
+            Assert.False(reload.success);
+            Assert.Equal(1, reload.value);
+            Assert.Equal(new[] { "a" }, group.loadedBundleNames);
+            Assert.Equal(0, server.Requests("c"));
+        }
+    }
+
+    [Fact]
     public void LoaderReadsTheCacheByVersionAndByHashAndFallsBackToStreamingAssets()
     {
         using (var server = new Server())
