@@ -379,9 +379,7 @@ public class AssetTests : EngineTest
         {
             server["remote"] = Bundle("remote", "Assets/readme.txt", "no manifest here").ToArray();
             var remote = AssetBundleGroup.CreateManager("remote", new[] { server.url + "remote" }).LoadManifest(null);
-            for (int i = 0; i < 200 && server.Requests("remote") == 0; i++) { PlayerLoop.Tick(0.02f); Thread.Sleep(5); }
-            Run(0.5f);
-            Assert.True(remote.isDone);
+            WaitFor(() => remote.isDone);
             Assert.False(remote.success);
         }
     }
