@@ -810,7 +810,9 @@ public class AssetBundleGroup : MonoBehaviour
                   _manifestLoader.Unload(false);
                   if (manifest == null)
                   {
-                      throw new Exception("Load manifest failed! : " + manifestName);
+                      Debug.LogError("Load manifest failed! : " + manifestName);
+                      req.NotifyDone(null, false);
+                      return;
                   }
 
                   _manifestWrapper = new AssetBundleManifestWrapper(manifest,variantsFallback);
@@ -844,7 +846,9 @@ public class AssetBundleGroup : MonoBehaviour
                      internalManifestLoader.Unload(false);
                      if (manifest == null)
                      {
-                         throw new Exception("Load manifest failed! : " + manifestName);
+                         Debug.LogError("Load manifest failed! : " + manifestName);
+                         req.NotifyDone(null, false);
+                         return;
                      }
 
                      _internalManifestWrapper = new AssetBundleManifestWrapper(manifest,variantsFallback);
@@ -1117,7 +1121,7 @@ public class AssetBundleGroup : MonoBehaviour
             }
 
             // only for LOAD_ALL
-            if (GameRes.actualLoadMode == GameRes.LoadMode.LoadAll)
+            if (GameRes.actualLoadMode == GameResLoadMode.Release)
             {
                 // In LoadAll mode the bundle is loaded here only so the new version reaches the
                 // cache, and it is released straight away.
