@@ -1,0 +1,60 @@
+// Stand-in for the Java side of an Android device as the scripts reach it through the bridge:
+// the external storage folder (under Application.root), the current activity, its package name
+// and package info. Settings here are the stand-in's side.
+using System.IO;
+
+namespace UnityEngine
+{
+    public static class AndroidDevice
+    {
+        /// <summary>The folder the device reports as external storage.</summary>
+        public static string externalStorage => Path.Combine(Application.root, "ExternalStorage");
+        /// <summary>Environment.getExternalStorageState(): "mounted" unless set otherwise.</summary>
+        public static string externalStorageState = "mounted";
+        /// <summary>The versionCode the package manager reports for this app.</summary>
+        public static int versionCode = 1;
+
+        internal static void RegisterBuiltIns()
+        {
+            AndroidJavaRuntime.Register("android.os.Environment", typeof(JavaEnvironment));
+            AndroidJavaRuntime.Register("java.io.File", typeof(JavaFile));
+            AndroidJavaRuntime.Register("com.unity3d.player.UnityPlayer", typeof(JavaUnityPlayer));
+            AndroidJavaRuntime.Register("android.app.Activity", typeof(JavaActivity));
+        }
+
+        class JavaEnvironment
+        {
+            static string getExternalStorageState() { return externalStorageState; }
+            static JavaFile getExternalStorageDirectory() { return new JavaFile(externalStorage); }
+        }
+
+        class JavaFile
+        {
+            readonly string _path;
+            public JavaFile(string path) { _path = path; }
+            string getPath() { return _path; }
+        }
+
+        class JavaUnityPlayer
+        {
+            static readonly JavaActivity currentActivity = new JavaActivity();
+        }
+
+        internal class JavaActivity
+        {
+            string getPackageName() { return Application.identifier; }
+            JavaPackageManager getPackageManager() { return new JavaPackageManager(); }
+        }
+
+        class JavaPackageManager
+        {
+            JavaPackageInfo getPackageInfo(string packageName, int flags) { return new JavaPackageInfo { packageName = packageName, versionCode = versionCode }; }
+        }
+
+        class JavaPackageInfo
+        {
+            public string packageName;
+            public int versionCode;
+        }
+    }
+}
