@@ -83,7 +83,8 @@ namespace NorbeMex
 						throw new Exception ("Tag Name does not match. start with " + currentTag.tagName + ",but end with " + endTagName);
 					}
 
-					var content = text.Substring (currentTag.contentOffset, m.Index - currentTag.contentOffset);
+					var contentStart = currentTag.globalCharIndex + currentTag.contentOffset;
+					var content = text.Substring (contentStart, m.Index - contentStart);
 					currentTag.content = content;
 
 					currentTag.length = m.Index + m.Length - currentTag.globalCharIndex;
@@ -286,7 +287,7 @@ namespace NorbeMex
 			TagInfo tagInfo = new TagInfo();
 
 			// Nested tags store their start relative to the parent's content.
-			tagInfo.localStartCharIndex = parentTag == null ? match.Index : match.Index - parentTag.localStartCharIndex - parentTag.contentOffset;
+			tagInfo.localStartCharIndex = parentTag == null ? match.Index : match.Index - parentTag.globalCharIndex - parentTag.contentOffset;
 
 			tagInfo.tagName = nameGroup.Value;
 			if (valueGroup.Success) {
@@ -311,7 +312,8 @@ namespace NorbeMex
 			bool singleTag = FindTagClose (text, paramEndIndex, tagInfo, ref paramEndIndex);
 
 
-			tagInfo.contentOffset = paramEndIndex;
+			// Kept relative to the tag's own start, as globalCharIndex and the formatter add it.
+			tagInfo.contentOffset = paramEndIndex - tagInfo.globalCharIndex;
 			tagInfo.isEnd = !singleTag;
 			if (!tagInfo.isEnd) {
 				//find next parent end

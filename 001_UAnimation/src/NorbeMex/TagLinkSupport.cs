@@ -77,7 +77,7 @@ namespace NorbeMex
 			}
 		}
 		/// <summary>
-		/// Returns the line with the smallest start index that is not past charIdx.
+		/// Returns the line holding charIdx: the one with the largest start index that is not past it.
 		/// </summary>
 		UILineInfo? GetLineInfo(int charIdx, IList<UILineInfo> lines)
 		{
@@ -88,7 +88,7 @@ namespace NorbeMex
 					if (!result.HasValue) {
 						result = lines [i];
 					} else
-					if (lines [i].startCharIdx < result.Value.startCharIdx) {
+					if (lines [i].startCharIdx > result.Value.startCharIdx) {
 						result = lines [i];
 					}
 				}

@@ -78,6 +78,12 @@ namespace NorbeMex
                     return;
                 }
 
+                // An item that SelectSelf would refuse is not stored either.
+                if (value != null && !value.selectAble)
+                {
+                    return;
+                }
+
                 // The old item is unselected before the new one is marked, so at most one item
                 // reports selected.
                 if (_selected != null)
