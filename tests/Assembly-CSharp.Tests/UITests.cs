@@ -62,7 +62,11 @@ public abstract class UITest : EngineTest
     /// <summary>Sets a serialized field as the scene loader would.</summary>
     protected static void Serialize(object target, string field, object value)
     {
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+        for (var t = target.GetType(); t != null; t = t.BaseType)
+        {
+            var f = t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+            if (f != null) { f.SetValue(target, value); return; }
+        }
     }
 
     protected void Press(Vector2 p)

@@ -94,9 +94,10 @@ namespace CynoVik
 		}
 
 		public void Invoke() {
-			// Reads the field directly, so this throws when persistentCalls was never accessed or
-			// deserialized.
-			_persistentCalls.Invoke ();
+			// The persistent group may be null until created; then only the runtime call runs.
+			if (_persistentCalls != null) {
+				_persistentCalls.Invoke ();
+			}
 			if (onCall != null) {
 				onCall.Invoke ();
 			}

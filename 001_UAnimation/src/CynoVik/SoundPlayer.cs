@@ -313,7 +313,8 @@ namespace CynoVik
 
                     task.loopCount--;
 
-                    PlayMusicRaw(task.musicPath, task.loop);
+                    // Each counted pass plays once, so the next stop is counted too.
+                    PlayMusicRaw(task.musicPath, false);
                 }
                 else
                 {
