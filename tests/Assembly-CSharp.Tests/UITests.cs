@@ -18,11 +18,10 @@ public abstract class UITest : EngineTest
     protected class TestInput : BaseInput
     {
         public Vector2 position;
-        public bool down, pressed, released;
+        public bool pressed, released;
         public override Vector2 mousePosition => position;
         public override bool GetMouseButtonDown(int button) { return button == 0 && pressed; }
         public override bool GetMouseButtonUp(int button) { return button == 0 && released; }
-        public override bool GetMouseButton(int button) { return button == 0 && down; }
     }
 
     protected static readonly Vector2 center = new Vector2(640, 360);
@@ -72,7 +71,7 @@ public abstract class UITest : EngineTest
     protected void Press(Vector2 p)
     {
         input.position = p;
-        input.pressed = input.down = true;
+        input.pressed = true;
         PlayerLoop.Tick(0.02f);
         input.pressed = false;
     }
@@ -86,7 +85,6 @@ public abstract class UITest : EngineTest
     protected void Release()
     {
         input.released = true;
-        input.down = false;
         PlayerLoop.Tick(0.02f);
         input.released = false;
     }

@@ -21,17 +21,8 @@ namespace UnityEngine.EventSystems
                 m_EventSystems.RemoveAll(e => e == null);
                 return m_EventSystems.Count > 0 ? m_EventSystems[0] : null;
             }
-            set
-            {
-                int index = m_EventSystems.IndexOf(value);
-                if (index < 0) return;
-                m_EventSystems.RemoveAt(index);
-                m_EventSystems.Insert(0, value);
-            }
         }
 
-        [SerializeField] GameObject m_FirstSelected;
-        [SerializeField] bool m_sendNavigationEvents = true;
         [SerializeField] int m_DragThreshold = 10;
 
         readonly List<BaseInputModule> m_SystemInputModules = new List<BaseInputModule>();
@@ -40,12 +31,8 @@ namespace UnityEngine.EventSystems
         bool m_SelectionGuard;
         BaseEventData m_DummyData;
 
-        public bool sendNavigationEvents { get => m_sendNavigationEvents; set => m_sendNavigationEvents = value; }
         public int pixelDragThreshold { get => m_DragThreshold; set => m_DragThreshold = value; }
-        public BaseInputModule currentInputModule => m_CurrentInputModule;
-        public GameObject firstSelectedGameObject { get => m_FirstSelected; set => m_FirstSelected = value; }
         public GameObject currentSelectedGameObject => m_CurrentSelected;
-        public bool alreadySelecting => m_SelectionGuard;
 
         public void UpdateModules()
         {
@@ -91,9 +78,6 @@ namespace UnityEngine.EventSystems
                 return a.index.CompareTo(b.index);
             });
         }
-
-        public bool IsPointerOverGameObject() { return IsPointerOverGameObject(-1); }
-        public bool IsPointerOverGameObject(int pointerId) { return m_CurrentInputModule != null && m_CurrentInputModule.IsPointerOverGameObject(pointerId); }
 
         protected override void OnEnable()
         {
@@ -152,14 +136,10 @@ namespace UnityEngine.EventSystems
     /// <summary>The pointer as the input module reads it. The stand-in has no device: nothing is pressed.</summary>
     public class BaseInput : UIBehaviour
     {
-        public virtual bool mousePresent => true;
         public virtual Vector2 mousePosition => Vector2.zero;
         public virtual Vector2 mouseScrollDelta => Vector2.zero;
         public virtual bool GetMouseButtonDown(int button) { return false; }
         public virtual bool GetMouseButtonUp(int button) { return false; }
-        public virtual bool GetMouseButton(int button) { return false; }
-        public virtual bool touchSupported => false;
-        public virtual int touchCount => 0;
     }
 
     [RequireComponent(typeof(EventSystem))]
@@ -258,7 +238,6 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        public virtual bool IsPointerOverGameObject(int pointerId) { return false; }
         public virtual bool ShouldActivateModule() { return isActiveAndEnabled; }
         public virtual void DeactivateModule() { }
         public virtual void ActivateModule() { }
@@ -272,24 +251,11 @@ namespace UnityEngine.EventSystems
         const int kMouseLeftId = -1;
         PointerEventData m_Pointer;
 
-        public override void ActivateModule()
-        {
-            base.ActivateModule();
-            var toSelect = eventSystem.currentSelectedGameObject;
-            if (toSelect == null) toSelect = eventSystem.firstSelectedGameObject;
-            eventSystem.SetSelectedGameObject(toSelect, GetBaseEventData());
-        }
-
         public override void DeactivateModule()
         {
             base.DeactivateModule();
             if (m_Pointer != null) HandlePointerExitAndEnter(m_Pointer, null);
             m_Pointer = null;
-        }
-
-        public override bool IsPointerOverGameObject(int pointerId)
-        {
-            return m_Pointer != null && pointerId == kMouseLeftId && m_Pointer.pointerEnter != null;
         }
 
         public override void Process()
@@ -411,8 +377,6 @@ namespace UnityEngine.EventSystems
     {
         public abstract void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList);
         public abstract Camera eventCamera { get; }
-        public virtual int sortOrderPriority => int.MinValue;
-        public virtual int renderOrderPriority => int.MinValue;
 
         protected override void OnEnable()
         {

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.LayerMask: the project's layer names (Unity's built-in ones, plus those a
-// host or test gives with SetLayerName, as the project's tag manager would) and layer masks.
+// Stand-in for UnityEngine.LayerMask's layer names: Unity's built-in ones, plus those a host or test
+// gives with SetLayerName, as the project's tag manager would.
 namespace UnityEngine
 {
     public partial struct LayerMask
@@ -15,34 +15,14 @@ namespace UnityEngine
             s_Names[5] = "UI";
         }
 
-        int m_Mask;
-
-        public int value { get => m_Mask; set => m_Mask = value; }
-
-        public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
-        public static implicit operator LayerMask(int intVal) { return new LayerMask { m_Mask = intVal }; }
-
         /// <summary>Names a user layer (the stand-in's side of the tag manager's layer list).</summary>
         public static void SetLayerName(int layer, string layerName) { s_Names[layer] = layerName; }
-
-        public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? s_Names[layer] ?? "" : ""; }
 
         public static int NameToLayer(string layerName)
         {
             for (int i = 0; i < 32; i++)
                 if (!string.IsNullOrEmpty(s_Names[i]) && s_Names[i] == layerName) return i;
             return -1;
-        }
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            foreach (var n in layerNames)
-            {
-                int layer = NameToLayer(n);
-                if (layer != -1) mask |= 1 << layer;
-            }
-            return mask;
         }
     }
 }

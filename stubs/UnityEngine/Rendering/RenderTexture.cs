@@ -14,7 +14,6 @@ namespace UnityEngine
         }
 
         public int depth { get; set; }
-        public static RenderTexture active { get; set; }
 
         public bool Create() { _created = true; return true; }
         public void Release() { _created = false; }

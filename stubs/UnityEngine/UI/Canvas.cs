@@ -22,12 +22,9 @@ namespace UnityEngine
 
         public RenderMode renderMode { get; set; }
         public Camera worldCamera { get; set; }
-        public float planeDistance { get; set; } = 100f;
-        public bool pixelPerfect { get; set; }
         public bool overrideSorting { get; set; }
         public int sortingOrder { get; set; }
         public int sortingLayerID { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
         public float referencePixelsPerUnit { get; set; } = 100f;
 
         Canvas parentCanvas
@@ -65,8 +62,6 @@ namespace UnityEngine
             }
         }
 
-        public static void ForceUpdateCanvases() { SendWillRenderCanvases(); }
-
         static void SendWillRenderCanvases()
         {
             foreach (var c in Object.FindObjectsOfType<Canvas>()) c.Drive();
@@ -100,7 +95,6 @@ namespace UnityEngine
         readonly List<int> _indices = new List<int>();
 
         public bool cull { get; set; }
-        public bool cullTransparentMesh { get; set; }
 
         public int materialCount
         {
@@ -114,33 +108,11 @@ namespace UnityEngine
 
         public void SetColor(Color color) { _color = color; }
         public Color GetColor() { return _color; }
-        public void SetAlpha(float alpha) { _color.a = alpha; }
-        public float GetAlpha() { return _color.a; }
-
-        /// <summary>This renderer's alpha times every enabled CanvasGroup's alpha above it.</summary>
-        public float GetInheritedAlpha()
-        {
-            float a = _color.a;
-            for (var t = transform; t != null; t = t.parent)
-                foreach (var g in t.GetComponents<CanvasGroup>())
-                {
-                    if (!g.isActiveAndEnabled) continue;
-                    a *= g.alpha;
-                    if (g.ignoreParentGroups) return a;
-                }
-            return a;
-        }
 
         public void SetMaterial(Material material, int index)
         {
             if (index >= materialCount) materialCount = index + 1;
             _materials[index] = material;
-        }
-
-        public void SetMaterial(Material material, Texture texture)
-        {
-            SetMaterial(material, 0);
-            SetTexture(texture);
         }
 
         public Material GetMaterial() { return GetMaterial(0); }
@@ -203,7 +175,5 @@ namespace UnityEngine
         {
             return ScreenPointToLocalPointInRectangle(rect, screenPoint, cam, out var local) && rect.rect.Contains(local);
         }
-
-        public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint) { return new Vector2(worldPoint.x, worldPoint.y); }
     }
 }

@@ -1,5 +1,6 @@
-// Stand-in for UnityEngine.UI.CanvasScaler: sets its root canvas's scale factor each frame from
-// the screen size (Unity's formulas).
+// Stand-in for UnityEngine.UI.CanvasScaler: sets its root screen-space canvas's scale factor each
+// frame, constant or from the screen size against the reference resolution (Unity's formulas); the
+// physical-size mode is not modelled and keeps the constant factor.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -11,7 +12,6 @@ namespace UnityEngine.UI
     {
         public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize }
         public enum ScreenMatchMode { MatchWidthOrHeight = 0, Expand = 1, Shrink = 2 }
-        public enum Unit { Centimeters, Millimeters, Inches, Points, Picas }
 
         [SerializeField] ScaleMode m_UiScaleMode = ScaleMode.ConstantPixelSize;
         [SerializeField] protected float m_ReferencePixelsPerUnit = 100f;
@@ -19,10 +19,6 @@ namespace UnityEngine.UI
         [SerializeField] protected Vector2 m_ReferenceResolution = new Vector2(800, 600);
         [SerializeField] protected ScreenMatchMode m_ScreenMatchMode = ScreenMatchMode.MatchWidthOrHeight;
         [Range(0, 1)] [SerializeField] protected float m_MatchWidthOrHeight = 0f;
-        [SerializeField] protected Unit m_PhysicalUnit = Unit.Points;
-        [SerializeField] protected float m_FallbackScreenDPI = 96f;
-        [SerializeField] protected float m_DefaultSpriteDPI = 96f;
-        [SerializeField] protected float m_DynamicPixelsPerUnit = 1f;
 
         Canvas m_Canvas;
 
@@ -32,10 +28,6 @@ namespace UnityEngine.UI
         public Vector2 referenceResolution { get => m_ReferenceResolution; set => m_ReferenceResolution = value; }
         public ScreenMatchMode screenMatchMode { get => m_ScreenMatchMode; set => m_ScreenMatchMode = value; }
         public float matchWidthOrHeight { get => m_MatchWidthOrHeight; set => m_MatchWidthOrHeight = value; }
-        public Unit physicalUnit { get => m_PhysicalUnit; set => m_PhysicalUnit = value; }
-        public float fallbackScreenDPI { get => m_FallbackScreenDPI; set => m_FallbackScreenDPI = value; }
-        public float defaultSpriteDPI { get => m_DefaultSpriteDPI; set => m_DefaultSpriteDPI = Mathf.Max(1, value); }
-        public float dynamicPixelsPerUnit { get => m_DynamicPixelsPerUnit; set => m_DynamicPixelsPerUnit = value; }
 
         protected override void OnEnable()
         {
@@ -55,25 +47,12 @@ namespace UnityEngine.UI
 
         protected virtual void Handle()
         {
-            if (m_Canvas == null || !m_Canvas.isRootCanvas) return;
-            if (m_Canvas.renderMode == RenderMode.WorldSpace)
+            if (m_Canvas == null || !m_Canvas.isRootCanvas || m_Canvas.renderMode == RenderMode.WorldSpace) return;
+            if (m_UiScaleMode == ScaleMode.ScaleWithScreenSize) HandleScaleWithScreenSize();
+            else
             {
-                SetScaleFactor(m_DynamicPixelsPerUnit);
+                SetScaleFactor(m_ScaleFactor);
                 SetReferencePixelsPerUnit(m_ReferencePixelsPerUnit);
-                return;
-            }
-            switch (m_UiScaleMode)
-            {
-                case ScaleMode.ConstantPixelSize:
-                    SetScaleFactor(m_ScaleFactor);
-                    SetReferencePixelsPerUnit(m_ReferencePixelsPerUnit);
-                    break;
-                case ScaleMode.ScaleWithScreenSize:
-                    HandleScaleWithScreenSize();
-                    break;
-                case ScaleMode.ConstantPhysicalSize:
-                    HandleConstantPhysicalSize();
-                    break;
             }
         }
 
@@ -97,22 +76,6 @@ namespace UnityEngine.UI
             }
             SetScaleFactor(scale);
             SetReferencePixelsPerUnit(m_ReferencePixelsPerUnit);
-        }
-
-        protected virtual void HandleConstantPhysicalSize()
-        {
-            float dpi = Screen.dpi == 0 ? m_FallbackScreenDPI : Screen.dpi;
-            float target = 1;
-            switch (m_PhysicalUnit)
-            {
-                case Unit.Centimeters: target = 2.54f; break;
-                case Unit.Millimeters: target = 25.4f; break;
-                case Unit.Inches: target = 1; break;
-                case Unit.Points: target = 72; break;
-                case Unit.Picas: target = 6; break;
-            }
-            SetScaleFactor(dpi / target);
-            SetReferencePixelsPerUnit(m_ReferencePixelsPerUnit * target / m_DefaultSpriteDPI);
         }
 
         protected void SetScaleFactor(float scaleFactor)

@@ -7,12 +7,6 @@ namespace UnityEngine.UI
         public struct Resources
         {
             public Sprite standard;
-            public Sprite background;
-            public Sprite inputField;
-            public Sprite knob;
-            public Sprite checkmark;
-            public Sprite dropdown;
-            public Sprite mask;
         }
 
         const float kWidth = 160f;

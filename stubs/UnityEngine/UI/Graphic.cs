@@ -19,11 +19,8 @@ namespace UnityEngine.EventSystems
         protected virtual void OnDestroy() { }
         public virtual bool IsActive() { return isActiveAndEnabled; }
         protected virtual void OnRectTransformDimensionsChange() { }
-        protected virtual void OnBeforeTransformParentChanged() { }
         protected virtual void OnTransformParentChanged() { }
-        protected virtual void OnDidApplyAnimationProperties() { }
         protected virtual void OnCanvasGroupChanged() { }
-        protected virtual void OnCanvasHierarchyChanged() { }
         public bool IsDestroyed() { return this == null; }
     }
 }
@@ -168,7 +165,7 @@ namespace UnityEngine.UI
         bool m_VertsDirty, m_MaterialDirty;
         RectTransform m_RectTransform;
         CanvasRenderer m_CanvasRenderer;
-        UnityAction m_OnDirtyLayoutCallback, m_OnDirtyVertsCallback, m_OnDirtyMaterialCallback;
+        UnityAction m_OnDirtyLayoutCallback, m_OnDirtyVertsCallback;
 
         public static Material defaultGraphicMaterial
         {
@@ -247,23 +244,6 @@ namespace UnityEngine.UI
             }
         }
 
-        /// <summary>Draw order within the canvas (later is on top), or -1 when not under an active canvas.</summary>
-        public int depth
-        {
-            get
-            {
-                var c = canvas;
-                if (c == null || !isActiveAndEnabled) return -1;
-                int i = 0;
-                foreach (var g in c.GetComponentsInChildren<Graphic>())
-                {
-                    if (g == this) return i;
-                    if (g.isActiveAndEnabled && g.canvas == c) i++;
-                }
-                return -1;
-            }
-        }
-
         public virtual void SetAllDirty()
         {
             SetLayoutDirty();
@@ -291,15 +271,12 @@ namespace UnityEngine.UI
             if (!IsActive()) return;
             m_MaterialDirty = true;
             CanvasUpdateRegistry.RegisterCanvasElementForGraphicRebuild(this);
-            m_OnDirtyMaterialCallback?.Invoke();
         }
 
         public void RegisterDirtyLayoutCallback(UnityAction action) { m_OnDirtyLayoutCallback += action; }
         public void UnregisterDirtyLayoutCallback(UnityAction action) { m_OnDirtyLayoutCallback -= action; }
         public void RegisterDirtyVerticesCallback(UnityAction action) { m_OnDirtyVertsCallback += action; }
         public void UnregisterDirtyVerticesCallback(UnityAction action) { m_OnDirtyVertsCallback -= action; }
-        public void RegisterDirtyMaterialCallback(UnityAction action) { m_OnDirtyMaterialCallback += action; }
-        public void UnregisterDirtyMaterialCallback(UnityAction action) { m_OnDirtyMaterialCallback -= action; }
 
         protected override void OnEnable()
         {
@@ -328,8 +305,6 @@ namespace UnityEngine.UI
             if (!IsActive()) return;
             SetAllDirty();
         }
-
-        protected override void OnDidApplyAnimationProperties() { SetAllDirty(); }
 
         public virtual void Rebuild(CanvasUpdate update)
         {
@@ -389,11 +364,7 @@ namespace UnityEngine.UI
         [System.Obsolete("Use OnPopulateMesh instead.", false)]
         protected virtual void OnFillVBO(List<UIVertex> vbo) { }
 
-        public virtual void SetNativeSize() { }
-
         public Rect GetPixelAdjustedRect() { return rectTransform.rect; }
-
-        public Vector2 PixelAdjustPoint(Vector2 point) { return point; }
 
         /// <summary>Whether the filters on the way up (CanvasGroups, masks) let a ray at <paramref name="sp"/> hit this graphic.</summary>
         public virtual bool Raycast(Vector2 sp, Camera eventCamera)
@@ -420,48 +391,17 @@ namespace UnityEngine.UI
             return true;
         }
 
+        /// <summary>Sets the renderer's tint at once (the stand-in does not animate it).</summary>
         public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha)
         {
-            CrossFadeColor(targetColor, duration, ignoreTimeScale, useAlpha, true);
-        }
-
-        /// <summary>Sets the renderer's tint at once (the stand-in does not animate it).</summary>
-        public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha, bool useRGB)
-        {
-            if (canvasRenderer == null || (!useRGB && !useAlpha)) return;
-            Color current = canvasRenderer.GetColor();
-            if (!useRGB) targetColor = new Color(current.r, current.g, current.b, targetColor.a);
-            if (!useAlpha) targetColor.a = current.a;
+            if (canvasRenderer == null) return;
+            if (!useAlpha) targetColor.a = canvasRenderer.GetColor().a;
             canvasRenderer.SetColor(targetColor);
-        }
-
-        public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
-        {
-            if (canvasRenderer != null) canvasRenderer.SetAlpha(alpha);
         }
     }
 
     public abstract partial class MaskableGraphic : Graphic, IMaterialModifier
     {
-        [System.Serializable]
-        public class CullStateChangedEvent : UnityEvent<bool> { }
-
-        [SerializeField] bool m_Maskable = true;
-        [SerializeField] CullStateChangedEvent m_OnCullStateChanged = new CullStateChangedEvent();
-
-        public bool maskable
-        {
-            get => m_Maskable;
-            set
-            {
-                if (m_Maskable == value) return;
-                m_Maskable = value;
-                SetMaterialDirty();
-            }
-        }
-
-        public CullStateChangedEvent onCullStateChanged { get => m_OnCullStateChanged; set => m_OnCullStateChanged = value; }
-
         /// <summary>No mask is modelled, so the material passes through.</summary>
         public virtual Material GetModifiedMaterial(Material baseMaterial) { return baseMaterial; }
     }

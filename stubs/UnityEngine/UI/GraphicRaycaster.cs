@@ -18,8 +18,6 @@ namespace UnityEngine.UI
 
         Canvas canvas => GetComponent<Canvas>();
 
-        public override int sortOrderPriority => canvas.renderMode == RenderMode.ScreenSpaceOverlay ? canvas.sortingOrder : base.sortOrderPriority;
-
         public override Camera eventCamera
         {
             get

@@ -123,8 +123,6 @@ namespace UnityEngine.UI
         public override int GetHashCode() { return m_ToRebuild.GetHashCode(); }
         public override string ToString() { return "(Layout Rebuilder for) " + m_ToRebuild; }
 
-        public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot) { new LayoutRebuilder(layoutRoot).Rebuild(CanvasUpdate.Layout); }
-
         public void Rebuild(CanvasUpdate executing)
         {
             if (executing != CanvasUpdate.Layout || m_ToRebuild == null) return;
@@ -266,8 +264,6 @@ namespace UnityEngine.UI
             LayoutRebuilder.MarkLayoutForRebuild(rectTransform);
             base.OnDisable();
         }
-
-        protected override void OnDidApplyAnimationProperties() { SetDirty(); }
 
         protected override void OnRectTransformDimensionsChange()
         {
@@ -454,8 +450,6 @@ namespace UnityEngine.UI
         protected override void OnEnable() { base.OnEnable(); SetDirty(); }
         protected override void OnTransformParentChanged() { SetDirty(); }
         protected override void OnDisable() { SetDirty(); base.OnDisable(); }
-        protected override void OnDidApplyAnimationProperties() { SetDirty(); }
-        protected override void OnBeforeTransformParentChanged() { SetDirty(); }
 
         protected void SetDirty()
         {

@@ -13,13 +13,13 @@ namespace UnityEngine.UI
         [SerializeField] Color m_NormalColor, m_HighlightedColor, m_PressedColor, m_SelectedColor, m_DisabledColor;
         [SerializeField] float m_ColorMultiplier, m_FadeDuration;
 
-        public Color normalColor { get => m_NormalColor; set => m_NormalColor = value; }
-        public Color highlightedColor { get => m_HighlightedColor; set => m_HighlightedColor = value; }
-        public Color pressedColor { get => m_PressedColor; set => m_PressedColor = value; }
-        public Color selectedColor { get => m_SelectedColor; set => m_SelectedColor = value; }
-        public Color disabledColor { get => m_DisabledColor; set => m_DisabledColor = value; }
-        public float colorMultiplier { get => m_ColorMultiplier; set => m_ColorMultiplier = value; }
-        public float fadeDuration { get => m_FadeDuration; set => m_FadeDuration = value; }
+        public Color normalColor => m_NormalColor;
+        public Color highlightedColor => m_HighlightedColor;
+        public Color pressedColor => m_PressedColor;
+        public Color selectedColor => m_SelectedColor;
+        public Color disabledColor => m_DisabledColor;
+        public float colorMultiplier => m_ColorMultiplier;
+        public float fadeDuration => m_FadeDuration;
 
         public static ColorBlock defaultColorBlock => new ColorBlock
         {
@@ -48,9 +48,7 @@ namespace UnityEngine.UI
         bool isPointerInside, isPointerDown, hasSelection;
 
         public Transition transition { get => m_Transition; set { if (m_Transition == value) return; m_Transition = value; OnSetProperty(); } }
-        public ColorBlock colors { get => m_Colors; set { m_Colors = value; OnSetProperty(); } }
         public Graphic targetGraphic { get => m_TargetGraphic; set { if (m_TargetGraphic == value) return; m_TargetGraphic = value; OnSetProperty(); } }
-        public Image image { get => m_TargetGraphic as Image; set => targetGraphic = value; }
 
         public bool interactable
         {
@@ -99,8 +97,6 @@ namespace UnityEngine.UI
             base.OnDisable();
         }
 
-        protected override void OnCanvasGroupChanged() { OnSetProperty(); }
-
         void OnSetProperty() { DoStateTransition(currentSelectionState, true); }
 
         protected virtual void DoStateTransition(SelectionState state, bool instant)
@@ -122,12 +118,6 @@ namespace UnityEngine.UI
         {
             if (!IsActive() || !IsInteractable()) return;
             DoStateTransition(currentSelectionState, false);
-        }
-
-        public virtual void Select()
-        {
-            if (EventSystem.current == null || EventSystem.current.alreadySelecting) return;
-            EventSystem.current.SetSelectedGameObject(gameObject);
         }
 
         public virtual void OnPointerDown(PointerEventData eventData)
@@ -180,19 +170,18 @@ namespace UnityEngine.UI
         [Serializable]
         public class ToggleEvent : UnityEvent<bool> { }
 
-        public Graphic graphic;
         [SerializeField] bool m_IsOn;
         public ToggleEvent onValueChanged = new ToggleEvent();
 
-        public bool isOn { get => m_IsOn; set => Set(value, true); }
-        public void SetIsOnWithoutNotify(bool value) { Set(value, false); }
-
-        void Set(bool value, bool sendCallback)
+        public bool isOn
         {
-            if (m_IsOn == value) return;
-            m_IsOn = value;
-            if (graphic != null) graphic.CrossFadeAlpha(m_IsOn ? 1f : 0f, 0f, true);
-            if (sendCallback) onValueChanged.Invoke(m_IsOn);
+            get => m_IsOn;
+            set
+            {
+                if (m_IsOn == value) return;
+                m_IsOn = value;
+                onValueChanged.Invoke(m_IsOn);
+            }
         }
 
         void InternalToggle()
@@ -217,8 +206,6 @@ namespace UnityEngine.UI
         [Serializable]
         public class SliderEvent : UnityEvent<float> { }
 
-        [SerializeField] RectTransform m_FillRect;
-        [SerializeField] RectTransform m_HandleRect;
         [SerializeField] Direction m_Direction = Direction.LeftToRight;
         [SerializeField] float m_MinValue;
         [SerializeField] float m_MaxValue = 1;
@@ -226,60 +213,18 @@ namespace UnityEngine.UI
         [SerializeField] protected float m_Value;
         [SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
 
-        public RectTransform fillRect { get => m_FillRect; set { m_FillRect = value; UpdateVisuals(); } }
-        public RectTransform handleRect { get => m_HandleRect; set { m_HandleRect = value; UpdateVisuals(); } }
-        public Direction direction { get => m_Direction; set { m_Direction = value; UpdateVisuals(); } }
-        public float minValue { get => m_MinValue; set { if (m_MinValue == value) return; m_MinValue = value; Set(m_Value); UpdateVisuals(); } }
-        public float maxValue { get => m_MaxValue; set { if (m_MaxValue == value) return; m_MaxValue = value; Set(m_Value); UpdateVisuals(); } }
-        public bool wholeNumbers { get => m_WholeNumbers; set { if (m_WholeNumbers == value) return; m_WholeNumbers = value; Set(m_Value); UpdateVisuals(); } }
         public SliderEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
 
         public virtual float value { get => m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; set => Set(value); }
 
-        public float normalizedValue
+        /// <summary>Clamps to the range (rounded for whole numbers) and raises onValueChanged when it changed.</summary>
+        protected virtual void Set(float input)
         {
-            get => Mathf.Approximately(minValue, maxValue) ? 0 : Mathf.InverseLerp(minValue, maxValue, value);
-            set => this.value = Mathf.Lerp(minValue, maxValue, value);
-        }
-
-        public virtual void SetValueWithoutNotify(float input) { Set(input, false); }
-
-        float ClampValue(float input)
-        {
-            float v = Mathf.Clamp(input, minValue, maxValue);
-            return m_WholeNumbers ? Mathf.Round(v) : v;
-        }
-
-        protected virtual void Set(float input, bool sendCallback = true)
-        {
-            float newValue = ClampValue(input);
+            float newValue = Mathf.Clamp(input, m_MinValue, m_MaxValue);
+            if (m_WholeNumbers) newValue = Mathf.Round(newValue);
             if (m_Value == newValue) return;
             m_Value = newValue;
-            UpdateVisuals();
-            if (sendCallback) m_OnValueChanged.Invoke(newValue);
-        }
-
-        int axis => m_Direction == Direction.LeftToRight || m_Direction == Direction.RightToLeft ? 0 : 1;
-        bool reverseValue => m_Direction == Direction.RightToLeft || m_Direction == Direction.TopToBottom;
-
-        /// <summary>Stretches the fill to the value and moves the handle's anchors there.</summary>
-        void UpdateVisuals()
-        {
-            float v = reverseValue ? 1 - normalizedValue : normalizedValue;
-            if (m_FillRect != null)
-            {
-                Vector2 min = Vector2.zero, max = Vector2.one;
-                if (reverseValue) min[axis] = v; else max[axis] = v;
-                m_FillRect.anchorMin = min;
-                m_FillRect.anchorMax = max;
-            }
-            if (m_HandleRect != null)
-            {
-                Vector2 min = Vector2.zero, max = Vector2.one;
-                min[axis] = max[axis] = v;
-                m_HandleRect.anchorMin = min;
-                m_HandleRect.anchorMax = max;
-            }
+            m_OnValueChanged.Invoke(newValue);
         }
 
         bool MayDrag(PointerEventData eventData)
@@ -287,15 +232,16 @@ namespace UnityEngine.UI
             return IsActive() && IsInteractable() && eventData.button == PointerEventData.InputButton.Left;
         }
 
+        /// <summary>Sets the value from where the pointer is along the slider's rect.</summary>
         void UpdateDrag(PointerEventData eventData, Camera cam)
         {
-            RectTransform clickRect = m_HandleRect != null ? m_HandleRect.parent as RectTransform : m_FillRect != null ? m_FillRect.parent as RectTransform : null;
-            if (clickRect == null) clickRect = (RectTransform)transform;
-            if (clickRect.rect.size[axis] <= 0) return;
-            if (!RectTransformUtility.ScreenPointToLocalPointInRectangle(clickRect, eventData.position, cam, out var local)) return;
-            local -= clickRect.rect.position;
-            float val = Mathf.Clamp01(local[axis] / clickRect.rect.size[axis]);
-            normalizedValue = reverseValue ? 1f - val : val;
+            var rect = (RectTransform)transform;
+            int axis = m_Direction == Direction.LeftToRight || m_Direction == Direction.RightToLeft ? 0 : 1;
+            if (rect.rect.size[axis] <= 0) return;
+            if (!RectTransformUtility.ScreenPointToLocalPointInRectangle(rect, eventData.position, cam, out var local)) return;
+            float t = Mathf.Clamp01((local - rect.rect.position)[axis] / rect.rect.size[axis]);
+            if (m_Direction == Direction.RightToLeft || m_Direction == Direction.TopToBottom) t = 1 - t;
+            value = Mathf.Lerp(m_MinValue, m_MaxValue, t);
         }
 
         public override void OnPointerDown(PointerEventData eventData)
@@ -325,7 +271,6 @@ namespace UnityEngine.UI
         [SerializeField] Direction m_Direction = Direction.LeftToRight;
         [SerializeField] float m_Value;
         [SerializeField] float m_Size = 0.2f;
-        [SerializeField] int m_NumberOfSteps;
         [SerializeField] ScrollEvent m_OnValueChanged = new ScrollEvent();
 
         Vector2 m_Offset;
@@ -333,29 +278,17 @@ namespace UnityEngine.UI
         public RectTransform handleRect { get => m_HandleRect; set { m_HandleRect = value; UpdateVisuals(); } }
         public Direction direction { get => m_Direction; set { m_Direction = value; UpdateVisuals(); } }
         public float size { get => m_Size; set { m_Size = Mathf.Clamp01(value); UpdateVisuals(); } }
-        public int numberOfSteps { get => m_NumberOfSteps; set { m_NumberOfSteps = value; Set(m_Value); UpdateVisuals(); } }
         public ScrollEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
 
-        public float value
-        {
-            get
-            {
-                float v = m_Value;
-                if (m_NumberOfSteps > 1) v = Mathf.Round(v * (m_NumberOfSteps - 1)) / (m_NumberOfSteps - 1);
-                return v;
-            }
-            set => Set(value);
-        }
+        public float value { get => m_Value; set => Set(value); }
 
-        public virtual void SetValueWithoutNotify(float input) { Set(input, false); }
-
-        void Set(float input, bool sendCallback = true)
+        void Set(float input)
         {
-            float current = value;
-            m_Value = Mathf.Clamp01(input);
-            if (current == value) return;
+            input = Mathf.Clamp01(input);
+            if (m_Value == input) return;
+            m_Value = input;
             UpdateVisuals();
-            if (sendCallback) m_OnValueChanged.Invoke(value);
+            m_OnValueChanged.Invoke(m_Value);
         }
 
         int axis => m_Direction == Direction.LeftToRight || m_Direction == Direction.RightToLeft ? 0 : 1;

@@ -9,11 +9,9 @@ namespace UnityEngine.UI
     {
         [SerializeField] Font m_Font;
         [SerializeField] int m_FontSize = 14;
-        [SerializeField] FontStyle m_FontStyle = FontStyle.Normal;
         [SerializeField] float m_LineSpacing = 1f;
         [SerializeField] bool m_RichText = true;
         [SerializeField] TextAnchor m_Alignment = TextAnchor.UpperLeft;
-        [SerializeField] bool m_AlignByGeometry;
         [SerializeField] bool m_BestFit;
         [SerializeField] int m_MinSize = 10;
         [SerializeField] int m_MaxSize = 40;
@@ -56,16 +54,8 @@ namespace UnityEngine.UI
 
         public Font font { get => m_Font; set { if (m_Font == value) return; m_Font = value; SetAllDirty(); } }
         public int fontSize { get => m_FontSize; set { if (m_FontSize == value) return; m_FontSize = value; Changed(); } }
-        public FontStyle fontStyle { get => m_FontStyle; set { if (m_FontStyle == value) return; m_FontStyle = value; Changed(); } }
-        public float lineSpacing { get => m_LineSpacing; set { if (m_LineSpacing == value) return; m_LineSpacing = value; Changed(); } }
-        public bool supportRichText { get => m_RichText; set { if (m_RichText == value) return; m_RichText = value; Changed(); } }
         public TextAnchor alignment { get => m_Alignment; set { if (m_Alignment == value) return; m_Alignment = value; Changed(); } }
-        public bool alignByGeometry { get => m_AlignByGeometry; set { if (m_AlignByGeometry == value) return; m_AlignByGeometry = value; Changed(); } }
         public bool resizeTextForBestFit { get => m_BestFit; set { if (m_BestFit == value) return; m_BestFit = value; Changed(); } }
-        public int resizeTextMinSize { get => m_MinSize; set { if (m_MinSize == value) return; m_MinSize = value; Changed(); } }
-        public int resizeTextMaxSize { get => m_MaxSize; set { if (m_MaxSize == value) return; m_MaxSize = value; Changed(); } }
-        public HorizontalWrapMode horizontalOverflow { get => m_HorizontalOverflow; set { if (m_HorizontalOverflow == value) return; m_HorizontalOverflow = value; Changed(); } }
-        public VerticalWrapMode verticalOverflow { get => m_VerticalOverflow; set { if (m_VerticalOverflow == value) return; m_VerticalOverflow = value; Changed(); } }
 
         /// <summary>Generator pixels per local unit: the canvas scale factor, or 1 outside a canvas.</summary>
         public float pixelsPerUnit
@@ -87,24 +77,16 @@ namespace UnityEngine.UI
                 resizeTextMinSize = m_MinSize,
                 resizeTextMaxSize = m_MaxSize,
                 textAnchor = m_Alignment,
-                alignByGeometry = m_AlignByGeometry,
                 scaleFactor = pixelsPerUnit,
                 color = color,
                 pivot = rectTransform.pivot,
                 richText = m_RichText,
                 lineSpacing = m_LineSpacing,
-                fontStyle = m_FontStyle,
                 resizeTextForBestFit = m_BestFit,
                 updateBounds = false,
                 horizontalOverflow = m_HorizontalOverflow,
                 verticalOverflow = m_VerticalOverflow,
             };
-        }
-
-        public static Vector2 GetTextAnchorPivot(TextAnchor anchor)
-        {
-            int i = (int)anchor;
-            return new Vector2((i % 3) * 0.5f, 1f - (i / 3) * 0.5f);
         }
 
         protected override void OnPopulateMesh(VertexHelper toFill)

@@ -12,7 +12,6 @@ using System.Text.RegularExpressions;
 
 namespace UnityEngine
 {
-    public enum FontStyle { Normal = 0, Bold = 1, Italic = 2, BoldAndItalic = 3 }
     public enum TextAnchor { UpperLeft = 0, UpperCenter = 1, UpperRight = 2, MiddleLeft = 3, MiddleCenter = 4, MiddleRight = 5, LowerLeft = 6, LowerCenter = 7, LowerRight = 8 }
     public enum HorizontalWrapMode { Wrap = 0, Overflow = 1 }
     public enum VerticalWrapMode { Truncate = 0, Overflow = 1 }
@@ -32,9 +31,7 @@ namespace UnityEngine
         public float lineSpacing;
         public bool richText;
         public float scaleFactor;
-        public FontStyle fontStyle;
         public TextAnchor textAnchor;
-        public bool alignByGeometry;
         public bool resizeTextForBestFit;
         public int resizeTextMinSize;
         public int resizeTextMaxSize;
@@ -43,7 +40,6 @@ namespace UnityEngine
         public HorizontalWrapMode horizontalOverflow;
         public Vector2 generationExtents;
         public Vector2 pivot;
-        public bool generateOutOfBounds;
     }
 
     public struct UICharInfo
@@ -82,23 +78,9 @@ namespace UnityEngine
         public IList<UICharInfo> characters => m_Characters.AsReadOnly();
         public IList<UILineInfo> lines => m_Lines.AsReadOnly();
         public Rect rectExtents { get; private set; }
-        public int vertexCount => m_Verts.Count;
         public int characterCount => m_Characters.Count;
         public int characterCountVisible { get; private set; }
-        public int lineCount => m_Lines.Count;
         public int fontSizeUsedForBestFit { get; private set; }
-
-        public void Invalidate()
-        {
-            m_Verts.Clear();
-            m_Characters.Clear();
-            m_Lines.Clear();
-            characterCountVisible = 0;
-        }
-
-        public void GetCharacters(List<UICharInfo> characters) { characters.Clear(); characters.AddRange(m_Characters); }
-        public void GetLines(List<UILineInfo> lines) { lines.Clear(); lines.AddRange(m_Lines); }
-        public void GetVertices(List<UIVertex> vertices) { vertices.Clear(); vertices.AddRange(m_Verts); }
 
         public float GetPreferredWidth(string str, TextGenerationSettings settings)
         {
@@ -259,7 +241,10 @@ namespace UnityEngine
             bool fits = blockHeight <= H + 0.001f && (s.horizontalOverflow == HorizontalWrapMode.Wrap || blockWidth <= W + 0.001f);
             if (!commit) return fits;
 
-            Invalidate();
+            m_Verts.Clear();
+            m_Characters.Clear();
+            m_Lines.Clear();
+            characterCountVisible = 0;
             int visibleLines = lineTotal;
             float visibleHeight = blockHeight;
             if (s.verticalOverflow == VerticalWrapMode.Truncate)
