@@ -1,6 +1,4 @@
-/// <summary>
-/// Binary config tables. Sound.cs imports the namespace; nothing in it is used there.
-/// </summary>
+// Binary config tables. Sound.cs imports the namespace; nothing in it is used there.
 namespace BytesConfig
 {
 }
