@@ -182,10 +182,14 @@ namespace UnityEngine
             var t = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(className)).FirstOrDefault(x => x != null);
             return t == null ? null : CreateInstance(t);
         }
-        public static ScriptableObject CreateInstance(Type type)
+        public static ScriptableObject CreateInstance(Type type) { return CreateInstance(type, null); }
+
+        /// <summary>Makes the instance, lets <paramref name="load"/> fill it (an asset's data), then sends Awake and OnEnable.</summary>
+        internal static ScriptableObject CreateInstance(Type type, Action<ScriptableObject> load)
         {
             var so = (ScriptableObject)Activator.CreateInstance(type, true);
             FillSerialized(so);
+            load?.Invoke(so);
             Messages.SendPlain(so, "Awake");
             Messages.SendPlain(so, "OnEnable");
             return so;
@@ -260,9 +264,7 @@ namespace UnityEngine
             {
                 string f = Path.Combine(folder, path + ".asset");
                 if (!File.Exists(f) || !typeof(ScriptableObject).IsAssignableFrom(type) || type.IsAbstract) return null;
-                var so = ScriptableObject.CreateInstance(type);
-                JsonUtility.FromJsonOverwrite(File.ReadAllText(f), so);
-                return so;
+                return ScriptableObject.CreateInstance(type, so => JsonUtility.FromJsonOverwrite(File.ReadAllText(f), so));
             },
         };
 

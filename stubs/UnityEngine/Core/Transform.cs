@@ -47,7 +47,10 @@ namespace UnityEngine
             if (p == _parent) return;
             Vector3 pos = position; Quaternion rot = rotation; Vector3 scale = lossyScale;
             bool wasActive = gameObject.activeInHierarchy;
+            Transform old = _parent;
             SetParentRaw(p);
+            if (old != null) Messages.SendTree(old, "OnTransformChildrenChanged", false);
+            if (p != null) Messages.SendTree(p, "OnTransformChildrenChanged", false);
             if (worldPositionStays)
             {
                 position = pos;

@@ -3,7 +3,7 @@ namespace UnityEngine
 {
     public static partial class Screen
     {
-        public static int width { get; set; } = 1920;
-        public static int height { get; set; } = 1080;
+        public static int width { get; set; } = 1280;
+        public static int height { get; set; } = 720;
     }
 }
