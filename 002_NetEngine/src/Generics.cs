@@ -194,8 +194,8 @@ public class Lua_Lantevan_IAP_PurchaseResult : LuaObject
     {
         try
         {
-            Appstore.SKPaymentTransaction tran;
-            checkType<Appstore.SKPaymentTransaction>(l, 1, out tran);
+            Lantevan.IAP.Appstore.SKPaymentTransaction tran;
+            checkType<Lantevan.IAP.Appstore.SKPaymentTransaction>(l, 1, out tran);
             var result = PurchaseResult.FromAppStore(tran);
             pushValue(l, true);
             pushValue(l, result);
@@ -574,8 +574,8 @@ public class Lua_Lantevan_IAP_SKUProduct : LuaObject
     {
         try
         {
-            Appstore.SKProduct skProduct;
-            checkType<Appstore.SKProduct>(l, 1, out skProduct);
+            Lantevan.IAP.Appstore.SKProduct skProduct;
+            checkType<Lantevan.IAP.Appstore.SKProduct>(l, 1, out skProduct);
             var product = SKUProduct.FromAppStore(skProduct);
             pushValue(l, true);
             pushValue(l, product);

@@ -1,4 +1,4 @@
-using NorbeMex.TagLinkSupport;
+using HyperClickEventData = NorbeMex.TagLinkSupport.HyperClickEventData;
 using System;
 using UnityEngine.Events;
 
