@@ -170,10 +170,10 @@ public class Lua_TestTweenBase : LuaObject
 }
 #pragma warning restore CS0612, CS0618
 
-public class Vector2Event : UnityEvent<Vector2> { }
-
 public class LuaTests : EngineTest
 {
+    public class Vector2Event : UnityEvent<Vector2> { }
+
     readonly LuaSvr svr;
     readonly List<string> logs = new List<string>();
 
@@ -302,9 +302,11 @@ public class LuaTests : EngineTest
             got = {}
             local function f(v) got[#got + 1] = v.x + v.y end
             local function bad(v) error('listener broke') end
+            local function late(v) got.late = v.y end
             function run(ev)
                 ev:AddListener(f)
                 ev:AddListener(bad)
+                coroutine.wrap(function() ev:AddListener(late) end)()
                 ev:Invoke({ x = 1, y = 2 })
                 ev:RemoveListener(f)
                 return select(2, pcall(ev.AddListener, ev, 5))
@@ -314,6 +316,7 @@ public class LuaTests : EngineTest
         var got = (LuaTable)L["got"];
         Assert.Equal(3.0, got[1]);
         Assert.Null(got[2]);
+        Assert.Equal(20.0, got["late"]);
         Assert.Equal(2, logs.FindAll(m => m.StartsWith("Error:") && m.Contains("listener broke")).Count);
         Assert.Equal(0, LuaDLL.lua_gettop(L.L));
     }

@@ -189,6 +189,7 @@ namespace SLua
                 case string s: pushValue(l, s); return;
                 case LuaVar v: v.push(l); return;
                 case LuaCSFunction f: LuaState.get(l).pushFunction(l, f); return;
+                case IntPtr ptr: LuaDLL.lua_pushlightuserdata(l, ptr); return;
                 case Vector2 v2: pushValue(l, v2); return;
                 case Vector3 v3: pushValue(l, v3); return;
                 case Enum e: LuaDLL.lua_pushinteger(l, Convert.ToInt64(e)); return;
@@ -399,9 +400,11 @@ namespace SLua
                 case LuaTypes.LUA_TNUMBER:
                     if (t == typeof(float) || t == typeof(double)) return true;
                     if (!t.IsPrimitive && !t.IsEnum || t == typeof(bool)) return false;
-                    if (LuaDLL.lua_isinteger(l, p) == 0) return false;
+                    // An integral float (4 / 2) is taken as an integer too.
+                    double d = LuaDLL.lua_tonumberx(l, p, IntPtr.Zero);
+                    if (LuaDLL.lua_isinteger(l, p) == 0 && d != Math.Floor(d)) return false;
                     if (t.IsEnum) return true;
-                    try { Convert.ChangeType(LuaDLL.lua_tointegerx(l, p, IntPtr.Zero), t); return true; }
+                    try { Convert.ChangeType(checkInteger(l, p), t); return true; }
                     catch (OverflowException) { return false; }
                 case LuaTypes.LUA_TSTRING:
                     return t == typeof(string);
@@ -444,7 +447,7 @@ namespace SLua
                     break;
                 case LuaTypes.LUA_TTABLE:
                     if (target != null && target.IsArray) return tableToArray(l, p, target.GetElementType());
-                    if (target != null && target.IsValueType) return tableToStruct(l, p, target);
+                    if (target != null && target.IsValueType && !target.IsPrimitive && !target.IsEnum) return tableToStruct(l, p, target);
                     LuaDLL.lua_pushvalue(l, p);
                     o = new LuaTable(LuaState.get(l), LuaState.get(l).newRef(l));
                     break;

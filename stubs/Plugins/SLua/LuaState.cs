@@ -551,6 +551,16 @@ return {
 
         public int Ref { get { return valueref; } }
 
+        /// <summary>The main thread of the state; a closed state would crash the native side.</summary>
+        protected IntPtr L
+        {
+            get
+            {
+                if (state == null || state.L == IntPtr.Zero) throw new ObjectDisposedException("LuaState");
+                return state.L;
+            }
+        }
+
         internal void push(IntPtr l)
         {
             LuaDLL.lua_rawgeti(l, LuaDLL.LUA_REGISTRYINDEX, valueref);
@@ -573,8 +583,8 @@ return {
         {
             if (ReferenceEquals(a, b)) return true;
             if (ReferenceEquals(a, null) || ReferenceEquals(b, null)) return false;
-            if (a.state != b.state || a.state == null) return false;
-            IntPtr l = a.state.L;
+            if (a.state != b.state) return false;
+            IntPtr l = a.L;
             a.push(l);
             b.push(l);
             bool eq = LuaDLL.lua_rawequal(l, -1, -2) != 0;
@@ -588,7 +598,7 @@ return {
 
         public override int GetHashCode()
         {
-            if (state == null) return valueref;
+            if (state == null || state.L == IntPtr.Zero) return valueref;
             IntPtr l = state.L;
             push(l);
             int h = LuaDLL.lua_topointer(l, -1).GetHashCode();
@@ -615,7 +625,7 @@ return {
 
         object getField(object key)
         {
-            IntPtr l = state.L;
+            IntPtr l = L;
             int top = LuaDLL.lua_gettop(l);
             state.pushGlue(l, "get");
             push(l);
@@ -628,7 +638,7 @@ return {
 
         void setField(object key, object value)
         {
-            IntPtr l = state.L;
+            IntPtr l = L;
             int top = LuaDLL.lua_gettop(l);
             state.pushGlue(l, "set");
             push(l);
@@ -668,7 +678,7 @@ return {
         /// <summary>A Lua error is logged through Logger and thrown.</summary>
         object call(LuaTable self, bool withSelf, object[] args)
         {
-            IntPtr l = state.L;
+            IntPtr l = L;
             int top = LuaDLL.lua_gettop(l);
             int errFunc = LuaObject.pushTry(l);
             push(l);
@@ -692,7 +702,7 @@ return {
         /// </summary>
         public bool pcall(int nArgs, int errfunc)
         {
-            IntPtr l = state.L;
+            IntPtr l = L;
             push(l);
             LuaDLL.lua_insert(l, -nArgs - 1);
             return LuaDLL.lua_pcall(l, nArgs, LuaDLL.LUA_MULTRET, errfunc) == 0;
