@@ -13,6 +13,11 @@ namespace UnityEngine
         public static string externalStorageState = "mounted";
         /// <summary>The versionCode the package manager reports for this app.</summary>
         public static int versionCode = 1;
+        /// <summary>
+        /// Activity.startIntentSenderForResult(sender, requestCode, fillInIntent): the Java side that
+        /// made the sender answers it, as the screen it starts would.
+        /// </summary>
+        public static event System.Action<object, int, object> onStartIntentSenderForResult;
 
         internal static void RegisterBuiltIns()
         {
@@ -42,6 +47,9 @@ namespace UnityEngine
 
         internal class JavaActivity
         {
+            static readonly int RESULT_OK = -1;
+            static readonly int RESULT_CANCELED = 0;
+            void startIntentSenderForResult(object intent, int requestCode, object fillInIntent, int flagsMask, int flagsValues, int extraFlags) { onStartIntentSenderForResult?.Invoke(intent, requestCode, fillInIntent); }
             string getPackageName() { return Application.identifier; }
             JavaPackageManager getPackageManager() { return new JavaPackageManager(); }
         }

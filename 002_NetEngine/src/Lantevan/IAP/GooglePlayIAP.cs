@@ -154,7 +154,7 @@ namespace Lantevan.IAP
             public string productId;
             public string type;
             public string price;
-            public int price_amount_micros;
+            public long price_amount_micros;
             public string price_currency_code;
             public string title;
             public string description;

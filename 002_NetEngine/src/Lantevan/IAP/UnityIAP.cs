@@ -1,5 +1,4 @@
 using Lantevan.IAP.Appstore;
-using Lantevan.IAP.Chinese;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -157,7 +156,7 @@ namespace Lantevan.IAP
                     UnityIAPBehaviour.Get.Run(() =>
                              {
                                  ResponseSKUProducts r = null;
-                                 if (rsp.result == GooglePlayIAP.BillingResult.OK)
+                                 if (rsp.result == GooglePlayIAP.BillingResultCode.BILLING_RESPONSE_RESULT_OK)
                                  {
                                      List<SKUProduct> products = new List<SKUProduct>();
                                      foreach (var d in rsp.details)
@@ -313,7 +312,7 @@ namespace Lantevan.IAP
         {
 
             _iapConfig = config;
-            var result = new ResponseSKUProducts();
+            var result = new ResponseSKUProducts() { success = true };
             var stepCount = 0;
             var step = new System.Action<ResponseSKUProducts>((rsp) =>
               {
