@@ -365,4 +365,31 @@ public class SpineTests : EngineTest
         Assert.Equal(new Vector3(0, 2, 0), arm.transform.localPosition);
         Assert.Equal(Vector3.zero, hand.transform.localPosition);
     }
+
+    [Fact]
+    public void PerformanceTestSpawnsTheTypedNumberOfSpinesAndNamesThem()
+    {
+        var prefab = new GameObject("hero");
+        prefab.SetActive(false);
+        var host = new GameObject("perf");
+        host.SetActive(false);
+        var perf = host.AddComponent<SpinePerformanceTest>();
+        perf.prefabs = new[] { prefab };
+        perf.numberInput = new GameObject("count").AddComponent<UnityEngine.UI.InputField>();
+        perf.generateButton = new GameObject("go").AddComponent<UnityEngine.UI.Button>();
+        host.SetActive(true);
+        System.Func<int> spawned = () => System.Array.FindAll(Object.FindObjectsOfType<Transform>(), t => t.name == "hero(Clone)" && t.gameObject.activeSelf).Length;
+
+        perf.numberInput.text = "3";
+        perf.generateButton.onClick.Invoke();
+        PlayerLoop.Tick(0.02f);
+        Assert.Equal(3, spawned());
+        Assert.Contains("spine name:hero", GUILayout.texts);
+        perf.numberInput.text = "1";
+        perf.generateButton.onClick.Invoke();
+        perf.numberInput.text = "many";
+        perf.generateButton.onClick.Invoke();
+        PlayerLoop.Tick(0.02f);
+        Assert.Equal(1, spawned());
+    }
 }
