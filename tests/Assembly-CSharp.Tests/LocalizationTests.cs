@@ -79,4 +79,69 @@ public class LocalizationTests : EngineTest
         Run(0.1f);
         Assert.Equal("Hola", Localize.GetValue("chat", "hi"));
     }
+
+    LocalizeUIText MakeLabel(string key)
+    {
+        var go = new GameObject("label");
+        go.SetActive(false);
+        var label = go.AddComponent<LocalizeUIText>();
+        SetField(label, "_key", key);
+        go.SetActive(true);
+        return label;
+    }
+
+    [Fact]
+    public void LocalizeUITextShowsItsKeyAndSetsByKeyModuleFormatAndParams()
+    {
+        Write("English", "hud", "{\"hud-title\":\"Gold\",\"hud-count\":\"{0} of {1}\"}");
+        Localize.Load("hud", "English");
+        Run(0.1f);
+        var label = MakeLabel("hud-title");
+        Run(0.04f);
+        Assert.Equal("Gold", label.text);
+
+        Assert.Equal("{0} of {1}", label.Set("hud-count"));
+        label.SetParams(3, 5);
+        Assert.Equal("3 of 5", label.text);
+        Assert.Equal("Gold", label.Set("hud", "hud-title"));
+        Assert.Equal("1 of 2", label.SetFormat("hud", "hud-count", 1, 2));
+        Assert.Equal(("1 of 2", "hud-count"), (label.text, label.key));
+    }
+
+    [Fact]
+    public void LocalizeUITextMissesKeepTheTextAndABadFormatIsLoggedAndStopsTheStartReset()
+    {
+        Write("English", "bag", "{\"bag-title\":\"Bag\",\"bag-count\":\"{0} of {1}\"}");
+        Localize.Load("bag", "English");
+        Run(0.1f);
+        var label = MakeLabel("bag-count");
+        label.SetParams(7);
+        Assert.Contains(logs, l => l.type == LogType.Exception && l.message.StartsWith("System.FormatException"));
+        Assert.Contains(("bag-count", LogType.Error), logs);
+        Run(0.04f);
+        Assert.Equal("", label.text);
+
+        Assert.Equal("Bag", label.Set("bag-title"));
+        Assert.Equal("", label.Set("nothing"));
+        Assert.Equal(("Bag", "bag-title"), (label.text, label.key));
+        Assert.Contains(("value not found,key:nothing", LogType.Warning), logs);
+        Assert.Equal("", label.Set("no-module", "bag-count"));
+        Assert.Equal(("Bag", "bag-count"), (label.text, label.key));
+        Assert.Equal("", label.SetFormat("no-module", "bag-title", 1));
+        Assert.Equal("Bag", label.text);
+        Assert.Contains(("value not found for module:no-module", LogType.Warning), logs);
+        Assert.Contains(("value not found for module:no-module,key:bag-title", LogType.Warning), logs);
+    }
+
+    [Fact]
+    public void FormatLocalizeTagsReplacesClientContentTagsAndKeepsTheTextOnAFormatError()
+    {
+        Write("English", "mail", "{\"mail-reward\":\"{0} got {1}\",\"mail-hi\":\"Hi\"}");
+        Localize.Load("mail", "English");
+        Run(0.1f);
+        Assert.Equal("Mail: Ann got 3! Hi", CoreUtils.FormatLocalizeTags("Mail: <ClientContent=mail-reward P0=Ann P1=3/>! <ClientContent=mail-hi/>"));
+        string gap = "Mail: <ClientContent=mail-reward P0=Ann P2=3/>";
+        Assert.Equal(gap, CoreUtils.FormatLocalizeTags(gap));
+        Assert.Contains(logs, l => l.type == LogType.Exception && l.message.StartsWith("System.FormatException"));
+    }
 }
