@@ -87,9 +87,14 @@ public class ScreenInputTests : UITest
         var handler = Make<UIBehaviourEventHandler>("handler", Vector2.zero, new Vector2(100, 100));
         int changed = 0;
         handler.onRectTransformChanged = () => changed++;
-        handler.onCanvasGroupChanged = () => { };
+        int grouped = 0;
+        handler.onCanvasGroupChanged = () => grouped++;
         ((RectTransform)handler.transform).sizeDelta = new Vector2(50, 50);
         Assert.Equal(1, changed);
+        var parent = new GameObject("group").AddComponent<CanvasGroup>();
+        handler.transform.SetParent(parent.transform);
+        parent.alpha = 0.5f;
+        Assert.Equal(1, grouped);
         Object.Destroy(handler.gameObject);
         PlayerLoop.Tick(0.02f);
         Assert.Null(handler.onRectTransformChanged);

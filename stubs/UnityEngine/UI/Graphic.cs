@@ -29,10 +29,16 @@ namespace UnityEngine
 {
     public sealed partial class CanvasGroup : Behaviour, ICanvasRaycastFilter
     {
-        public float alpha { get; set; } = 1f;
-        public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
-        public bool ignoreParentGroups { get; set; }
+        float _alpha = 1f;
+        bool _interactable = true, _blocksRaycasts = true, _ignoreParentGroups;
+
+        public float alpha { get => _alpha; set { _alpha = value; Changed(); } }
+        public bool interactable { get => _interactable; set { _interactable = value; Changed(); } }
+        public bool blocksRaycasts { get => _blocksRaycasts; set { _blocksRaycasts = value; Changed(); } }
+        public bool ignoreParentGroups { get => _ignoreParentGroups; set { _ignoreParentGroups = value; Changed(); } }
+
+        /// <summary>Unity tells the object and its children that a group above them changed.</summary>
+        void Changed() { if (gameObject != null) Messages.SendTree(transform, "OnCanvasGroupChanged"); }
 
         public bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera) { return blocksRaycasts; }
 
