@@ -468,7 +468,6 @@ public class AssetTests : EngineTest
         Assert.Equal("default", MemoryCache.Get(key + "x", "default"));
     }
 
-#if STORAGE_MANAGER
     // StorageManager joins the build with SLua's CustomLuaClass, MainThreadRunner and the Android
     // bridge (README, files left out); drop this #if then. These tests passed against stand-ins of those.
     static void ResetStorage(string uuidPath)
@@ -543,6 +542,5 @@ public class AssetTests : EngineTest
         ResetStorage(uuidDir);
         Assert.False(StorageManager.IsNewUser());
     }
-#endif
 }
 
