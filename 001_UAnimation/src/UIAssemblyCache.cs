@@ -154,9 +154,8 @@ public class UIAssemblyCache : MonoBehaviour
                 ui = action.value as UIAssembly;
                 if (ui == null)
                 {
-                    // On failure Pulse is never called, so the coroutine waits forever and onDone
-                    // never runs.
                     Debug.LogError("Load Assembly failed:" + path);
+                    req.Cancel();
                 }
                 else
                 {
@@ -169,6 +168,11 @@ public class UIAssemblyCache : MonoBehaviour
         runtimeLoad();
 
         yield return req;
+        if (req.isCanceled)
+        {
+            onDone();
+            yield break;
+        }
 
         // Waits one more frame after loading so the new object has run Awake and Start before it
         // is renamed and attached.

@@ -6,7 +6,7 @@ using UnityEngine;
 /// out.
 /// </summary>
 [System.Serializable]
-public class UICache
+public class UICache : ISerializationCallbackReceiver
 {
     public int capacity
     {
@@ -50,6 +50,15 @@ public class UICache
                 }
             }
         };
+    }
+
+    public void OnBeforeSerialize()
+    {
+    }
+
+    public void OnAfterDeserialize()
+    {
+        capacity = _capacity;
     }
 
     public bool ContainsKey(string key)

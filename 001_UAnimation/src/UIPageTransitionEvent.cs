@@ -32,6 +32,7 @@ public class UIPageTransitionEvent : MonoBehaviour
 		if (_registered)
 			return;
 		_registered = true;
+		UIScene.onGlobalPageTransition += OnGlobalPageTransition;
 
 		// The initial call has an empty from-page, so only entries with an empty fromPage match.
 		this.OnPageTransition(string.Empty, UISceneManager.current.currentPageID);
@@ -39,6 +40,12 @@ public class UIPageTransitionEvent : MonoBehaviour
 
 	void OnDestroy()
 	{
+		UIScene.onGlobalPageTransition -= OnGlobalPageTransition;
+	}
+
+	void OnGlobalPageTransition(UIScene.PageTransitionEventArgs args)
+	{
+		this.OnPageTransition(args.fromPage, args.toPage);
 	}
 
 	void OnPageTransition(string from, string to)
