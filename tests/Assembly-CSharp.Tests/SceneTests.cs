@@ -3,9 +3,20 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using SLua;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+
+/// <summary>The scene jump wrappers, as BindCustom lists them.</summary>
+[LuaBinder(5)]
+public class LuaSceneBinder
+{
+    public static Action<IntPtr>[] GetBindList()
+    {
+        return new Action<IntPtr>[] { Lua_SceneJumpManager.reg, Lua_SceneJumpOp.reg, Lua_ToSceneMode.reg, Lua_SceneConfig.reg };
+    }
+}
 
 public class SceneTests : EngineTest
 {
@@ -290,5 +301,40 @@ public class SceneTests : EngineTest
         cache.Remove("d");
         Assert.Equal(new[] { "null", "a", "c", "d" }, _log);
         Assert.Null(cache.Get("a"));
+    }
+
+    [Fact]
+    public void LuaJumpsAndGoesBackThroughTheBoundManager()
+    {
+        Scene("A");
+        SceneManager.Register("B", () => new GameObject("B-root"));
+        SceneManager.LoadScene("A");
+        var svr = new LuaSvr();
+        svr.init(null, null);
+        var L = svr.luaState;
+        try
+        {
+            Assert.Equal(true, L.doString(@"
+                local cfg = SceneConfig()
+                cfg.onPreSceneJump = function(op) held = op; op:Wait() end
+                cfg.onSceneJumped = function(op) jumped = op.from .. '>' .. op.to end
+                SceneJumpManager.RegConfig('B', cfg)
+                SceneJumpManager.JumpTo('B', ToSceneMode.Additive)
+                return SceneJumpManager.isJumping"));
+            Run(0.5f);
+            Assert.Equal("A", SceneJumpManager.current);
+            L.doString("held:Pulse()");
+            Settle();
+            Assert.Equal("A>B", L["jumped"]);
+            Assert.Equal("A", L.doString("return SceneJumpManager.GetPreScene(0)"));
+            L.doString("SceneJumpManager.Back()");
+            Settle();
+            Assert.Equal(new[] { "A" }, Loaded());
+            Assert.Equal("A", L.doString("return SceneJumpManager.current"));
+        }
+        finally
+        {
+            L.Dispose();
+        }
     }
 }
