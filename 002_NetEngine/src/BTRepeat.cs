@@ -67,7 +67,8 @@ public class BTRepeat : BTBranch
     public override JsonData ToJsonData()
     {
         JsonData data = base.ToJsonData();
-        data["loopTime"] = (double)this.loopTime;
+        // Through decimal the float keeps its own digits: 0.1, not 0.100000001490116.
+        data["loopTime"] = (double)(decimal)this.loopTime;
         return data;
     }
 

@@ -154,7 +154,7 @@ public class BehaviourTreeRunTests : EngineTest
             Branch("BTSelector", "pick", Cond("c"), Act("x")),
             "{'type':'BTRepeat','tag':'r','children':[" +
                 Branch("BTParallelSequence", "p", Act("y"), Branch("BTForceSequnce", "f", Act("z"))) +
-                "],'loopTime':0.5}"));
+                "],'loopTime':0.1}"));
         var tree = Tree(json);
         string saved = tree.ToJsonData().ToJson();
         Assert.Equal(JsonMapper.ToObject(json).ToJson(), saved);
@@ -162,7 +162,7 @@ public class BehaviourTreeRunTests : EngineTest
         var copy = Tree(saved);
         Assert.Equal(saved, copy.ToJsonData().ToJson());
         var repeat = (BTRepeat)copy.root.GetChild(1);
-        Assert.Equal(0.5f, repeat.loopTime);
+        Assert.Equal(0.1f, repeat.loopTime);
         Assert.IsType<BTForceSequnce>(repeat.GetChild(0).GetChild(1));
         Assert.Equal("z", ((BTNode)repeat.GetChild(0).GetChild(1).GetChild(0)).tag);
         Assert.Equal(5, copy.layer);

@@ -76,11 +76,14 @@ namespace SLua
         /// <summary>
         /// Ends the type table on top of the stack: the class is reachable under its name, with
         /// con as its constructor (called as Name(...)), and its instances look up missing members
-        /// in parent's class when parent was registered before.
+        /// in parent's class when parent was registered before. A parent without a wrapper gives way
+        /// to its nearest registered base (BindCustom registers BTNode ahead of the BT nodes whose
+        /// BTAction, BTCondition and BTBranch bases have none).
         /// </summary>
         public static void createTypeMetatable(IntPtr l, LuaCSFunction con, Type self, Type parent)
         {
             var state = LuaState.get(l);
+            while (parent != null && !state.hasClass(l, classKey(parent))) parent = parent.BaseType;
             int top = LuaDLL.lua_gettop(l);
             state.pushGlue(l, "defclass");
             LuaDLL.lua_pushvalue(l, top);

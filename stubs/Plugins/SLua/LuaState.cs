@@ -286,7 +286,7 @@ namespace SLua
             LuaDLL.lua_pop(l, 1);
         }
 
-        bool hasClass(IntPtr l, string key)
+        internal bool hasClass(IntPtr l, string key)
         {
             pushGlue(l, "classes");
             LuaDLL.lua_pushstring(l, key);
