@@ -2,7 +2,6 @@ using System;
 using SLua;
 using UnityEngine.Scripting;
 using Lantevan.IAP;
-using Appstore = Lantevan.IAP.Appstore;
 
 [Preserve]
 public class Lua_Lantevan_IAP_IAPConfigItem : LuaObject

@@ -1,6 +1,3 @@
-#if LUA_BRIDGE
-// FirebaseHelper, SocialUtil and MellenexNotiHelper are [CustomLuaClass] classes: these tests join
-// the build with them once the Lua bridge is in (then drop this #if).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -104,4 +101,3 @@ public class SocialTests : EngineTest
         Assert.Empty(LocalNotification.scheduled);
     }
 }
-#endif
