@@ -999,7 +999,8 @@ public class UIParticleSystem : MaskableGraphic
             }
 
             //如果不是重复的就返回
-            if (_cycles > 0 && _currentCycle < _cycles)
+            // A limited burst fires only in the first _cycles loop rounds; 0 cycles repeats forever.
+            if (_cycles > 0 && round >= _cycles)
             {
                 return 0;
             }
@@ -1596,15 +1597,18 @@ public class UIParticleSystem : MaskableGraphic
         _time += deltaTime;
     }
 
-    public void Update()
+    protected override void OnEnable()
     {
-        // This runs every frame, so after Stop a playOnAwake system in play mode is started again
-        // on the next Update.
-        if (isStopped && Application.isPlaying && _initial.playOnAwake)
+        base.OnEnable();
+        // Starts when the object wakes or is enabled again, so Stop lasts until Play.
+        if (Application.isPlaying && _initial.playOnAwake)
         {
             Play();
         }
+    }
 
+    public void Update()
+    {
         if (_isPlaying)
         {
             Warm();

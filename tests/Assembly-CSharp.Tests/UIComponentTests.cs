@@ -348,4 +348,151 @@ public class UIComponentTests : EngineTest
         list.FocusImmediately(2);
         Assert.Equal(-100f, content.anchoredPosition.x, 1);
     }
+
+    // ---- particles --------------------------------------------------------------------------
+
+    static object Get(object target, string field)
+    {
+        for (var t = target.GetType(); t != null; t = t.BaseType)
+        {
+            var f = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
+            if (f != null) return f.GetValue(target);
+        }
+        throw new MissingFieldException(target.GetType().Name, field);
+    }
+
+    /// <summary>Sets "module.field.subfield" = value on the particle system, enabling the module.</summary>
+    static void Set(UIParticleSystem ps, string path, object value)
+    {
+        var parts = path.Split('.');
+        object target = Get(ps, parts[0]);
+        if (target is UIParticleSystem.UIParticleSystemModule m) m.enabled = true;
+        for (int i = 1; i < parts.Length - 1; i++) target = Get(target, parts[i]);
+        SetField(target, parts[parts.Length - 1], value);
+    }
+
+    /// <summary>A system with its emitter on; the settings are made before it wakes, as a scene's are.</summary>
+    static UIParticleSystem Particles(params (string path, object value)[] settings)
+    {
+        var go = Node("fx", Canvas().transform, new Vector2(100, 100));
+        go.SetActive(false);
+        var ps = go.AddComponent<UIParticleSystem>();
+        ((UIParticleSystem.UIParticleSystemModule)Get(ps, "_emitter")).enabled = true;
+        foreach (var (path, value) in settings) Set(ps, path, value);
+        go.SetActive(true);
+        return ps;
+    }
+
+    static UIParticleSystem.MinMaxCurve Constant(float v) { return new UIParticleSystem.MinMaxCurve(v); }
+
+    static Rect MeshBounds(UIParticleSystem ps, int first = 0, int count = int.MaxValue)
+    {
+        var xs = ps.canvasRenderer.vertices.Skip(first).Take(count).Select(v => v.position.x).ToArray();
+        var ys = ps.canvasRenderer.vertices.Skip(first).Take(count).Select(v => v.position.y).ToArray();
+        return Rect.MinMaxRect(xs.Min(), ys.Min(), xs.Max(), ys.Max());
+    }
+
+    [Fact]
+    public void ParticleSystemEmitsFromItsShapeAndPlaysPausesAndClears()
+    {
+        var ps = Particles(("_initial._startSpeed", Constant(0)), ("_shape._radius", 20f));
+        Run(1.01f);
+        // 10 a second, a particle once more than one is due
+        Assert.InRange(ps.particleCount, 9, 10);
+        int n = ps.particleCount;
+        Assert.Equal(4 * n, ps.canvasRenderer.vertices.Count);
+        Assert.Equal(6 * n, ps.canvasRenderer.indices.Count);
+        for (int i = 0; i < n; i++)
+        {
+            var quad = MeshBounds(ps, 4 * i, 4);
+            Assert.Equal(5f, quad.width, 3);
+            Assert.InRange(quad.center.magnitude, 0f, 20.01f);
+        }
+
+        ps.Pause();
+        float time = ps.time;
+        Run(0.5f);
+        Assert.Equal(n, ps.particleCount);
+        Assert.Equal(time, ps.time);
+        ps.Play();
+        Run(0.5f);
+        Assert.True(ps.time > time + 0.4f);
+        Assert.True(ps.particleCount > n);
+
+        ps.Clear();
+        PlayerLoop.Tick(0.02f);
+        Assert.Equal(0, ps.particleCount);
+        Assert.Empty(ps.canvasRenderer.vertices);
+    }
+
+    [Fact]
+    public void ParticleSystemStopLastsAndANonLoopingEffectEnds()
+    {
+        var ps = Particles(("_initial._looping", false), ("_initial._duration", 1f), ("_initial._startLiftTime", Constant(0.5f)));
+        Run(0.5f);
+        Assert.True(ps.isPlaying);
+        // emits for one second, stops once its last particle is gone, and stays stopped
+        Run(2f);
+        Assert.True(ps.isStopped);
+        Assert.Equal(0, ps.particleCount);
+
+        var looping = Particles();
+        Run(0.5f);
+        looping.Stop();
+        Run(1f);
+        Assert.True(looping.isStopped);
+        Assert.False(looping.isPlaying);
+    }
+
+    [Fact]
+    public void ParticleSystemBurstsFireInTheirCyclesOnly()
+    {
+        var ps = Particles(("_emitter._rateOverTime", 0), ("_initial._duration", 2f), ("_initial._startLiftTime", Constant(0.5f)));
+        var burst = new UIParticleSystem.BurstUnit();
+        ((List<UIParticleSystem.BurstUnit>)Get(Get(ps, "_emitter"), "_bursts")).Add(burst);
+        PlayerLoop.Tick(0.02f);
+        // the default burst: 30 at once (one is carried, as only a count above one emits), again
+        // after its interval of one second, in the first loop only
+        Assert.Equal(29, ps.particleCount);
+        Run(0.6f);
+        Assert.Equal(0, ps.particleCount);
+        Run(0.5f);
+        Assert.Equal(30, ps.particleCount);
+        Run(1f);
+        Assert.Equal(0, ps.particleCount);
+        Run(1f);
+        Assert.Equal(0, ps.particleCount);
+    }
+
+    [Fact]
+    public void ParticleSystemAppliesItsOverLifetimeModulesToTheMesh()
+    {
+        var size = new UIParticleSystem.MinMaxVector2Curve();
+        SetField(size, "_separateAxes", true);
+        SetField(size, "_valueX", Constant(0.5f));
+        SetField(size, "_valueY", Constant(2f));
+        var gradient = new Gradient();
+        gradient.SetKeys(new[] { new GradientColorKey(Color.red, 0) }, new[] { new GradientAlphaKey(1, 0) });
+        var spin = new UIParticleSystem.MinMaxVector3Curve(90);
+        var burst = new UIParticleSystem.BurstUnit();
+        SetField(burst, "_min", 2);
+        SetField(burst, "_max", 2);
+        var ps = Particles(("_emitter._rateOverTime", 0), ("_emitter._bursts", new List<UIParticleSystem.BurstUnit> { burst }),
+            ("_initial._startSpeed", Constant(0)), ("_initial._startSize", new UIParticleSystem.MinMaxVector2Curve(10)),
+            ("_sizeOverLifeTime._size", size), ("_colorOverLifeTime._minMaxGradient._maxGradient", gradient), ("_rotationOverLifeTime._angularVelocity", spin));
+        PlayerLoop.Tick(0.02f);
+        // 10 x 10 scaled to 5 x 20, then turned a quarter about z
+        Assert.Equal(1, ps.particleCount);
+        var quad = MeshBounds(ps);
+        Assert.Equal(20f, quad.width, 3);
+        Assert.Equal(5f, quad.height, 3);
+        Assert.All(ps.canvasRenderer.vertices, v => Assert.Equal(new Color32(255, 0, 0, 255), v.color));
+
+        var sprite = new Sprite();
+        typeof(Sprite).GetProperty("rect").SetValue(sprite, new Rect(0, 0, 400, 200));
+        ((UIParticleSystem.RenderModule)Get(ps, "_renderer")).sprite = sprite;
+        PlayerLoop.Tick(0.02f);
+        // the sprite's quad of 4 x 2 units scaled by the size, now turned half a turn
+        Assert.Equal(new Vector2(20, 40), MeshBounds(ps).size);
+    }
 }
