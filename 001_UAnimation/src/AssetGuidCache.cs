@@ -58,7 +58,7 @@ public class AssetGuidCache : ScriptableObject, ISerializationCallbackReceiver
         }
 
         Debug.LogError("Can not get path from guid = " + guid);
-        return path;
+        return string.Empty;
     }
 
     /// <summary>

@@ -495,4 +495,318 @@ public class UIComponentTests : EngineTest
         // the sprite's quad of 4 x 2 units scaled by the size, now turned half a turn
         Assert.Equal(new Vector2(20, 40), MeshBounds(ps).size);
     }
+
+    // ---- effects and materials --------------------------------------------------------------
+
+    [Fact]
+    public void UIEffectSwitchesGreyAndGlowItselfOrThroughItsGroup()
+    {
+        var group = Node("group", Canvas().transform, Vector2.zero).AddComponent<UIEffectGroup>();
+        group.enabled = false;
+        var image = Panel("image", group.transform).GetComponent<Image>();
+        var effect = image.gameObject.AddComponent<UIEffect>();
+        var other = Panel("other", group.transform).AddComponent<UIEffect>();
+        PlayerLoop.Tick(0.02f);
+        Assert.Same(Graphic.defaultGraphicMaterial, image.canvasRenderer.GetMaterial());
+
+        effect.enableGrey = true;
+        effect.enableGlow = true;
+        effect.glow = 3;
+        PlayerLoop.Tick(0.02f);
+        var material = image.canvasRenderer.GetMaterial();
+        Assert.Equal("UI/Default-Advanced", material.shader.name);
+        Assert.Equal(new[] { "UI_GLOW", "UI_GREY" }, material.shaderKeywords.OrderBy(k => k));
+        Assert.All(image.canvasRenderer.vertices, v => Assert.Equal(new Vector2(3, 3), v.uv1));
+
+        // an enabled group overrides the flags of every effect under it
+        group.enableGrey = true;
+        group.enabled = true;
+        PlayerLoop.Tick(0.02f);
+        Assert.Equal(new[] { "UI_GREY" }, image.canvasRenderer.GetMaterial().shaderKeywords);
+        Assert.Same(image.canvasRenderer.GetMaterial(), other.GetComponent<Image>().canvasRenderer.GetMaterial());
+        group.enabled = false;
+        effect.enabled = false;
+        PlayerLoop.Tick(0.02f);
+        Assert.Same(Graphic.defaultGraphicMaterial, image.canvasRenderer.GetMaterial());
+    }
+
+    [Fact]
+    public void AntiMaskedDrawsOnlyOutsideTheMaskStencil()
+    {
+        var image = Panel("hole", Canvas().transform).GetComponent<Image>();
+        var masked = new Material(Shader.Find("UI/Default"));
+        masked.SetFloat("_Stencil", 1);
+        image.material = masked;
+        image.gameObject.AddComponent<AntiMasked>();
+        PlayerLoop.Tick(0.02f);
+        var material = image.canvasRenderer.GetMaterial();
+        Assert.NotSame(masked, material);
+        Assert.Equal(1f, material.GetFloat("_Stencil"));
+        Assert.Equal((float)UnityEngine.Rendering.CompareFunction.NotEqual, material.GetFloat("_StencilComp"));
+        Assert.Equal((float)UnityEngine.Rendering.StencilOp.Keep, material.GetFloat("_StencilOp"));
+
+        // no mask above: nothing to stay out of
+        image.material = null;
+        PlayerLoop.Tick(0.02f);
+        Assert.Same(Graphic.defaultGraphicMaterial, image.canvasRenderer.GetMaterial());
+    }
+
+    [Fact]
+    public void SwitchToCanvasRendererHandsEveryMeshRendererToTheCanvas()
+    {
+        LayerMask.SetLayerName(8, "IgnoreRender");
+        var root = Node("model", Canvas().transform, Vector2.zero);
+        var mesh = new Mesh();
+        var material = new Material(Shader.Find("Unlit"));
+        var tinted = new Material(material);
+        var parts = new[] { new GameObject("a"), new GameObject("b") };
+        foreach (var part in parts)
+        {
+            part.transform.SetParent(root.transform);
+            part.AddComponent<MeshFilter>().sharedMesh = mesh;
+            part.AddComponent<MeshRenderer>().sharedMaterials = new[] { material, material };
+        }
+        parts[1].SetActive(false);
+        SwitchToCanvasRenderer.Make(root);
+        SwitchToCanvasRenderer.Make(root);
+        Assert.All(parts, p => Assert.Single(p.GetComponents<SwitchToCanvasRenderer>()));
+        parts[0].GetComponent<SwitchToCanvasRenderer>().RegisterMaterialModifier(m => tinted);
+        PlayerLoop.Tick(0.02f);
+        var cr = parts[0].GetComponent<CanvasRenderer>();
+        Assert.Same(mesh, cr.mesh);
+        Assert.Equal(2, cr.materialCount);
+        Assert.Same(tinted, cr.GetMaterial(1));
+        Assert.Equal(8, parts[0].layer);
+
+        UnityEngine.Object.Destroy(parts[0].GetComponent<SwitchToCanvasRenderer>());
+        Run(0.04f);
+        Assert.Equal(0, parts[0].layer);
+        Assert.Null(parts[0].GetComponent<CanvasRenderer>());
+    }
+
+    // ---- palette and text printer -----------------------------------------------------------
+
+    [Fact]
+    public void PaletteColoursGraphicsByName()
+    {
+        Assert.Throws<Exception>(() => Palette.Pick("sky"));
+        Write("Resources/Palette.asset", "{\"_keys\":[\"sky\",\"grass\"],\"_colors\":[{\"r\":0,\"g\":0.5,\"b\":1,\"a\":1},{\"r\":0,\"g\":1,\"b\":0,\"a\":1}]}");
+        Assert.NotNull(Resources.Load<Palette>("Palette"));
+        Assert.Equal(new Color(0, 0.5f, 1, 1), Palette.Pick("sky"));
+        Assert.Equal("00FF00", Palette.PickHex("grass"));
+        Assert.Equal(new[] { "sky", "grass" }, Palette.colorKeys);
+        Assert.Throws<Exception>(() => Palette.Pick("sea"));
+
+        var go = Panel("swatch", Canvas().transform);
+        go.SetActive(false);
+        var picker = go.AddComponent<PaletteColorPicker>();
+        SetField(picker, "_colorName", "grass");
+        go.SetActive(true);
+        PlayerLoop.Tick(0.02f);
+        Assert.Equal(Color.green, go.GetComponent<Image>().color);
+        Assert.Throws<Exception>(() => picker.colorName = "sea");
+        Assert.Equal(Color.green, go.GetComponent<Image>().color);
+    }
+
+    void Write(string path, string text)
+    {
+        var f = System.IO.Path.Combine(root, path);
+        System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(f));
+        System.IO.File.WriteAllText(f, text);
+    }
+
+    [Fact]
+    public void TextPrinterRevealsTextCharByCharAndEndsOnce()
+    {
+        var text = Node("line", Canvas().transform, new Vector2(300, 50)).AddComponent<Text>();
+        var printer = text.gameObject.AddComponent<TextPrinter>();
+        printer.charPerSeconds = 5;
+        printer.onPrintEnd.AddListener(() => _log.Add("end " + text.text));
+        printer.StartPrint("ab c");
+        Assert.Equal("a", text.text);
+        printer.StartPrint("other");
+        Run(0.3f);
+        Assert.Equal("ab", text.text);
+        // the space comes with the next character
+        Run(0.2f);
+        Assert.Equal("ab c", text.text);
+        Assert.True(printer.isPrinting);
+        Run(0.25f);
+        Assert.False(printer.isPrinting);
+        Assert.Equal(new[] { "end ab c" }, _log);
+
+        printer.StartPrint("hello");
+        Run(0.3f);
+        printer.StopPrint();
+        Run(0.5f);
+        printer.StopPrint();
+        Assert.Equal(new[] { "end ab c", "end hello" }, _log);
+        Assert.Equal("hello", text.text);
+    }
+
+    // ---- layout and scaling helpers ---------------------------------------------------------
+
+    [Fact]
+    public void ScalingHelpersFitTheScreenAndTheCanvas()
+    {
+        Screen.width = 2400;
+        try { FitScreen(); }
+        finally { Screen.width = 1920; }
+    }
+
+    void FitScreen()
+    {
+        var canvas = Canvas();
+        var scaler = canvas.AddComponent<CanvasScaler>();
+        scaler.referenceResolution = new Vector2(1920, 1080);
+        canvas.AddComponent<CanvasScalerMatchController>();
+        // wider than the reference: match the height
+        Assert.Equal(1f, scaler.matchWidthOrHeight);
+        Assert.Equal(1.25f, Node("w", canvas.transform, Vector2.zero).AddComponent<UIWidthFit>().transform.localScale.x, 4);
+        var bgFit = Node("b", null, Vector2.zero);
+        bgFit.SetActive(false);
+        bgFit.AddComponent<UIBGFit>().maxScale = 1.2f;
+        bgFit.SetActive(true);
+        Assert.Equal(1.2f, bgFit.transform.localScale.x, 4);
+
+        // the canvas is 1920 x 864 (height matched); a wide background fits its height, a square one its width
+        var wide = Node("wide", canvas.transform, new Vector2(4000, 1000)).AddComponent<BackgroundScaler>();
+        var square = Node("square", canvas.transform, new Vector2(1000, 1000)).AddComponent<BackgroundScaler>();
+        var mesh = Node("mesh", canvas.transform, new Vector2(2880, 1620)).AddComponent<CanvasMeshScaleController>();
+        PlayerLoop.Tick(0.02f);
+        Assert.Equal(1.08f, wide.transform.localScale.x, 3);
+        Assert.Equal(2.4f, square.transform.localScale.x, 3);
+        Assert.Equal(new Vector2(1.5f, 1.5f), (Vector2)mesh.transform.localScale);
+        Rt(mesh.gameObject).sizeDelta = new Vector2(960, 540);
+        PlayerLoop.Tick(0.02f);
+        Assert.Equal(new Vector2(0.5f, 0.5f), (Vector2)mesh.transform.localScale);
+    }
+
+    [Fact]
+    public void LayoutHelpersPlaceAndInsetRects()
+    {
+        var canvas = Canvas();
+        var title = Node("title", canvas.transform, new Vector2(200, 40));
+        var subtitle = Node("subtitle", canvas.transform, new Vector2(100, 20));
+        var connect = title.AddComponent<UIConnectHelper>();
+        connect.connectType = UIConnectHelper.ConnectType.Bottom;
+        connect.brother = Rt(subtitle);
+        connect.spacing = -5;
+        PlayerLoop.Tick(0.02f);
+        Assert.Equal(new Vector2(0, -35), Rt(subtitle).anchoredPosition);
+        // it follows when this rect grows
+        Rt(title).sizeDelta = new Vector2(200, 80);
+        Assert.Equal(new Vector2(0, -55), Rt(subtitle).anchoredPosition);
+
+        var panel = Node("panel", null, Vector2.zero);
+        panel.SetActive(false);
+        var adjust = panel.AddComponent<FullScreenUIAdjust>();
+        SetField(adjust, "_overrideSetting", ScriptableObject.CreateInstance<FullScreenUISetting>());
+        panel.SetActive(true);
+        // margins come from the setting, and are not applied: no screen counts as full screen
+        Assert.Equal(new Vector3(104, 104, 76), new Vector3(adjust.leftMargin, adjust.rightMargin, adjust.bottomMargin));
+        Assert.Equal(Vector2.zero, Rt(panel).offsetMin);
+    }
+
+    // ---- lookups and status -----------------------------------------------------------------
+
+    [Fact]
+    public void UIIdentifierAndUICollectionsFindNodes()
+    {
+        var prefab = Node("prefab", null, Vector2.zero);
+        prefab.SetActive(false);
+        var icon = Panel("icon", prefab.transform);
+        var id = prefab.AddComponent<UIIdentifier>();
+        SetField(id, "_identifier", "shop.buy");
+        SetField(id, "_pNames", new List<string> { "price" });
+        SetField(id, "_pValues", new List<string> { "30" });
+        id.OnAfterDeserialize();
+        var collections = prefab.AddComponent<UICollections>();
+        var reference = new UICollections.UIReference();
+        SetField(reference, "_key", "icon");
+        SetField(reference, "_target", icon);
+        SetField(collections, "_references", new List<UICollections.UIReference> { reference });
+
+        Assert.Null(UIIdentifier.FindUI("shop.buy"));
+        var a = UnityEngine.Object.Instantiate(prefab);
+        var b = UnityEngine.Object.Instantiate(prefab);
+        a.SetActive(true);
+        b.SetActive(true);
+        b.SetActive(false);
+        Assert.Equal(2, UIIdentifier.FindUIs("shop.buy").Length);
+        Assert.Same(a.GetComponent<UIIdentifier>(), UIIdentifier.FindUI("shop.buy"));
+        Assert.Equal("30", UIIdentifier.FindUI("shop.buy").Get("price"));
+        Assert.Null(UIIdentifier.FindUI("shop.buy").Get("stock"));
+        UnityEngine.Object.Destroy(a);
+        PlayerLoop.Tick(0.02f);
+        Assert.Null(UIIdentifier.FindUIActive("shop.buy"));
+        b.SetActive(true);
+        Assert.Same(b.GetComponent<UIIdentifier>(), UIIdentifier.FindUIActive("shop.buy"));
+
+        // references inside the prefab point at the copy's own objects
+        var found = b.GetComponent<UICollections>();
+        Assert.Same(b.transform.Find("icon").gameObject, found.Get("icon"));
+        Assert.Same(b.transform.Find("icon").GetComponent<Image>(), found.GetComponent("icon", typeof(Image)));
+        Assert.Null(found.Get("price"));
+        UnityEngine.Object.DestroyImmediate(found.Get("icon"));
+        Assert.Null(found.GetComponent("icon", typeof(Image)));
+    }
+
+    [Fact]
+    public void UIStatusControlLeavesTheOldStatusAndEntersTheNew()
+    {
+        var control = new GameObject("door").AddComponent<UIStatusControl>();
+        var statuses = new List<UIStatusControl.Status>();
+        foreach (var name in new[] { "closed", "open" })
+        {
+            var status = new UIStatusControl.Status();
+            SetField(status, "_name", name);
+            foreach (UIStatusControl.StatusEventType type in Enum.GetValues(typeof(UIStatusControl.StatusEventType)))
+            {
+                var entry = status.EnsureEntry(type);
+                entry.evt = new UnityEvent();
+                entry.evt.AddListener(() => _log.Add(type + " " + name + " (" + control.status + ")"));
+            }
+            statuses.Add(status);
+        }
+        SetField(control, "_statusList", statuses);
+        control.OnAfterDeserialize();
+
+        control.status = "closed";
+        control.status = "open";
+        control.status = "open";
+        Assert.Throws<Exception>(() => control.status = "ajar");
+        Assert.Equal(new[] { "Enter closed (closed)", "Leave closed (open)", "Enter open (open)" }, _log);
+        Assert.Equal(new[] { "closed", "open" }, control.GetAllStatusNames());
+    }
+
+    [Fact]
+    public void ObjectLightRefResolvesItsGuidThroughTheEnabledCaches()
+    {
+        Write("Resources/guidCache.asset", "{\"_caches\":[{\"guid\":\"5f1e\",\"path\":\"Assets/Sound/click.wav\"}]}");
+        var go = new GameObject("sound");
+        go.SetActive(false);
+        var sound = go.AddComponent<CynoVik.Sound>();
+        var reference = (ObjectLightRef)Get(sound, "_sound");
+        SetField(reference, "_guid", "5f1e");
+        Assert.Equal("", sound.assetPath);
+        Assert.False(AssetGuidCache.Contains("5f1e"));
+
+        Resources.Load<AssetGuidCache>(AssetGuidCache.BuiltinName);
+        Assert.Equal("Assets/Sound/click.wav", sound.assetPath);
+        Assert.Equal("click", reference.fileNameWithoutExtension);
+        Assert.False(reference.isSceneObject);
+        SetField(reference, "_sceneObject", go);
+        Assert.True(reference.isSceneObject);
+
+        // a cache saved from the editor's pairs and loaded again
+        var cache = ScriptableObject.CreateInstance<AssetGuidCache>();
+        cache.Add("77aa", "Assets/UI/shop.prefab");
+        Assert.Throws<ArgumentException>(() => cache.Add("77aa", "elsewhere"));
+        var copy = UnityEngine.Object.Instantiate(cache);
+        Assert.False(AssetGuidCache.Contains("77aa"));
+        System.IO.File.WriteAllText(System.IO.Path.Combine(root, "Resources/shop.asset"), JsonUtility.ToJson(copy));
+        Resources.Load<AssetGuidCache>("shop");
+        Assert.Equal("Assets/UI/shop.prefab", AssetGuidCache.GuidToPath("77aa"));
+    }
 }

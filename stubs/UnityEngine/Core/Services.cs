@@ -182,10 +182,13 @@ namespace UnityEngine
             var t = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(className)).FirstOrDefault(x => x != null);
             return t == null ? null : CreateInstance(t);
         }
-        public static ScriptableObject CreateInstance(Type type)
+        public static ScriptableObject CreateInstance(Type type) { return CreateInstance(type, null); }
+        /// <summary>A loaded asset: its fields are read from <paramref name="json"/> before Awake and OnEnable, as Unity loads one.</summary>
+        internal static ScriptableObject CreateInstance(Type type, string json)
         {
             var so = (ScriptableObject)Activator.CreateInstance(type, true);
             FillSerialized(so);
+            if (json != null) JsonUtility.FromJsonOverwrite(json, so);
             Messages.SendPlain(so, "Awake");
             Messages.SendPlain(so, "OnEnable");
             return so;
@@ -260,9 +263,7 @@ namespace UnityEngine
             {
                 string f = Path.Combine(folder, path + ".asset");
                 if (!File.Exists(f) || !typeof(ScriptableObject).IsAssignableFrom(type) || type.IsAbstract) return null;
-                var so = ScriptableObject.CreateInstance(type);
-                JsonUtility.FromJsonOverwrite(File.ReadAllText(f), so);
-                return so;
+                return ScriptableObject.CreateInstance(type, File.ReadAllText(f));
             },
         };
 
