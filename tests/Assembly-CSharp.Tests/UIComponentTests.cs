@@ -9,6 +9,10 @@ using Xunit;
 using Flex = FastTableView.FlexDirection;
 using Align = FastTableView.AlignDirection;
 
+/// <summary>
+/// The UI components of 001 under a canvas, driven by ticking the player loop; pointer input comes
+/// through the event system from a test BaseInput.
+/// </summary>
 public class UIComponentTests : EngineTest
 {
     readonly List<string> _log = new List<string>();
@@ -47,6 +51,7 @@ public class UIComponentTests : EngineTest
         bool start = align == Align.Normal;
         content.pivot = flex == Flex.TopToBottom ? new Vector2(start ? 0 : 1, 1) : flex == Flex.BottomToTop ? new Vector2(start ? 0 : 1, 0)
             : new Vector2(flex == Flex.LeftToRight ? 0 : 1, start ? 0 : 1);
+        // set last, as a scene stores it (the stand-in keeps the local position when anchors change)
         content.anchoredPosition = Vector2.zero;
         scroll.content = content;
         scroll.horizontal = across;
