@@ -42,6 +42,7 @@ namespace UnityEngine.UI
         public RectTransform viewport { get => m_Viewport; set => m_Viewport = value; }
         public ScrollRectEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
         public Vector2 velocity { get => m_Velocity; set => m_Velocity = value; }
+        public virtual void StopMovement() { m_Velocity = Vector2.zero; }
 
         public Scrollbar horizontalScrollbar
         {
