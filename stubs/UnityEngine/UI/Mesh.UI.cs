@@ -3,7 +3,7 @@ namespace UnityEngine
 {
     public sealed partial class Mesh
     {
-        /// <summary>The UI part of the stand-in keeps no data on meshes, so there is nothing to clear.</summary>
-        public void Clear(bool keepVertexLayout) { }
+        /// <summary>Empties the mesh's data (Mesh.Map.cs keeps it); the vertex layout is not kept apart.</summary>
+        public void Clear(bool keepVertexLayout) { Clear(); }
     }
 }
