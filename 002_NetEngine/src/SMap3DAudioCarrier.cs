@@ -11,9 +11,9 @@ public class SMap3DAudioCarrier : MonoBehaviour {
 
 		var audioSource = GetComponent<AudioSource>();
 		if (audioSource != null) {
-			var clip = AudioLoader.Load(name);
+			var clip = AudioLoader.Load(audioName);
 			if (clip == null) {
-				Debug.LogError("Audio source not found:" + name);
+				Debug.LogError("Audio source not found:" + audioName);
 				return;
 			}
 			audioSource.clip = clip;

@@ -59,9 +59,9 @@ namespace Pathfinding
         }
 
         /// <summary>
-        /// Puts <paramref name="position"/> and the corners after the segment nearest to it into
-        /// <paramref name="buffer"/>, at most <paramref name="numCorners"/> points in all, and
-        /// returns the nearest point on the path.
+        /// Puts the corners still ahead of <paramref name="position"/> (those after the segment
+        /// nearest to it, the end included) into <paramref name="buffer"/>, at most
+        /// <paramref name="numCorners"/>, and returns the nearest point on the path.
         /// </summary>
         public Vector3 Update(Vector3 position, List<Vector3> buffer, int numCorners, out bool lastCorner, out bool requiresRepath)
         {
@@ -84,8 +84,7 @@ namespace Pathfinding
                     segment = i;
                 }
             }
-            buffer.Add(position);
-            for (int i = segment + 1; i < _points.Count && buffer.Count < numCorners; i++)
+            for (int i = segment + 1, n = 0; i < _points.Count && n < numCorners; i++, n++)
             {
                 buffer.Add(_points[i]);
                 lastCorner = i == _points.Count - 1;

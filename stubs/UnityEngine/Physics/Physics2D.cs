@@ -3,7 +3,8 @@
 // LateUpdate, every pair of enabled colliders on active objects where one is a trigger and one has
 // a Rigidbody2D (on its object or a parent) is tested: a pair that starts to overlap gets
 // OnTriggerEnter2D, one that stops (or loses a collider) gets OnTriggerExit2D, each side told of the
-// other. Nothing moves.
+// other. A collider joins these tests the frame after it was added, as at Unity's next physics step.
+// Nothing moves.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -12,6 +13,8 @@ namespace UnityEngine
     public partial class Collider2D : Behaviour
     {
         static Collider2D() { PlayerLoop.onLateFrame += Physics2D.Simulate; PlayerLoop.onReset += Physics2D.ResetContacts; }
+
+        internal readonly int _addedFrame = Time.frameCount;
 
         public bool isTrigger { get; set; }
         public Vector2 offset { get; set; }
@@ -107,6 +110,8 @@ namespace UnityEngine
             return Object.FindAll(typeof(Collider2D)).Cast<Collider2D>().Where(c => c.simulated).ToArray();
         }
 
+        internal static bool Stepped(Collider2D c) { return c._addedFrame < Time.frameCount; }
+
         /// <summary>The first collider (in the order they were made) on the given layers that holds the point, or null.</summary>
         public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers)
         {
@@ -115,7 +120,7 @@ namespace UnityEngine
 
         internal static void Simulate()
         {
-            var colliders = Colliders();
+            var colliders = Colliders().Where(Stepped).ToArray();
             var now = new List<(Collider2D a, Collider2D b)>();
             for (int i = 0; i < colliders.Length; i++)
                 for (int j = i + 1; j < colliders.Length; j++)
