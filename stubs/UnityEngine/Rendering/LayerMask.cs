@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.LayerMask's layer names: Unity's built-in ones, plus those a host or test
-// gives with SetLayerName, as the project's tag manager would.
+// Stand-in for UnityEngine.LayerMask: the project's layer names (Unity's built-in ones, plus those a
+// host or test gives with SetLayerName, as the project's tag manager would) and layer masks.
 namespace UnityEngine
 {
     public partial struct LayerMask
@@ -14,6 +14,13 @@ namespace UnityEngine
             s_Names[4] = "Water";
             s_Names[5] = "UI";
         }
+
+        int m_Mask;
+
+        public int value { get => m_Mask; set => m_Mask = value; }
+
+        public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
+        public static implicit operator LayerMask(int intVal) { return new LayerMask { m_Mask = intVal }; }
 
         /// <summary>Names a user layer (the stand-in's side of the tag manager's layer list).</summary>
         public static void SetLayerName(int layer, string layerName) { s_Names[layer] = layerName; }
