@@ -231,7 +231,7 @@ public class GameBoot : MonoBehaviour
 
     private void OnObbStateUpdate(GooglePlayObbDownloadManager.STATE state)
     {
-        if (state == GooglePlayObbDownloadManager.STATE.STATE_COMPLETED)
+        if (state == GooglePlayObbDownloadManager.STATE.COMPLETED)
         {
             // Completion can be reported more than once; the flag makes Lua loading start only
             // once.

@@ -28,7 +28,7 @@ public class ObbDownloadManager : MonoBehaviour
         if (GooglePlayObbDownloadManager.IsMainObbExist())
         {
             Debug.Log("obb file already existed. Do not need download");
-            OnDownloadStateChanged(GooglePlayObbDownloadManager.STATE.STATE_COMPLETED);
+            OnDownloadStateChanged(GooglePlayObbDownloadManager.STATE.COMPLETED);
             _stateText.text = string.Empty;
         }
         else
@@ -42,7 +42,7 @@ public class ObbDownloadManager : MonoBehaviour
             Debug.Log("startDownloadServiceIfRequired : " + result);
             if (result == GooglePlayObbDownloadManager.StartResult.NO_DOWNLOAD_REQUIRED)
             {
-                OnDownloadStateChanged(GooglePlayObbDownloadManager.STATE.STATE_COMPLETED);
+                OnDownloadStateChanged(GooglePlayObbDownloadManager.STATE.COMPLETED);
             }
             else
             {
@@ -64,7 +64,7 @@ public class ObbDownloadManager : MonoBehaviour
             onStateUpdate(state);
         }
 
-        if (state == GooglePlayObbDownloadManager.STATE.STATE_COMPLETED)
+        if (state == GooglePlayObbDownloadManager.STATE.COMPLETED)
         {
             _progress.size = 1.0f;
             // Turning off stops Update from animating the bar after completion.

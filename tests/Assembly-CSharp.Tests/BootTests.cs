@@ -1,0 +1,407 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using Com.Unity3d.Plugin.Downloader;
+using LitJson;
+using SLua;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+/// <summary>The program's start: LuaManager and its plugins, LuaScript, LogCollector, the OBB step and the boot.</summary>
+public class BootTests : EngineTest
+{
+    const BindingFlags Static = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+
+    public BootTests()
+    {
+        UnityObbDownloader.Register();
+        // The project keeps its registries and caches in statics; a new play session starts with them empty.
+        foreach (var (type, field) in new[] { (typeof(AssetBundleLoader), "_assetsNameToBundleName"), (typeof(AssetBundleLoader), "_enabledLoaders"),
+                                              (typeof(AssetBundleGroup), "_dict"), (typeof(GameRes), "_resGroupMap") })
+            ((IDictionary)type.GetField(field, Static).GetValue(null)).Clear();
+        foreach (var (type, field) in new[] { (typeof(LuaReferenceCache), "_dict"), (typeof(GameBuildSetting), "_instance"),
+                                              (typeof(GooglePlayObbDownloadManager), "m_ExpansionFilePath"), (typeof(GooglePlayObbDownloadManager), "m_ObbPackage"),
+                                              (typeof(GooglePlayObbDownloadManager), "downloadStateChanged"), (typeof(GooglePlayObbDownloadManager), "downloadProgressUpdate") })
+            type.GetField(field, Static).SetValue(null, null);
+        typeof(GooglePlayObbDownloadManager).GetField("m_ObbVersion", Static).SetValue(null, 0);
+        GooglePlayObbDownloadManager.testDownloadURL = null;
+    }
+
+    static string SA(string file) { return Application.streamingAssetsPath + "/" + file; }
+
+    /// <summary>
+    /// Builds the LuaPlugins bundles from (bundle, asset path, text) entries and the manifest over
+    /// them, saved to StreamingAssets when <paramref name="save"/>.
+    /// </summary>
+    static Dictionary<string, AssetBundleBuilder> Plugins(bool save, params (string bundle, string path, string text)[] assets)
+    {
+        var bundles = new Dictionary<string, AssetBundleBuilder>();
+        foreach (var a in assets)
+        {
+            if (!bundles.ContainsKey(a.bundle)) bundles[a.bundle] = new AssetBundleBuilder(a.bundle);
+            bundles[a.bundle].Add(a.path, a.text);
+        }
+        var manifest = new AssetBundleBuilder(LuaManager.LuaPluginsManifest);
+        foreach (var b in bundles) manifest.AddManifestEntry(b.Key, b.Value.hash);
+        if (save)
+        {
+            foreach (var b in bundles) b.Value.Save(SA(b.Key));
+            manifest.Save(SA(LuaManager.LuaPluginsManifest));
+        }
+        bundles[LuaManager.LuaPluginsManifest] = manifest;
+        return bundles;
+    }
+
+    static (string, string, string) Lua(string plugin, string file, string source)
+    {
+        return (plugin, "Assets/LuaPlugins/" + plugin + "/" + file, source);
+    }
+
+    /// <summary>Ticks until <paramref name="done"/> holds, sleeping a little each frame for threads and sockets.</summary>
+    static void WaitFor(Func<bool> done, int frames = 1500)
+    {
+        for (int i = 0; i < frames && !done(); i++)
+        {
+            PlayerLoop.Tick(0.02f);
+            Thread.Sleep(2);
+        }
+        Assert.True(done(), "timed out");
+    }
+
+    static void Wait(IEnumerator routine)
+    {
+        bool finished = false;
+        var host = new GameObject("host").AddComponent<Host>();
+        host.StartCoroutine(Finish(routine, () => finished = true));
+        WaitFor(() => finished);
+    }
+
+    static IEnumerator Finish(IEnumerator routine, Action done) { yield return routine; done(); }
+
+    class Host : MonoBehaviour { }
+
+    /// <summary>An HTTP server on 127.0.0.1: GET serves files, POST bodies are kept and answered with <see cref="postStatus"/>.</summary>
+    sealed class Server : IDisposable
+    {
+        readonly HttpListener _listener = new HttpListener();
+        readonly Dictionary<string, byte[]> _files = new Dictionary<string, byte[]>();
+        readonly List<string> _posts = new List<string>();
+        public readonly string url;
+        public volatile int postStatus = 200;
+
+        public Server()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+            probe.Stop();
+            _listener.Prefixes.Add(url);
+            _listener.Start();
+            new Thread(Serve) { IsBackground = true }.Start();
+        }
+
+        public byte[] this[string path] { set { lock (_files) _files[path] = value; } }
+
+        public string[] posts { get { lock (_files) return _posts.ToArray(); } }
+
+        void Serve()
+        {
+            while (true)
+            {
+                HttpListenerContext c;
+                try { c = _listener.GetContext(); }
+                catch (Exception) { return; }
+                byte[] body = null;
+                if (c.Request.HttpMethod == "POST")
+                {
+                    var text = new StreamReader(c.Request.InputStream).ReadToEnd();
+                    lock (_files) _posts.Add(text);
+                    c.Response.StatusCode = postStatus;
+                    body = Encoding.UTF8.GetBytes("{}");
+                }
+                else
+                {
+                    lock (_files) _files.TryGetValue(c.Request.Url.AbsolutePath.TrimStart('/'), out body);
+                    c.Response.StatusCode = body == null ? 404 : 200;
+                }
+                if (body != null) c.Response.OutputStream.Write(body, 0, body.Length);
+                c.Response.Close();
+            }
+        }
+
+        public void Dispose() { _listener.Close(); }
+    }
+
+    // ---- LuaManager ------------------------------------------------------------------------
+
+    [Fact]
+    public void LuaManagerLoadsThePluginBundlesAndLaunchesAPluginInItsOwnEnvironment()
+    {
+        Plugins(true,
+            Lua("resupdater", "main.lua", "UseFile('Helper')\nfunction main() _G.launched = Helper.greet('boot') end"),
+            Lua("resupdater", "util/Helper.lua", "Helper = {}\nfunction Helper.greet(s) return 'hello ' .. s end"),
+            Lua("broken", "main.lua", "function main() error('plugin failed') end"));
+
+        var progress = new List<float>();
+        Wait(LuaManager.Setup(progress.Add));
+        Assert.Equal(1f, progress.Last());
+        Assert.Equal(progress.OrderBy(p => p), progress);
+
+        var req = LuaManager.LoadBundles(null, null, null);
+        WaitFor(() => req.isDone);
+        Assert.True(req.success);
+        Assert.Equal(new[] { "broken", "resupdater" }, LuaManager.bundleManager.loadedBundleNames.OrderBy(n => n));
+
+        LuaManager.LoadPluginEnv();
+        LuaManager.LaunchPlugin("resupdater");
+        Assert.Equal("hello boot", LuaManager.L["launched"]);
+        Assert.IsType<LuaTable>(LuaManager.FindLuaVar("resupdater", "Helper"));
+        Assert.Null(LuaManager.L["Helper"]);
+        Assert.Null(LuaManager.FindLuaVar("broken", "Helper"));
+
+        Assert.Contains("plugin failed", Assert.ThrowsAny<Exception>(() => LuaManager.LaunchPlugin("broken")).Message);
+        Assert.ThrowsAny<Exception>(() => LuaManager.LaunchPlugin("none"));
+    }
+
+    [Fact]
+    public void LuaManagerLoadBundlesFailsWithoutAManifest()
+    {
+        Wait(LuaManager.Setup(null));
+        var req = LuaManager.LoadBundles(null, null, null);
+        WaitFor(() => req.isDone);
+        Assert.False(req.success);
+    }
+
+    [Fact]
+    public void CheckIfNeedDownloadAsksForUncachedVersionsAndLoadBundlesReadsCachedOnes()
+    {
+        Plugins(true, Lua("resupdater", "main.lua", "function main() _G.version = 'shipped' end"));
+        var newer = Plugins(false, Lua("resupdater", "main.lua", "function main() _G.version = 'cached' end"));
+        const string host = "http://127.0.0.1:9/";
+        var manifestUrls = new[] { host + "LuaPlugins" };
+        var resUrls = new Dictionary<string, List<string>> { { "resupdater", new List<string> { host + "resupdater" } } };
+        Wait(LuaManager.Setup(null));
+
+        bool? need = null;
+        Wait(LuaManager.CheckIfNeedDownload(new string[0], -1, new Dictionary<string, List<string>>(), n => need = n));
+        Assert.False(need);
+        Wait(LuaManager.CheckIfNeedDownload(manifestUrls, 3, resUrls, n => need = n));
+        Assert.True(need);
+
+        // A session before downloaded version 3 of the manifest, but not the bundle it names.
+        newer[LuaManager.LuaPluginsManifest].Save(Path.Combine(Application.temporaryCachePath, "AssetBundles", "LuaPlugins", new Hash128(0, 0, 0, 3).ToString()));
+        Wait(LuaManager.CheckIfNeedDownload(manifestUrls, 3, resUrls, n => need = n));
+        Assert.True(need);
+
+        newer["resupdater"].Save(Path.Combine(Application.temporaryCachePath, "AssetBundles", "resupdater", newer["resupdater"].hash.ToString()));
+        Wait(LuaManager.CheckIfNeedDownload(manifestUrls, 3, resUrls, n => need = n));
+        Assert.False(need);
+
+        var req = LuaManager.LoadBundles(manifestUrls, 3, resUrls);
+        WaitFor(() => req.isDone);
+        LuaManager.LoadPluginEnv();
+        LuaManager.LaunchPlugin("resupdater");
+        Assert.Equal("cached", LuaManager.L["version"]);
+    }
+
+    [Fact]
+    public void LuaScriptGivesItsGameObjectAnInstanceOfTheClassItsGuidNames()
+    {
+        Plugins(true,
+            ("refcache", "Assets/refCache.json", "{\"a1\":\"Assets/LuaPlugins/battle/ui/HeroView.lua\",\"b2\":\"Assets/LuaPlugins/battle/ui/Gone.lua\"}"),
+            Lua("battle", "ui/HeroView.lua", "HeroView = { made = {} }\nfunction HeroView.new() local o = {}; table.insert(HeroView.made, o); return o end"));
+        Wait(LuaManager.Setup(null));
+        var req = LuaManager.LoadBundles(null, null, null);
+        WaitFor(() => req.isDone);
+        LuaManager.LoadPluginEnv();
+
+        var go = new GameObject("hero");
+        go.SetActive(false);
+        go.AddComponent<LuaScript>().guid = "a1";
+        go.SetActive(true);
+        var other = new GameObject("other");
+        other.SetActive(false);
+        other.AddComponent<LuaScript>().guid = "a1";
+        other.SetActive(true);
+
+        var made = (LuaTable)((LuaTable)LuaManager.FindLuaVar("battle", "HeroView"))["made"];
+        Assert.Same(go, ((LuaTable)made[1])["gameObject"]);
+        Assert.Same(go.transform, ((LuaTable)made[1])["transform"]);
+        Assert.Same(other, ((LuaTable)made[2])["gameObject"]);
+
+        var errors = new List<string>();
+        Application.LogCallback log = (c, s, t) => { if (t == LogType.Error) errors.Add(c); };
+        Application.logMessageReceived += log;
+        try
+        {
+            var gone = new GameObject("gone");
+            gone.SetActive(false);
+            gone.AddComponent<LuaScript>().guid = "b2";
+            gone.SetActive(true);
+        }
+        finally { Application.logMessageReceived -= log; }
+        Assert.Equal(new[] { "Can not find lua class in plugin = battle,class = Gone" }, errors);
+    }
+
+    // ---- LogCollector ----------------------------------------------------------------------
+
+    static LogCollector Collector(string postUrl)
+    {
+        var go = new GameObject("log");
+        go.SetActive(false);
+        var collector = go.AddComponent<LogCollector>();
+        collector.postUrl = postUrl;
+        collector.gameMode = "dev";
+        collector.gameVersion = 7;
+        go.SetActive(true);
+        return collector;
+    }
+
+    [Fact]
+    public void LogCollectorPostsErrorLogsAsJsonToItsUrl()
+    {
+        using (var server = new Server())
+        {
+            var collector = Collector(server.url + "logs");
+            PlayerLoop.Tick(0.02f);
+            Debug.Log("only a log");
+            Debug.LogWarning("only a warning");
+            Debug.LogError("boom");
+            Debug.LogError("boom");
+            WaitFor(() => server.posts.Length > 0);
+
+            var batch = JsonMapper.ToObject(server.posts[0]);
+            Assert.Equal("dev", (string)batch["gameMode"]);
+            Assert.Equal(7, (int)batch["gameVersion"]);
+            Assert.Equal(1, batch["logs"].Count);
+            Assert.Equal("boom", (string)batch["logs"][0]["summary"]);
+            Object.Destroy(collector.gameObject);
+            PlayerLoop.Tick(0.02f);
+        }
+    }
+
+    [Fact]
+    public void LogCollectorCachesWhatItCouldNotSendAndSendsItFirstNextTime()
+    {
+        using (var server = new Server())
+        {
+            server.postStatus = 500;
+            Directory.CreateDirectory(Application.persistentDataPath);
+            var collector = Collector(server.url + "logs");
+            PlayerLoop.Tick(0.02f);
+            Debug.LogError("lost on the way");
+            WaitFor(() => server.posts.Length > 0);
+            Object.Destroy(collector.gameObject);
+            PlayerLoop.Tick(0.02f);
+            string cache = Path.Combine(Application.persistentDataPath, "cache_exceptions.txt");
+            Assert.Contains("lost on the way", File.ReadAllText(cache));
+
+            server.postStatus = 200;
+            int before = server.posts.Length;
+            collector = Collector(server.url + "logs");
+            PlayerLoop.Tick(0.02f);
+            WaitFor(() => server.posts.Length > before);
+            Assert.Equal("lost on the way", (string)JsonMapper.ToObject(server.posts[before])["logs"][0]["summary"]);
+            Object.Destroy(collector.gameObject);
+            PlayerLoop.Tick(0.02f);
+        }
+    }
+
+    // ---- The OBB step ----------------------------------------------------------------------
+
+    static string MainObb { get { return Path.Combine(AndroidDevice.externalStorage, "Android/obb/com.example.game/main.1.com.example.game.obb"); } }
+
+    static ObbDownloadManager Obb(List<GooglePlayObbDownloadManager.STATE> states)
+    {
+        var go = new GameObject("obb");
+        go.SetActive(false);
+        var obb = go.AddComponent<ObbDownloadManager>();
+        obb.publicKey = new TextAsset("KEY");
+        foreach (var f in new[] { "_stateText", "_progressText" }) SetField(obb, f, new GameObject(f).AddComponent<Text>());
+        SetField(obb, "_progress", new GameObject("bar").AddComponent<Scrollbar>());
+        go.SetActive(true);
+        obb.onStateUpdate += states.Add;
+        return obb;
+    }
+
+    static string Field(object o, string name) { return ((Text)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o)).text; }
+
+    static Scrollbar Bar(ObbDownloadManager obb) { return (Scrollbar)typeof(ObbDownloadManager).GetField("_progress", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(obb); }
+
+    [Fact]
+    public void ObbStepCompletesAtOnceWhenTheMainObbExists()
+    {
+        Directory.CreateDirectory(Path.GetDirectoryName(MainObb));
+        File.WriteAllBytes(MainObb, new byte[] { 1 });
+        var states = new List<GooglePlayObbDownloadManager.STATE>();
+        var obb = Obb(states);
+        obb.Begin();
+
+        Assert.Equal(new[] { GooglePlayObbDownloadManager.STATE.COMPLETED }, states.ToArray());
+        Assert.False(obb.downloading);
+        Assert.False(obb.enabled);
+        Assert.Equal(1f, Bar(obb).size);
+        Assert.Equal("", Field(obb, "_stateText"));
+    }
+
+    [Fact]
+    public void ObbStepDownloadsTheMainObbFromTheTestUrl()
+    {
+        Directory.CreateDirectory(Path.GetDirectoryName(MainObb));
+        using (var server = new Server())
+        {
+            var data = Enumerable.Range(0, 100000).Select(i => (byte)i).ToArray();
+            server["main.obb"] = data;
+            GooglePlayObbDownloadManager.testDownloadURL = server.url + "main.obb";
+            int dummy = UnityObbDownloader.current == null ? 0 : UnityObbDownloader.current.dummyActivityShown;
+            var states = new List<GooglePlayObbDownloadManager.STATE>();
+            var obb = Obb(states);
+            obb.Begin();
+            Assert.True(obb.downloading);
+
+            WaitFor(() => states.Contains(GooglePlayObbDownloadManager.STATE.COMPLETED));
+            Assert.Equal(new[] { GooglePlayObbDownloadManager.STATE.DOWNLOADING, GooglePlayObbDownloadManager.STATE.COMPLETED }, states.ToArray());
+            Assert.Equal(data, File.ReadAllBytes(MainObb));
+            Assert.Equal("COMPLETED", Field(obb, "_stateText"));
+            Assert.False(obb.downloading);
+            Assert.Equal(dummy + 1, UnityObbDownloader.current.dummyActivityShown);
+        }
+    }
+
+    [Fact]
+    public void ObbStepFollowsThePluginsDownloadService()
+    {
+        var states = new List<GooglePlayObbDownloadManager.STATE>();
+        var obb = Obb(states);
+        obb.Begin();
+        var java = UnityObbDownloader.current;
+        Assert.True(java.serviceStarted);
+        Assert.Equal("KEY", UnityDownloaderService.BASE64_PUBLIC_KEY);
+        Assert.True(obb.downloading);
+
+        PlayerLoop.Tick(0.1f);
+        Assert.Equal(0f, Bar(obb).size);
+        java.ReportState(4);
+        java.ReportProgress(12.5f, 50, 200, 9);
+        Assert.Equal("12.5KB/s", Field(obb, "_progressText"));
+        Run(0.5f, 0.1f);
+        Assert.Equal(0.125f, Bar(obb).size, 3);
+        Run(1f, 0.1f);
+        Assert.Equal(0.25f, Bar(obb).size, 3);
+
+        int dummy = java.dummyActivityShown;
+        java.ReportState(5);
+        Assert.Equal(new[] { GooglePlayObbDownloadManager.STATE.DOWNLOADING, GooglePlayObbDownloadManager.STATE.COMPLETED }, states.ToArray());
+        Assert.Equal(1f, Bar(obb).size);
+        Assert.Equal(dummy + 1, java.dummyActivityShown);
+    }
+}
