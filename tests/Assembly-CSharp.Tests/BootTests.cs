@@ -404,4 +404,227 @@ public class BootTests : EngineTest
         Assert.Equal(1f, Bar(obb).size);
         Assert.Equal(dummy + 1, java.dummyActivityShown);
     }
+
+#if GAME_BOOT
+    // The simulator loaders and GameBoot join the build once UIAssemblyCache, UISceneManager,
+    // StorageManager, AdjustHelper and the Firebase stand-in are in this tree; drop this #if then.
+    // ---- The battle simulator loaders ------------------------------------------------------
+
+    class RecordingAction : BaseAction
+    {
+        public readonly List<object> seen = new List<object>();
+        public override void Play(object param) { seen.Add(LuaManager.L["replaced"]); }
+    }
+
+    [Fact]
+    public void SimulatorLoaderRunsInitDataThenReplacementsThenItsSceneAction()
+    {
+        Plugins(true, Lua("common", "main.lua", "function main() end"));
+        var loader = new GameObject("simulator").AddComponent<BattleLocalSimulatorLoader>();
+        loader.startFromBeginning = true;
+        loader.simulatorInitData = new TextAsset("initData = 5\nfunction main() replaced = 'by init data' end");
+        loader.replaceLuaAssets = new[] { new BattleLocalSimulatorLoader.ReplaceLuaAsset { luaAsset = new TextAsset("function main() replaced = initData + 1 end"), path = "battle/replace.lua" } };
+        var action = loader.gameObject.AddComponent<RecordingAction>();
+        loader.scenLoaderAction = action;
+        WaitFor(() => action.seen.Count > 0);
+        Assert.Equal(new object[] { 6.0 }, action.seen);
+        Assert.Equal(UIAssemblyCache.LoadMode.FromAsset, UIAssemblyCache.loadMode);
+        Assert.Equal(new[] { "common" }, LuaManager.bundleManager.loadedBundleNames);
+
+        loader.testContent = "tested = (tested or 0) + 1";
+        loader.test = true;
+        Run(0.1f);
+        Assert.Equal(1.0, LuaManager.L["tested"]);
+        Assert.False(loader.test);
+    }
+
+    [Fact]
+    public void NoViewSimulatorLoaderLaunchesCommonThenRunsInitDataAndInitLua()
+    {
+        Plugins(true, Lua("common", "main.lua", "function main() _G.common = 'up' end"));
+        var loader = new GameObject("simulator").AddComponent<BattleLocalSimulatorLoader_NoView>();
+        loader.simulatorInitData = new TextAsset("initData = common .. ' with data'");
+        loader.initLua = new TextAsset("final = initData .. ' and init'");
+        WaitFor(() => LuaManager.L != null && LuaManager.L["final"] != null);
+        Assert.Equal("up with data and init", LuaManager.L["final"]);
+    }
+
+    // ---- The boot --------------------------------------------------------------------------
+
+    class Scene
+    {
+        public GameBoot boot;
+        public Scrollbar progressBar;
+        public Text des, progressText;
+        public LogCollector logCollector;
+        public Reporter reporter;
+        public AudioSource launchMusic;
+        public UIScene ui;
+        public readonly List<string> progress = new List<string>();
+    }
+
+    static Text NewText(string name) { return new GameObject(name).AddComponent<Text>(); }
+
+    /// <summary>
+    /// Unity's part for the boot scene: the build setting, a device with the shipped LuaPlugins,
+    /// and the scene's objects with GameBoot's serialized fields, waking as the scene loads.
+    /// </summary>
+    static Scene Boot(string mode, string bootPlugin, string logHost, bool obbExists = true)
+    {
+        Directory.CreateDirectory(Resources.folder);
+        File.WriteAllText(Path.Combine(Resources.folder, "buildSetting.asset"), "{\"_mode\":\"" + mode + "\",\"_appVersion\":\"1.2.0.5\"}");
+        Directory.CreateDirectory(Application.persistentDataPath);
+        Directory.CreateDirectory(Path.GetDirectoryName(MainObb));
+        if (obbExists) File.WriteAllBytes(MainObb, new byte[] { 1 });
+
+        var s = new Scene();
+        var uiGo = new GameObject("Main");
+        uiGo.SetActive(false);
+        foreach (var page in new[] { "boot_page", "loading_login_page" }) new GameObject(page).AddComponent<UIPage>().transform.SetParent(uiGo.transform, false);
+        s.ui = uiGo.AddComponent<UIScene>();
+        s.ui.defaultUIPage = "boot_page";
+        SetField(s.ui, "_debugLogOn", false);
+
+        var go = new GameObject("GameBoot");
+        go.SetActive(false);
+        s.boot = go.AddComponent<GameBoot>();
+        s.boot.bootPlugin = bootPlugin;
+        s.boot.progressBar = s.progressBar = new GameObject("progress").AddComponent<Scrollbar>();
+        s.boot.des = s.des = NewText("des");
+        s.boot.progressText = s.progressText = NewText("percent");
+        s.boot.obbDownloader = Obb(new List<GooglePlayObbDownloadManager.STATE>());
+        s.boot.obbDownloader.publicKey = new TextAsset("KEY");
+        s.boot.logCollector = s.logCollector = new GameObject("LogCollector").AddComponent<LogCollector>();
+        s.boot.reporter = s.reporter = new GameObject("Reporter").AddComponent<Reporter>();
+        s.boot.launchMusic = s.launchMusic = new GameObject("music").AddComponent<AudioSource>();
+        s.launchMusic.clip = AudioClip.Create("launch", 441000, 1, 44100, false);
+        SetField(s.boot, "_logSetting", new List<GameBoot.LogCollectorSetting> { new GameBoot.LogCollectorSetting { gameMode = "dev", host = logHost, enable = true } });
+        SetField(s.boot, "_countlySetting", new List<GameBoot.CountlySetting> { new GameBoot.CountlySetting { platform = Application.platform, appKey = "countly-key" } });
+        uiGo.SetActive(true);
+        go.SetActive(true);
+        return s;
+    }
+
+    /// <summary>Ticks until the boot plugin's Lua ran (or failed), keeping the percent text of each frame.</summary>
+    static void RunBoot(Scene s)
+    {
+        WaitFor(() =>
+        {
+            s.progress.Add(s.progressText.text);
+            return CountlyManager.Instance.events.Any(e => e.key == "Boot_Run_Lua_Main");
+        });
+    }
+
+    static string[] Countly() { return CountlyManager.Instance.events.Select(e => e.key).ToArray(); }
+
+    static void ResetBootStatics()
+    {
+        ((IDictionary)typeof(UISceneManager).GetField("_scenes", Static).GetValue(null)).Clear();
+        typeof(StorageManager).GetField("_isNewUser", Static).SetValue(null, null);
+        typeof(StorageManager).GetField("UUIDPATH", Static).SetValue(null, Path.Combine(Application.root, "uuid"));
+        com.adjust.sdk.Adjust.startedConfig = null;
+        Directory.CreateDirectory(Application.persistentDataPath);
+    }
+
+    [Fact]
+    public void BootRunsTheShippedBootPluginAndReportsEachStepForANewUser()
+    {
+        ResetBootStatics();
+        Plugins(true, Lua("resupdater", "main.lua", "function main() _G.booted = 'shipped' end"));
+        File.WriteAllText(Path.Combine(Application.persistentDataPath, "AssetBundles.json"), "{\"Manifests\":[]}");
+        using (var server = new Server())
+        {
+            var s = Boot("dev", "resupdater", server.url + "logs");
+            RunBoot(s);
+            Run(0.1f);
+
+            Assert.Equal("shipped", LuaManager.L["booted"]);
+            Assert.Equal("countly-key", CountlyManager.Instance.appKey);
+            Assert.Equal("YOUR_ADJUST_APP_TOKEN", com.adjust.sdk.Adjust.startedConfig.appToken);
+            var steps = new[] { "Boot_CSharp", "Boot_StartObbDownload", "Boot_CompleteObbDownload", "Boot_Setup_Lua", "Boot_Decode_AssetBundles_JSON",
+                                "Boot_CheckIfLuaNeedDownload", "Boot_Load_LuaAssets_Begin", "Boot_Load_LuaAssets_End", "Boot_Run_Lua_Begin", "Boot_Run_Lua_Main" };
+            Assert.Equal(steps.SelectMany(e => new[] { e, "New_" + e }), Countly());
+            Assert.Equal(Countly(), Firebase.Analytics.FirebaseAnalytics.loggedEvents.Select(e => e.name));
+            Assert.Equal("8192MB", CountlyManager.Instance.events[0].segmentation["memory"]);
+
+            // The cached bundle description was saved by another app version: it is gone and this version noted.
+            Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "AssetBundles.json")));
+            Assert.Equal("1.2.0.5", PlayerPrefs.GetString("st_app_version"));
+
+            Assert.Contains("100%", s.progress);
+            Assert.Equal(s.progressText.text, (int)(s.progressBar.size * 100) + "%");
+            Assert.Equal("启动游戏...", s.des.text);
+            Assert.True(s.logCollector.enabled);
+            Assert.Equal(server.url + "logs", s.logCollector.postUrl);
+            Assert.Equal("dev", s.logCollector.gameMode);
+            Assert.Equal(5, s.logCollector.gameVersion);
+            Assert.True(s.reporter.gameObject.activeSelf);
+            Assert.True(s.launchMusic.isPlaying);
+            Assert.Equal(1f, s.launchMusic.playDelay);
+
+            Assert.Equal("boot_page", UISceneManager.current.currentPageID);
+            Run(3.1f - Time.time);
+            Assert.Equal("loading_login_page", UISceneManager.current.currentPageID);
+            Run(1f);
+            Assert.True(s.launchMusic == null);
+        }
+    }
+
+    [Fact]
+    public void BootReadsTheCachedBundleDescriptionOfThisAppVersion()
+    {
+        ResetBootStatics();
+        Plugins(true, Lua("resupdater", "main.lua", "function main() _G.booted = 'shipped' end"));
+        var newer = Plugins(false, Lua("resupdater", "main.lua", "function main() _G.booted = 'updated' end"));
+        const string host = "http://127.0.0.1:9/";
+        string cache = Path.Combine(Application.temporaryCachePath, "AssetBundles");
+        newer[LuaManager.LuaPluginsManifest].Save(Path.Combine(cache, "LuaPlugins", new Hash128(0, 0, 0, 4).ToString()));
+        newer["resupdater"].Save(Path.Combine(cache, "resupdater", newer["resupdater"].hash.ToString()));
+        File.WriteAllText(Path.Combine(Application.persistentDataPath, "AssetBundles.json"),
+            "{\"Manifests\":[{\"Name\":\"Other\",\"Urls\":[],\"Version\":1,\"Resources\":[]}," +
+            "{\"Name\":\"LuaPlugins\",\"Urls\":[\"" + host + "LuaPlugins\"],\"Version\":4,\"Resources\":[{\"Name\":\"resupdater\",\"Urls\":[\"" + host + "resupdater\"]}]}]}");
+        PlayerPrefs.SetString("st_app_version", "1.2.0.5");
+
+        var s = Boot("release", "resupdater", null);
+        RunBoot(s);
+        Assert.Equal("updated", LuaManager.L["booted"]);
+        Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "AssetBundles.json")));
+        Assert.False(s.logCollector.enabled);
+        Assert.False(s.reporter.gameObject.activeSelf);
+        Assert.Equal("", s.des.text);
+    }
+
+    [Fact]
+    public void BootRecordsAFailingBootPluginAsErrorLuaMain()
+    {
+        ResetBootStatics();
+        Plugins(true, Lua("resupdater", "main.lua", "function main() error('no network') end"));
+        var s = Boot("release", "resupdater", null);
+        RunBoot(s);
+        Run(0.1f);
+
+        var failed = CountlyManager.Instance.events.Single(e => e.key == "Error_Lua_Main");
+        Assert.Contains("no network", failed.segmentation["reason"]);
+        Assert.Contains("no network", CountlyManager.Instance.events.First(e => e.key == "Error_Lua").segmentation["reason"]);
+        Assert.Equal("Error_Lua_Main", Countly().Last());
+    }
+
+    [Fact]
+    public void BootWaitsForTheObbDownloadFromTheTestUrl()
+    {
+        ResetBootStatics();
+        Plugins(true, Lua("resupdater", "main.lua", "function main() _G.booted = 'after download' end"));
+        using (var server = new Server())
+        {
+            server["main.obb"] = new byte[] { 1, 2, 3 };
+            GooglePlayObbDownloadManager.testDownloadURL = server.url + "main.obb";
+            var s = Boot("release", "resupdater", null, obbExists: false);
+            Assert.DoesNotContain("Boot_CompleteObbDownload", Countly());
+            RunBoot(s);
+            Assert.Equal("after download", LuaManager.L["booted"]);
+            Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(MainObb));
+            Assert.Single(Countly(), "Boot_CompleteObbDownload");
+        }
+    }
+#endif
 }
