@@ -60,9 +60,12 @@ return {
     private static LuaSvr _svr;
     private static LuaTable _pluginEnv;
 
+    /// <summary>
+    /// The Lua state; null before Setup.
+    /// </summary>
     public static LuaState L
     {
-        get { return _svr.luaState; }
+        get { return _svr != null ? _svr.luaState : null; }
     }
 
     /// <summary>
