@@ -1,5 +1,5 @@
 // The map's [CustomLuaClass] pieces (CameraShake, PositionCloseChecker, PositionVisibleChecker,
-// TransformDetecter). Kept as .pending until the SLua stand-in is in the build; then rename to .cs.
+// TransformDetecter).
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
@@ -55,7 +55,7 @@ public class MapCheckerTests : EngineTest
         Assert.Equal("exit door", seen[4]);
         Assert.Equal(5, seen.Count);
 
-        // Disabling leaves every point still in range; entries are pooled and come back clean.
+        // Disabling exits every point still in range; entries are pooled and come back clean.
         hero.enabled = false;
         Assert.Equal("exit well", seen[5]);
         hero.enabled = true;

@@ -68,7 +68,7 @@ public class MapTests : EngineTest
         return sprite;
     }
 
-    static Transform Child(Transform parent, string name, Vector3 localPosition = default(Vector3), Quaternion? rotation = null)
+    internal static Transform Child(Transform parent, string name, Vector3 localPosition = default(Vector3), Quaternion? rotation = null)
     {
         var t = new GameObject(name).transform;
         t.SetParent(parent, false);
@@ -85,7 +85,7 @@ public class MapTests : EngineTest
         return mesh;
     }
 
-    static SMapGenerater MakeMap(string json = EmptyMap, bool async = false)
+    internal static SMapGenerater MakeMap(string json = EmptyMap, bool async = false)
     {
         var map = new GameObject("Map");
         var generater = map.AddComponent<SMapGenerater>();
@@ -101,14 +101,14 @@ public class MapTests : EngineTest
         return generater;
     }
 
-    static Vector3 To2D(float x, float y, float z) { return SMapTransformUtil.ConvertWorld3DPointTo2D(new Vector3(x, y, z)); }
+    internal static Vector3 To2D(float x, float y, float z) { return SMapTransformUtil.ConvertWorld3DPointTo2D(new Vector3(x, y, z)); }
 
-    static void Near(Vector3 expected, Vector3 actual, float eps = 1e-3f)
+    internal static void Near(Vector3 expected, Vector3 actual, float eps = 1e-3f)
     {
         Assert.True((expected - actual).magnitude < eps, "expected " + expected + " got " + actual);
     }
 
-    static SMapMovementAgentController MakeHero(Vector3 at3D, float speed = 2)
+    internal static SMapMovementAgentController MakeHero(Vector3 at3D, float speed = 2)
     {
         var go = new GameObject("hero");
         go.transform.position = To2D(at3D.x, at3D.y, at3D.z) + new Vector3(0, 0, 5);
@@ -774,6 +774,13 @@ public class MapTests : EngineTest
         text.content = true;
         text.ApplyTo(copy.transform);
         Assert.Equal("hello", target.GetComponent<Text>().text);
+        // PropertyKeep only marks the copy: the target's text stays its own.
+        var keep = title.gameObject.AddComponent<PropertyKeep>();
+        keep.path = "Panel";
+        target.GetComponent<Text>().text = "own";
+        keep.ApplyTo(copy.transform);
+        Assert.NotNull(target.GetComponent<PropertyKeep>());
+        Assert.Equal("own", target.GetComponent<Text>().text);
         var active = source.transform.Find("Off").gameObject.AddComponent<UniqueGameObjectActive>();
         active.path = "Off";
         active.ApplyTo(copy.transform);
