@@ -144,7 +144,7 @@ public class UIWrapperTests : EngineTest
         L.doString("function scroll(list) heard = {}; list.progress = 0.5 end");
         Call("scroll", list);
         Run(0.1f);
-        // (1500 - 200) / 2 = 650 scrolled: rows 13 to 16 show, the first four went back to the pool
+        // (1500 - 200) / 2 = 650 scrolled: rows 13 to 16 show, the first four were released
         Assert.Equal(new object[] { 13.0, 16.0, true }, ((object[])Call("shown", list)).Take(3));
         Assert.Equal(4, Heard().FindAll(h => h.StartsWith("rel")).Count);
         Assert.Equal(new[] { "req item13", "req item14", "req item15", "req item16" }, Heard().FindAll(h => h.StartsWith("req")));
