@@ -6,22 +6,6 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// BindCustom's behaviour-tree lines, in its order, until BindCustom itself is in the build;
-/// LuaSvr runs them as it runs BindCustom.
-/// </summary>
-[LuaBinder(3)]
-public class BehaviourTreeTestBinder
-{
-    public static Action<IntPtr>[] GetBindList()
-    {
-        return new Action<IntPtr>[] {
-            Lua_TreeDesign_TreeNode.reg, Lua_BTNode.reg, Lua_BTLuaAction.reg, Lua_BTLuaCondition.reg,
-            Lua_BTRepeat.reg, Lua_BTLuaRepeat.reg, Lua_BTParallelSequence.reg, Lua_BTSelector.reg,
-            Lua_BTSequence.reg, Lua_BTTree.reg };
-    }
-}
-
-/// <summary>
 /// Behaviour trees driven from Lua: the context is a Lua table whose _callback functions answer
 /// the BTLua* nodes, and Lua code reaches the node classes through their wrappers.
 /// </summary>

@@ -6,21 +6,6 @@ using SLua;
 using UnityEngine;
 using Xunit;
 
-/// <summary>
-/// BindCustom's lines for the map wrappers, while BindCustom is not in the build yet; once it is,
-/// this list is empty so no wrapper is registered twice.
-/// </summary>
-[LuaBinder(11)]
-public class MapLuaTestBinder
-{
-    public static Action<IntPtr>[] GetBindList()
-    {
-        if (typeof(LuaObject).Assembly.GetType("SLua.BindCustom") != null) return new Action<IntPtr>[0];
-        return new Action<IntPtr>[] { Lua_TransformDetecter.reg, Lua_Pathfinding_NNConstraint.reg, Lua_Pathfinding_RVO_RVOController.reg,
-            Lua_SMapCharactorRenderer.reg, Lua_SMapMovementAgentController.reg, Lua_SMapGenerater.reg };
-    }
-}
-
 /// <summary>Lua code using the map through its wrappers, as a Lua plugin does.</summary>
 public class MapLuaTests : EngineTest
 {

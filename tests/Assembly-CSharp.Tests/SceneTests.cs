@@ -8,16 +8,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>The scene jump wrappers, as BindCustom lists them.</summary>
-[LuaBinder(5)]
-public class LuaSceneBinder
-{
-    public static Action<IntPtr>[] GetBindList()
-    {
-        return new Action<IntPtr>[] { Lua_SceneJumpManager.reg, Lua_SceneJumpOp.reg, Lua_ToSceneMode.reg, Lua_SceneConfig.reg };
-    }
-}
-
 public class SceneTests : EngineTest
 {
     readonly List<string> _log = new List<string>();

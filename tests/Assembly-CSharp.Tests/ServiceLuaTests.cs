@@ -11,22 +11,6 @@ using SLua;
 using UnityEngine;
 using Xunit;
 
-/// <summary>
-/// BindCustom's lines for the analytics, messaging, help-desk, social and purchase wrappers, while
-/// BindCustom is not in the build yet; once it is, this list is empty so no wrapper is registered twice.
-/// </summary>
-[LuaBinder(12)]
-public class ServiceLuaTestBinder
-{
-    public static Action<IntPtr>[] GetBindList()
-    {
-        if (typeof(LuaObject).Assembly.GetType("SLua.BindCustom") != null) return new Action<IntPtr>[0];
-        return new Action<IntPtr>[] { Lua_FirebaseHelper.reg, Lua_SocialUtil.reg, Lua_Firebase_Messaging_FirebaseMessaging.reg,
-            Lua_Firebase_Analytics_FirebaseAnalytics.reg, Lua_Helpshift_HelpshiftSdk.reg, Lua_Lantevan_IAP_PurchaseResult.reg,
-            Lua_Lantevan_IAP_SKUProduct.reg, Lua_Lantevan_IAP_IAPConfigItem.reg, Lua_Lantevan_IAP_ProductType.reg };
-    }
-}
-
 /// <summary>Lua code reaching analytics, messaging, the help desk, Play Games and the purchase records through their wrappers.</summary>
 public class ServiceLuaTests : EngineTest
 {

@@ -9,21 +9,6 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// BindCustom's lines for the UI component wrappers, while BindCustom is not in the build yet; once
-/// it is, this list is empty so no wrapper is registered twice. The list's base comes before its view.
-/// </summary>
-[LuaBinder(5)]
-public class UIWrapperTestBinder
-{
-    public static Action<IntPtr>[] GetBindList()
-    {
-        if (typeof(LuaObject).Assembly.GetType("SLua.BindCustom") != null) return new Action<IntPtr>[0];
-        return new Action<IntPtr>[] { Lua_UISpriteCardList.reg, Lua_UIHorizontalOrVerticalDynamicList.reg, Lua_UIVerticalDynamicListView.reg,
-            Lua_UIStatusControl.reg, Lua_TextPrinter.reg };
-    }
-}
-
-/// <summary>
 /// UnityEvent's wrapper in the generated form, as SLua's engine bindings give it (the project holds
 /// none of them); the UI components hand their UnityEvents to Lua.
 /// </summary>

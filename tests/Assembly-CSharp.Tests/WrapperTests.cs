@@ -10,21 +10,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>
-/// BindCustom's lines for the wrappers these tests use, while BindCustom is not in the build yet;
-/// once it is, this list is empty so no wrapper is registered twice.
-/// </summary>
-[LuaBinder(5)]
-public class WrapperTestBinder
-{
-    public static Action<IntPtr>[] GetBindList()
-    {
-        if (typeof(LuaObject).Assembly.GetType("SLua.BindCustom") != null) return new Action<IntPtr>[0];
-        return new Action<IntPtr>[] { Lua_GameBuildSetting.reg, Lua_CrossAssetBundleGroup.reg, Lua_NorbeMex_UITextFontSwitcher.reg,
-            Lua_NorbeMex_UITextColorSwitcher.reg, Lua_NorbeMex_UITextGradientSwitcher.reg, Lua_Spine_AnimationStateData.reg, Lua_Spine_Event.reg };
-    }
-}
-
 /// <summary>Lua code using the generated wrappers of the UI switchers, link clicks, build setting, bundle groups and Spine.</summary>
 public class WrapperTests : UITest
 {
