@@ -26,64 +26,7 @@ public class AssetTests : EngineTest
 
     static AssetBundleBuilder Bundle(string name, string path, string text) { return new AssetBundleBuilder(name).Add(path, text); }
 
-    /// <summary>Ticks until <paramref name="done"/> holds, sleeping a little each frame for the download threads.</summary>
-    static void WaitFor(Func<bool> done)
-    {
-        for (int i = 0; i < 2000 && !done(); i++)
-        {
-            PlayerLoop.Tick(0.02f);
-            Thread.Sleep(2);
-        }
-        Assert.True(done(), "timed out");
-    }
-
     static string Text(Object asset) { return ((TextAsset)asset).text; }
-
-    /// <summary>An HTTP server on 127.0.0.1 serving files by path and counting the requests.</summary>
-    sealed class Server : IDisposable
-    {
-        readonly HttpListener _listener = new HttpListener();
-        readonly Dictionary<string, byte[]> _files = new Dictionary<string, byte[]>();
-        readonly List<string> _requests = new List<string>();
-        public readonly string url;
-
-        public Server()
-        {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
-            probe.Stop();
-            _listener.Prefixes.Add(url);
-            _listener.Start();
-            new Thread(Serve) { IsBackground = true }.Start();
-        }
-
-        public byte[] this[string path] { set { lock (_files) _files[path] = value; } }
-
-        public int Requests(string path) { lock (_files) return _requests.Count(r => r == path); }
-
-        void Serve()
-        {
-            while (true)
-            {
-                HttpListenerContext c;
-                try { c = _listener.GetContext(); }
-                catch (Exception) { return; }
-                byte[] body;
-                lock (_files)
-                {
-                    string path = c.Request.Url.AbsolutePath.TrimStart('/');
-                    _requests.Add(path);
-                    _files.TryGetValue(path, out body);
-                }
-                c.Response.StatusCode = body == null ? 404 : 200;
-                if (body != null) c.Response.OutputStream.Write(body, 0, body.Length);
-                c.Response.Close();
-            }
-        }
-
-        public void Dispose() { _listener.Close(); }
-    }
 
     [Fact]
     public void GroupLoadsManifestAndAllBundlesFromStreamingAssets()
@@ -94,7 +37,7 @@ public class AssetTests : EngineTest
 
         var group = AssetBundleGroup.CreateManager("main");
         var manifestReq = group.LoadManifest(null);
-        WaitFor(() => manifestReq.isDone);
+        Until(() => manifestReq.isDone);
         Assert.True(manifestReq.success);
         Assert.Equal(new[] { "ui", "lua" }, group.manifest.GetAllAssetBundles());
         Assert.True(group.GetBundleLoader("lua").isInternal);
@@ -102,7 +45,7 @@ public class AssetTests : EngineTest
         var req = group.LoadAllAssetBundles();
         object value = "not done";
         req.AddOnDone(v => value = v);
-        WaitFor(() => req.isDone);
+        Until(() => req.isDone);
         Assert.True(req.success);
         Assert.Null(value);
         Assert.Equal(new[] { "ui", "lua" }, group.loadedBundleNames);
@@ -126,7 +69,7 @@ public class AssetTests : EngineTest
     [Fact]
     public void GroupUpgradesAndReloadsBundlesFromUrlsWhenTheirHashChanges()
     {
-        using (var server = new Server())
+        using (var server = new HttpTestServer())
         {
             var ui = Bundle("ui", "Assets/UI/Hello.txt", "v1");
             var lua = Bundle("lua", "Assets/Lua/main.lua.txt", "return 1");
@@ -136,14 +79,14 @@ public class AssetTests : EngineTest
 
             var group = AssetBundleGroup.CreateManager("main", new[] { server.url + "main" });
             var req = group.LoadManifest(null);
-            WaitFor(() => req.isDone);
+            Until(() => req.isDone);
             Assert.True(req.success);
             foreach (var loader in group.GetAllBundleLoaders()) loader.UpdateUrl(new[] { server.url + "gone/" + loader.name, server.url + loader.name });
             Assert.Equal(2, group.GetUncachedLoaders().Length);
 
             var upgrade = group.UpgradeAssetBundles();
             var progress = new List<float>();
-            WaitFor(() => { progress.Add(upgrade.progress); return upgrade.isDone; });
+            Until(() => { progress.Add(upgrade.progress); return upgrade.isDone; });
             Assert.True(upgrade.success);
             Assert.Equal(progress.OrderBy(p => p), progress);
             Assert.Equal(1, server.Requests("gone/ui"));
@@ -151,7 +94,7 @@ public class AssetTests : EngineTest
             Assert.Empty(group.loadedBundleNames);
 
             var all = group.LoadAllAssetBundles();
-            WaitFor(() => all.isDone);
+            Until(() => all.isDone);
             Assert.Equal(1, server.Requests("ui"));
             var v1 = GameRes.Load("assets/ui/hello.txt", typeof(TextAsset));
             Assert.Equal("v1", Text(v1));
@@ -160,12 +103,12 @@ public class AssetTests : EngineTest
             server["ui"] = ui.ToArray();
             server["main"] = new AssetBundleBuilder("main").AddManifestEntry("ui", ui.hash).AddManifestEntry("lua", lua.hash).ToArray();
             req = group.LoadManifest(null);
-            WaitFor(() => req.isDone);
+            Until(() => req.isDone);
             Assert.True(group.HasAssetBundleDirty());
             Assert.Equal(new[] { "ui" }, group.GetUncachedLoaders().Select(l => l.name));
 
             var reload = group.ReloadDirtyAssetBundles(true);
-            WaitFor(() => reload.isDone);
+            Until(() => reload.isDone);
             Assert.True(reload.success);
             Assert.Equal(1, reload.value);
             Assert.True(v1 == null);
@@ -177,7 +120,7 @@ public class AssetTests : EngineTest
     [Fact]
     public void ReloadingDirtyBundlesStopsAtTheFirstThatFails()
     {
-        using (var server = new Server())
+        using (var server = new HttpTestServer())
         {
             var a = Bundle("a", "Assets/A/a.txt", "a");
             server["a"] = a.ToArray();
@@ -185,11 +128,11 @@ public class AssetTests : EngineTest
                 .AddManifestEntry("c", new Hash128(0, 0, 0, 7)).ToArray();
             var group = AssetBundleGroup.CreateManager("main", new[] { server.url + "main" });
             var req = group.LoadManifest(null);
-            WaitFor(() => req.isDone);
+            Until(() => req.isDone);
             foreach (var loader in group.GetAllBundleLoaders()) loader.UpdateUrl(new[] { server.url + loader.name });
 
             var reload = group.ReloadDirtyAssetBundles(false);
-            WaitFor(() => reload.isDone);
+            Until(() => reload.isDone);
             Assert.False(reload.success);
             Assert.Equal(1, reload.value);
             Assert.Equal(new[] { "a" }, group.loadedBundleNames);
@@ -200,13 +143,13 @@ public class AssetTests : EngineTest
     [Fact]
     public void LoaderReadsTheCacheByVersionAndByHashAndFallsBackToStreamingAssets()
     {
-        using (var server = new Server())
+        using (var server = new HttpTestServer())
         {
             server["cfg"] = Bundle("cfg", "Assets/Cfg/a.txt", "one").ToArray();
             var loader = new AssetBundleLoader("cfg", 1, new[] { server.url + "cfg" });
             Assert.False(loader.IsVersionCached());
             var req = loader.LoadAsync();
-            WaitFor(() => req.isDone);
+            Until(() => req.isDone);
             Assert.IsType<AssetBundle>(req.value);
             Assert.True(loader.IsVersionCached());
             Assert.Equal("one", Text(loader.LoadAsset<TextAsset>("Assets/Cfg/a.txt")));
@@ -217,7 +160,7 @@ public class AssetTests : EngineTest
             loader.UpdateVersion(2);
             Assert.True(loader.IsLoadedVersionDirty());
             req = loader.ReloadIfDirtyAsync(true);
-            WaitFor(() => req.isDone);
+            Until(() => req.isDone);
             Assert.Equal("two", Text(loader.LoadAsset("assets/cfg/a.txt", typeof(TextAsset))));
             Assert.Equal(2, server.Requests("cfg"));
 
@@ -226,7 +169,7 @@ public class AssetTests : EngineTest
             for (int i = 0; i < 2; i++)
             {
                 req = byHash.LoadAsync();
-                WaitFor(() => req.isDone);
+                Until(() => req.isDone);
                 Assert.True(req.success);
                 byHash.Unload(true);
             }
@@ -236,12 +179,12 @@ public class AssetTests : EngineTest
             var local = new AssetBundleLoader("cfg", -1, null);
             Assert.True(local.isInternal);
             req = local.LoadAsync();
-            WaitFor(() => req.isDone);
+            Until(() => req.isDone);
             Assert.Equal("shipped", Text(local.LoadAsset<TextAsset>("a")));
             Assert.Throws<Exception>(() => local.LoadAsync());
 
             req = new AssetBundleLoader("none", 1, new[] { server.url + "none", "file:///nowhere/none" }).LoadAsync();
-            WaitFor(() => req.isDone);
+            Until(() => req.isDone);
             Assert.False(req.success);
         }
     }
@@ -275,7 +218,7 @@ public class AssetTests : EngineTest
         group.SetVariants(new[] { "sd", "hd" });
         Assert.True(group.IsManifestDirty);
         var req = group.ReloadManifestIfDirty();
-        WaitFor(() => req.isDone);
+        Until(() => req.isDone);
         Assert.True(req.success);
         Assert.False(group.IsManifestDirty);
         Assert.Equal(new[] { "ui", "lua" }, group.GetAllBundleNames());
@@ -283,7 +226,7 @@ public class AssetTests : EngineTest
         Assert.False(group.shouldAssetBundlesDownload);
 
         var all = group.LoadAllBundlesAsync();
-        WaitFor(() => all.isDone);
+        Until(() => all.isDone);
         Assert.True(group.IsBundleLoaded("ui"));
         Assert.Equal(new[] { "ui.sd", "lua" }, AssetBundleGroup.GetManager("game").loadedBundleNames);
         Assert.Equal("SD", Text(GameRes.Load("Assets/UI@sd/title.txt", typeof(TextAsset))));
@@ -308,7 +251,7 @@ public class AssetTests : EngineTest
     public void CrossGroupDownloadsANewManifestVersionAndItsChangedBundles()
     {
         var hashes = LayOutGame();
-        using (var server = new Server())
+        using (var server = new HttpTestServer())
         {
             var lua = Bundle("lua", "Assets/Lua/main.lua.txt", "v2");
             server["lua"] = lua.ToArray();
@@ -319,9 +262,9 @@ public class AssetTests : EngineTest
 
             var group = GameRes.GetOrCreateGroup("game");
             var req = group.ReloadManifestIfDirty();
-            WaitFor(() => req.isDone);
+            Until(() => req.isDone);
             var all = group.LoadAllBundlesAsync();
-            WaitFor(() => all.isDone);
+            Until(() => all.isDone);
             Assert.Equal("v1", Text(group.LoadAsset("Assets/Lua/main.lua.txt", typeof(TextAsset))));
 
             group.UpdateURL(new[] { server.url + "game" });
@@ -329,14 +272,14 @@ public class AssetTests : EngineTest
             group.UpdateURL("lua", new[] { server.url + "lua" });
             Assert.True(group.shouldManifestDownload);
             req = group.ReloadManifestIfDirty();
-            WaitFor(() => req.isDone);
+            Until(() => req.isDone);
             Assert.True(req.success);
             Assert.False(group.shouldManifestDownload);
             Assert.True(group.shouldAssetBundlesDownload);
             Assert.Equal(new[] { "lua" }, group.GetUncachedBundleNames());
 
             var reload = group.ReloadAllDirtyBundles();
-            WaitFor(() => reload.isDone);
+            Until(() => reload.isDone);
             Assert.True(reload.success);
             Assert.False(group.shouldAssetBundlesDownload);
             Assert.Equal("v2", Text(group.LoadAsset("Assets/Lua/main.lua.txt", typeof(TextAsset))));
@@ -350,9 +293,9 @@ public class AssetTests : EngineTest
         LayOutGame();
         var group = GameRes.GetOrCreateGroup("game");
         var req = group.ReloadManifestIfDirty();
-        WaitFor(() => req.isDone);
+        Until(() => req.isDone);
         var all = group.LoadAllBundlesAsync();
-        WaitFor(() => all.isDone);
+        Until(() => all.isDone);
 
         Assert.False(group.TryLoadAsset("Assets/Lua/none.txt", typeof(TextAsset), out var result));
         Assert.Null(group.LoadAsset("Assets/Lua/none.txt", typeof(TextAsset)));
@@ -375,11 +318,11 @@ public class AssetTests : EngineTest
         Assert.True(shipped.isDone);
         Assert.False(shipped.success);
 
-        using (var server = new Server())
+        using (var server = new HttpTestServer())
         {
             server["remote"] = Bundle("remote", "Assets/readme.txt", "no manifest here").ToArray();
             var remote = AssetBundleGroup.CreateManager("remote", new[] { server.url + "remote" }).LoadManifest(null);
-            WaitFor(() => remote.isDone);
+            Until(() => remote.isDone);
             Assert.False(remote.success);
         }
     }
@@ -408,7 +351,7 @@ public class AssetTests : EngineTest
         bundle.Save(SA(name));
         var loader = new AssetBundleLoader(name, -1, null);
         var req = loader.LoadAsync();
-        WaitFor(() => req.isDone);
+        Until(() => req.isDone);
         return loader;
     }
 
@@ -505,14 +448,14 @@ public class AssetTests : EngineTest
         ResetStorage(Path.Combine(root, "uuid"));
         var image = new Texture2D(16, 12);
         image.SetPixels(Enumerable.Range(0, 16 * 12).Select(i => (Color)new Color32((byte)(i * 7), (byte)(i * 3), 128, 255)).ToArray());
-        using (var server = new Server())
+        using (var server = new HttpTestServer())
         {
             server["img/avatar.png"] = image.EncodeToPNG();
             server["img/dot.png"] = new Texture2D(4, 4).EncodeToPNG();
             var got = new Dictionary<string, Texture2D>();
             foreach (var name in new[] { "avatar.png", "dot.png", "none.png" })
                 StorageManager.DownImageFromServer(server.url + "img/" + name, tex => got[name] = tex);
-            WaitFor(() => got.Count == 3);
+            Until(() => got.Count == 3);
             Assert.Equal(image.GetPixels(), got["avatar.png"].GetPixels());
             Assert.Null(got["dot.png"]);
             Assert.Null(got["none.png"]);

@@ -66,80 +66,17 @@ public class BootTests : EngineTest
         return (plugin, "Assets/LuaPlugins/" + plugin + "/" + file, source);
     }
 
-    /// <summary>Ticks until <paramref name="done"/> holds, sleeping a little each frame for threads and sockets.</summary>
-    static void WaitFor(Func<bool> done, int frames = 1500)
-    {
-        for (int i = 0; i < frames && !done(); i++)
-        {
-            PlayerLoop.Tick(0.02f);
-            Thread.Sleep(2);
-        }
-        Assert.True(done(), "timed out");
-    }
-
     static void Wait(IEnumerator routine)
     {
         bool finished = false;
         var host = new GameObject("host").AddComponent<Host>();
         host.StartCoroutine(Finish(routine, () => finished = true));
-        WaitFor(() => finished);
+        Until(() => finished);
     }
 
     static IEnumerator Finish(IEnumerator routine, Action done) { yield return routine; done(); }
 
     class Host : MonoBehaviour { }
-
-    /// <summary>An HTTP server on 127.0.0.1: GET serves files, POST bodies are kept and answered with <see cref="postStatus"/>.</summary>
-    sealed class Server : IDisposable
-    {
-        readonly HttpListener _listener = new HttpListener();
-        readonly Dictionary<string, byte[]> _files = new Dictionary<string, byte[]>();
-        readonly List<string> _posts = new List<string>();
-        public readonly string url;
-        public volatile int postStatus = 200;
-
-        public Server()
-        {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
-            probe.Stop();
-            _listener.Prefixes.Add(url);
-            _listener.Start();
-            new Thread(Serve) { IsBackground = true }.Start();
-        }
-
-        public byte[] this[string path] { set { lock (_files) _files[path] = value; } }
-
-        public string[] posts { get { lock (_files) return _posts.ToArray(); } }
-
-        void Serve()
-        {
-            while (true)
-            {
-                HttpListenerContext c;
-                try { c = _listener.GetContext(); }
-                catch (Exception) { return; }
-                byte[] body = null;
-                if (c.Request.HttpMethod == "POST")
-                {
-                    var text = new StreamReader(c.Request.InputStream).ReadToEnd();
-                    lock (_files) _posts.Add(text);
-                    c.Response.StatusCode = postStatus;
-                    body = Encoding.UTF8.GetBytes("{}");
-                }
-                else
-                {
-                    lock (_files) _files.TryGetValue(c.Request.Url.AbsolutePath.TrimStart('/'), out body);
-                    c.Response.StatusCode = body == null ? 404 : 200;
-                }
-                if (body != null) c.Response.OutputStream.Write(body, 0, body.Length);
-                c.Response.Close();
-            }
-        }
-
-        public void Dispose() { _listener.Close(); }
-    }
 
     // ---- LuaManager ------------------------------------------------------------------------
 
@@ -157,7 +94,7 @@ public class BootTests : EngineTest
         Assert.Equal(progress.OrderBy(p => p), progress);
 
         var req = LuaManager.LoadBundles(null, null, null);
-        WaitFor(() => req.isDone);
+        Until(() => req.isDone);
         Assert.True(req.success);
         Assert.Equal(new[] { "broken", "resupdater" }, LuaManager.bundleManager.loadedBundleNames.OrderBy(n => n));
 
@@ -177,7 +114,7 @@ public class BootTests : EngineTest
     {
         Wait(LuaManager.Setup(null));
         var req = LuaManager.LoadBundles(null, null, null);
-        WaitFor(() => req.isDone);
+        Until(() => req.isDone);
         Assert.False(req.success);
     }
 
@@ -207,7 +144,7 @@ public class BootTests : EngineTest
         Assert.False(need);
 
         var req = LuaManager.LoadBundles(manifestUrls, 3, resUrls);
-        WaitFor(() => req.isDone);
+        Until(() => req.isDone);
         LuaManager.LoadPluginEnv();
         LuaManager.LaunchPlugin("resupdater");
         Assert.Equal("cached", LuaManager.L["version"]);
@@ -221,7 +158,7 @@ public class BootTests : EngineTest
             Lua("battle", "ui/HeroView.lua", "HeroView = { made = {} }\nfunction HeroView.new() local o = {}; table.insert(HeroView.made, o); return o end"));
         Wait(LuaManager.Setup(null));
         var req = LuaManager.LoadBundles(null, null, null);
-        WaitFor(() => req.isDone);
+        Until(() => req.isDone);
         LuaManager.LoadPluginEnv();
 
         var go = new GameObject("hero");
@@ -269,7 +206,7 @@ public class BootTests : EngineTest
     [Fact]
     public void LogCollectorPostsErrorLogsAsJsonToItsUrl()
     {
-        using (var server = new Server())
+        using (var server = new HttpTestServer())
         {
             var collector = Collector(server.url + "logs");
             PlayerLoop.Tick(0.02f);
@@ -277,7 +214,7 @@ public class BootTests : EngineTest
             Debug.LogWarning("only a warning");
             Debug.LogError("boom");
             Debug.LogError("boom");
-            WaitFor(() => server.posts.Length > 0);
+            Until(() => server.posts.Length > 0);
 
             var batch = JsonMapper.ToObject(server.posts[0]);
             Assert.Equal("dev", (string)batch["gameMode"]);
@@ -292,14 +229,14 @@ public class BootTests : EngineTest
     [Fact]
     public void LogCollectorCachesWhatItCouldNotSendAndSendsItFirstNextTime()
     {
-        using (var server = new Server())
+        using (var server = new HttpTestServer())
         {
             server.postStatus = 500;
             Directory.CreateDirectory(Application.persistentDataPath);
             var collector = Collector(server.url + "logs");
             PlayerLoop.Tick(0.02f);
             Debug.LogError("lost on the way");
-            WaitFor(() => server.posts.Length > 0);
+            Until(() => server.posts.Length > 0);
             Object.Destroy(collector.gameObject);
             PlayerLoop.Tick(0.02f);
             string cache = Path.Combine(Application.persistentDataPath, "cache_exceptions.txt");
@@ -309,7 +246,7 @@ public class BootTests : EngineTest
             int before = server.posts.Length;
             collector = Collector(server.url + "logs");
             PlayerLoop.Tick(0.02f);
-            WaitFor(() => server.posts.Length > before);
+            Until(() => server.posts.Length > before);
             Assert.Equal("lost on the way", (string)JsonMapper.ToObject(server.posts[before])["logs"][0]["summary"]);
             Object.Destroy(collector.gameObject);
             PlayerLoop.Tick(0.02f);
@@ -357,7 +294,7 @@ public class BootTests : EngineTest
     public void ObbStepDownloadsTheMainObbFromTheTestUrl()
     {
         Directory.CreateDirectory(Path.GetDirectoryName(MainObb));
-        using (var server = new Server())
+        using (var server = new HttpTestServer())
         {
             var data = Enumerable.Range(0, 100000).Select(i => (byte)i).ToArray();
             server["main.obb"] = data;
@@ -368,7 +305,7 @@ public class BootTests : EngineTest
             obb.Begin();
             Assert.True(obb.downloading);
 
-            WaitFor(() => states.Contains(GooglePlayObbDownloadManager.STATE.COMPLETED));
+            Until(() => states.Contains(GooglePlayObbDownloadManager.STATE.COMPLETED));
             Assert.Equal(new[] { GooglePlayObbDownloadManager.STATE.DOWNLOADING, GooglePlayObbDownloadManager.STATE.COMPLETED }, states.ToArray());
             Assert.Equal(data, File.ReadAllBytes(MainObb));
             Assert.Equal("COMPLETED", Field(obb, "_stateText"));
@@ -423,7 +360,7 @@ public class BootTests : EngineTest
         loader.replaceLuaAssets = new[] { new BattleLocalSimulatorLoader.ReplaceLuaAsset { luaAsset = new TextAsset("function main() replaced = initData + 1 end"), path = "battle/replace.lua" } };
         var action = loader.gameObject.AddComponent<RecordingAction>();
         loader.scenLoaderAction = action;
-        WaitFor(() => action.seen.Count > 0);
+        Until(() => action.seen.Count > 0);
         Assert.Equal(new object[] { 6.0 }, action.seen);
         Assert.Equal(UIAssemblyCache.LoadMode.FromAsset, UIAssemblyCache.loadMode);
         Assert.Equal(new[] { "common" }, LuaManager.bundleManager.loadedBundleNames);
@@ -442,7 +379,7 @@ public class BootTests : EngineTest
         var loader = new GameObject("simulator").AddComponent<BattleLocalSimulatorLoader_NoView>();
         loader.simulatorInitData = new TextAsset("initData = common .. ' with data'");
         loader.initLua = new TextAsset("final = initData .. ' and init'");
-        WaitFor(() => LuaManager.L != null && LuaManager.L["final"] != null);
+        Until(() => LuaManager.L != null && LuaManager.L["final"] != null);
         Assert.Equal("up with data and init", LuaManager.L["final"]);
     }
 
@@ -505,7 +442,7 @@ public class BootTests : EngineTest
     /// <summary>Ticks until the boot plugin's Lua ran (or failed), keeping the percent text of each frame.</summary>
     static void RunBoot(Scene s)
     {
-        WaitFor(() =>
+        Until(() =>
         {
             s.progress.Add(s.progressText.text);
             return CountlyManager.Instance.events.Any(e => e.key == "Boot_Run_Lua_Main");
@@ -529,7 +466,7 @@ public class BootTests : EngineTest
         ResetBootStatics();
         Plugins(true, Lua("resupdater", "main.lua", "function main() _G.booted = 'shipped' end"));
         File.WriteAllText(Path.Combine(Application.persistentDataPath, "AssetBundles.json"), "{\"Manifests\":[]}");
-        using (var server = new Server())
+        using (var server = new HttpTestServer())
         {
             var s = Boot("dev", "resupdater", server.url + "logs");
             RunBoot(s);
@@ -611,7 +548,7 @@ public class BootTests : EngineTest
     {
         ResetBootStatics();
         Plugins(true, Lua("resupdater", "main.lua", "function main() _G.booted = 'after download' end"));
-        using (var server = new Server())
+        using (var server = new HttpTestServer())
         {
             server["main.obb"] = new byte[] { 1, 2, 3 };
             GooglePlayObbDownloadManager.testDownloadURL = server.url + "main.obb";

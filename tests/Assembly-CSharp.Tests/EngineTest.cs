@@ -38,6 +38,21 @@ public abstract class EngineTest : IDisposable
         throw new MissingFieldException(target.GetType().Name, field);
     }
 
+    /// <summary>
+    /// Ticks frames until <paramref name="done"/> holds, sleeping a little each frame for the
+    /// threads and sockets behind it, for at most 10 s of real time.
+    /// </summary>
+    protected static void Until(Func<bool> done, string what = "the condition")
+    {
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        while (!done())
+        {
+            Assert.True(clock.Elapsed.TotalSeconds < 10, "timed out waiting for " + what);
+            PlayerLoop.Tick(0.02f);
+            System.Threading.Thread.Sleep(1);
+        }
+    }
+
     /// <summary>Ticks frames of <paramref name="dt"/> seconds until <paramref name="seconds"/> have passed.</summary>
     protected static void Run(float seconds, float dt = 0.02f)
     {

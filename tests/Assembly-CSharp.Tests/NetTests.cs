@@ -33,18 +33,6 @@ public class NetTests : EngineTest
         base.Dispose();
     }
 
-    /// <summary>Ticks frames until <paramref name="done"/> holds, for at most 5 s of real time.</summary>
-    static void Until(Func<bool> done, string what)
-    {
-        var clock = Stopwatch.StartNew();
-        while (!done())
-        {
-            Assert.True(clock.Elapsed.TotalSeconds < 5, "timed out waiting for " + what);
-            PlayerLoop.Tick(0.02f);
-            Thread.Sleep(1);
-        }
-    }
-
     static byte[] B(string s) { return Encoding.UTF8.GetBytes(s); }
     static string S(byte[] b) { return b == null ? null : Encoding.UTF8.GetString(b); }
 

@@ -64,18 +64,6 @@ public class PurchaseTests : EngineTest
         eventThreads.Add(Thread.CurrentThread.ManagedThreadId);
     }
 
-    /// <summary>Ticks frames until <paramref name="done"/> holds, for at most 5 s of real time.</summary>
-    static void Until(Func<bool> done, string what)
-    {
-        var clock = Stopwatch.StartNew();
-        while (!done())
-        {
-            Assert.True(clock.Elapsed.TotalSeconds < 5, "timed out waiting for " + what);
-            PlayerLoop.Tick(0.02f);
-            Thread.Sleep(1);
-        }
-    }
-
     static IAPConfig Config(params string[] ids)
     {
         var config = new IAPConfig();

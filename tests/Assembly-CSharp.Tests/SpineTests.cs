@@ -58,11 +58,6 @@ public class SpineTests : EngineTest
         return spine;
     }
 
-    static void SetField(object target, string field, object value)
-    {
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
-    }
-
     void Listen(SkeletonAnimation spine)
     {
         spine.state.Start += (s, track) => seen.Add("start " + s.GetCurrent(track).Animation.Name);
