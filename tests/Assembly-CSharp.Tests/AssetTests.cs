@@ -89,6 +89,7 @@ public class AssetTests : EngineTest
             Until(() => { progress.Add(upgrade.progress); return upgrade.isDone; });
             Assert.True(upgrade.success);
             Assert.Equal(progress.OrderBy(p => p), progress);
+            Assert.Contains(progress, p => p >= 0.5f && p < 1f);
             Assert.Equal(1, server.Requests("gone/ui"));
             Assert.True(group.CheckIsAllAssetBundlesCached());
             Assert.Empty(group.loadedBundleNames);
@@ -411,8 +412,6 @@ public class AssetTests : EngineTest
         Assert.Equal("default", MemoryCache.Get(key + "x", "default"));
     }
 
-    // StorageManager joins the build with SLua's CustomLuaClass, MainThreadRunner and the Android
-    // bridge (README, files left out); drop this #if then. These tests passed against stand-ins of those.
     static void ResetStorage(string uuidPath)
     {
         StorageManager.Root = Application.persistentDataPath;
