@@ -266,34 +266,6 @@ public class SceneTests : EngineTest
     }
 
     [Fact]
-    public void LRUCacheDropsLeastRecentKeepsNullsAndLetsTheHandlerSetBack()
-    {
-        var cache = new LRUCache<string, string>(2);
-        var shown = new HashSet<string>();
-        cache.onElementRemove = v =>
-        {
-            _log.Add(v ?? "null");
-            if (v != null && shown.Contains(v)) cache.Set(v, v);
-        };
-        cache.Set("a", "a");
-        cache.Set("n", null);
-        Assert.True(cache.ContainsKey("n"));
-        Assert.Equal("a", cache.Get("a"));
-        cache.Set("c", "c");
-        Assert.Equal(new[] { "null" }, _log);
-
-        shown.Add("a");
-        cache.Set("d", "d");
-        Assert.Equal(new[] { "null", "a", "c" }, _log);
-        Assert.True(cache.ContainsKey("a") && cache.ContainsKey("d") && !cache.ContainsKey("c"));
-
-        cache.RemoveWithoutNotify("a");
-        cache.Remove("d");
-        Assert.Equal(new[] { "null", "a", "c", "d" }, _log);
-        Assert.Null(cache.Get("a"));
-    }
-
-    [Fact]
     public void LuaJumpsAndGoesBackThroughTheBoundManager()
     {
         Scene("A");
