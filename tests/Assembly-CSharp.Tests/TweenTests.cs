@@ -70,20 +70,22 @@ public class TweenTests : EngineTest
     public void LoopModesWrapFoldAndClamp()
     {
         var go = new GameObject();
-        float loop = 0, ping = 0, clamp = 0;
-        int loopEvents = 0, passes = 0;
+        float loop = 0, clamp = 0;
+        int loopEvents = 0, clampEvents = 0, onceEvents = 0, passes = 0;
         Tween.Make(go).ValueTo(0, 1, v => loop = v).Duration(1f).Mode(TweenMode.Loop)
             .AddEvent(0.5f, () => loopEvents++).OnCompleteOnce(n => passes = n).Go();
-        var p = Tween.Make(go).ValueTo(0, 1, v => ping = v).Duration(1f).Mode(TweenMode.PingPong);
-        Tween.Make(new GameObject()).ValueTo(0, 1, v => clamp = v).Duration(1f).Mode(TweenMode.Clamp).Go();
-        p.GetAction<ValueTo>();
+        Tween.Make(new GameObject()).ValueTo(0, 1, v => clamp = v).Duration(1f).Mode(TweenMode.Clamp)
+            .AddEvent(0.5f, () => clampEvents++).Go();
+        Tween.Make(new GameObject()).ValueTo(0, 1).Duration(1f).AddEvent(0f, () => onceEvents++).Go();
         Run(1.25f);
         Assert.InRange(loop, 0.2f, 0.3f);
         Assert.Equal(1f, clamp);
         Run(1.5f);
         Assert.Equal(2, passes);
         Assert.Equal(3, loopEvents);
-        Assert.Equal(2, Tween.GetAnimtions(go).Length);
+        Assert.Equal(1, clampEvents);
+        Assert.Equal(1, onceEvents);
+        Assert.Single(Tween.GetAnimtions(go));
     }
 
     [Fact]
@@ -213,16 +215,27 @@ public class TweenTests : EngineTest
         var sender = new TweenEventSender { time = 0.25f };
         SetField(sender, "_eventName", "hit");
         preset.tweenData.AddEventSender(sender);
+        var move = new TweenPlayer.TweenActionSerialized { type = typeof(MoveTo) };
+        var moveTo = new TweenPlayer.TweenFunc();
+        moveTo.Set(typeof(MoveTo).GetMethod("To", new[] { typeof(Vector3) }));
+        moveTo.GetParam(0).value = new Vector3(4, 0, 0);
+        move.AddFunc(moveTo);
+        preset.tweenData.AddAction(move);
+        SetField(preset.tweenData, "_ease", new EaseFuncSelector { codeImplements = true, funcLongName = "Assembly-CSharp/UAnimation.Tween+EaseFunc/EaseInQuad" });
         SetField(player, "_tweenInheritedData", preset);
         var heard = new List<string>();
         player.AddEventListener("hit", e => heard.Add(e.eventName));
         player.Play();
-        Run(0.6f);
+        Run(0.25f);
+        Assert.InRange(go.transform.localPosition.x, 0.8f, 1.2f);
+        Run(0.35f);
         Assert.Equal(Color.red, go.GetComponent<Image>().color);
+        Assert.Equal(new Vector3(4, 0, 0), go.transform.localPosition);
         Assert.Equal(new[] { "hit" }, heard);
 
+        var played = player.tween;
         player.PlayInverse();
-        Assert.NotNull(player.tween);
+        Assert.NotSame(played, player.tween);
         Run(0.6f);
         Assert.True(player.tween.destroyed);
     }

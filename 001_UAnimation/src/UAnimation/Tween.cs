@@ -582,12 +582,15 @@ namespace UAnimation
             if(loop > _loopCount)
             {
                 _loopCount = loop;
-                // A new pass fires its events again from the loop's start.
-                foreach (var ev in _eventList)
+                // A new pass of a looping tween fires its events again from the loop's start.
+                if(_mode == TweenMode.Loop || _mode == TweenMode.PingPong)
                 {
-                    ev.Reset();
+                    foreach (var ev in _eventList)
+                    {
+                        ev.Reset();
+                    }
+                    TryToFireEvent(lastTime, currentTime);
                 }
-                TryToFireEvent(lastTime, currentTime);
                 if(_onCompleteOnce!=null)
                 {
                     _onCompleteOnce(_loopCount);

@@ -61,7 +61,7 @@ namespace UAnimation
             // of the last curve.
             int index = Mathf.Max(0, (int)(t / segLength));
             Bezier bezier = null;
-            float segT = t * Count - index;
+            float segT = (t % segLength) * Count;
             if (index > Count - 1)
             {
                 bezier = _beziers[_beziers.Count - 1];
