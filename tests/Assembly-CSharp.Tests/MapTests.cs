@@ -182,8 +182,7 @@ public class MapTests : EngineTest
     {
         var map = MakeMap(TileMap, async: true);
         Assert.False(map.mapRenderer.isLoaded);
-        PlayerLoop.Tick(0.02f);
-        Assert.True(map.mapRenderer.isLoaded);
+        Until(() => map.mapRenderer.isLoaded, "the map");
         Assert.Equal(3, DrawsThisFrame().Count);
         Assert.Same(map.mapRenderer.material, DrawsThisFrame()[0].material);
 
@@ -193,7 +192,7 @@ public class MapTests : EngineTest
         data.units.Add(new SMapRenderUnit { spriteID = "tiles/sand", position = new Vector2(3, 5) });
         data.units.Add(new SMapRenderUnit { spriteID = "tiles/sand", position = new Vector2(9, 5) });
         var req = layer.SetupAsync(data, 10, 10, new Material(Shader.Find("Sprites/Default")), new List<string> { "tiles/grass", "tiles/sand" });
-        Assert.True(req.completed);
+        Until(() => req.completed, "the layer");
         Assert.False(req.keepWaiting);
         Assert.Equal(0.75f, req.progress);
         Assert.Equal(4, layer.GetComponentsInChildren<SMapChunk>().Length);

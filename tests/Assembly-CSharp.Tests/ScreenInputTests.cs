@@ -24,7 +24,6 @@ public class ScreenInputTests : UITest
         svr.init(null, null);
         try
         {
-            Lua_ScreenTouch.reg(svr.luaState.L);
             var touch = Make<Image>("touch", Vector2.zero, new Vector2(1280, 720)).gameObject.AddComponent<ScreenTouch>();
             svr.luaState.doString(@"
                 seen = {}
