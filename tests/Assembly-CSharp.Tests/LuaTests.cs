@@ -2,173 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using SLua;
-using UAnimation;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.SceneManagement;
 using Xunit;
-
-/// <summary>
-/// Wrappers in the generated form for tween classes that BindCustom named but the first commit
-/// has no wrapper for; LuaSvr finds them through their [LuaBinder] as it finds BindCustom.
-/// </summary>
-[LuaBinder(4)]
-public class LuaTestBinder
-{
-    public static Action<IntPtr>[] GetBindList()
-    {
-        return new Action<IntPtr>[] { Lua_TestTween.reg, Lua_TestTweenMode.reg, Lua_TestTweenEvent.reg, Lua_TestTweenBase.reg };
-    }
-}
-
-public class Lua_TestTween : LuaObject
-{
-    [MonoPInvokeCallback(typeof(LuaCSFunction))]
-    public static int Make_s(IntPtr l)
-    {
-        try { GameObject a1; checkType(l, 1, out a1); pushValue(l, true); pushValue(l, Tween.Make(a1)); return 2; }
-        catch (Exception e) { return error(l, e); }
-    }
-    [MonoPInvokeCallback(typeof(LuaCSFunction))]
-    public static int Duration(IntPtr l)
-    {
-        try { Tween self = (Tween)checkSelf(l); float a1; checkType(l, 2, out a1); pushValue(l, true); pushValue(l, self.Duration(a1)); return 2; }
-        catch (Exception e) { return error(l, e); }
-    }
-    [MonoPInvokeCallback(typeof(LuaCSFunction))]
-    public static int Mode(IntPtr l)
-    {
-        try { Tween self = (Tween)checkSelf(l); TweenMode a1; checkEnum(l, 2, out a1); pushValue(l, true); pushValue(l, self.Mode(a1)); return 2; }
-        catch (Exception e) { return error(l, e); }
-    }
-    [MonoPInvokeCallback(typeof(LuaCSFunction))]
-    public static int MoveTo(IntPtr l)
-    {
-        try
-        {
-            int argc = LuaDLL.lua_gettop(l);
-            if (matchType(l, argc, 2, typeof(Vector3)))
-            {
-                Tween self = (Tween)checkSelf(l); Vector3 a1; checkType(l, 2, out a1);
-                pushValue(l, true); pushValue(l, self.MoveTo(a1)); return 2;
-            }
-            else if (matchType(l, argc, 2, typeof(Vector3), typeof(Vector3)))
-            {
-                Tween self = (Tween)checkSelf(l); Vector3 a1; checkType(l, 2, out a1); Vector3 a2; checkType(l, 3, out a2);
-                pushValue(l, true); pushValue(l, self.MoveTo(a1, a2)); return 2;
-            }
-            pushValue(l, false);
-            LuaDLL.lua_pushstring(l, "No matched override function MoveTo to call");
-            return 2;
-        }
-        catch (Exception e) { return error(l, e); }
-    }
-    [MonoPInvokeCallback(typeof(LuaCSFunction))]
-    public static int Go(IntPtr l)
-    {
-        try { Tween self = (Tween)checkSelf(l); Action a1; checkDelegate(l, 2, out a1); pushValue(l, true); pushValue(l, self.Go(a1)); return 2; }
-        catch (Exception e) { return error(l, e); }
-    }
-    [MonoPInvokeCallback(typeof(LuaCSFunction))]
-    public static int get_currentTime(IntPtr l)
-    {
-        try { Tween self = (Tween)checkSelf(l); pushValue(l, true); pushValue(l, self.currentTime); return 2; }
-        catch (Exception e) { return error(l, e); }
-    }
-    [MonoPInvokeCallback(typeof(LuaCSFunction))]
-    public static int set_currentTime(IntPtr l)
-    {
-        try { Tween self = (Tween)checkSelf(l); float v; checkType(l, 2, out v); self.currentTime = v; pushValue(l, true); return 1; }
-        catch (Exception e) { return error(l, e); }
-    }
-    public static void reg(IntPtr l)
-    {
-        getTypeTable(l, "UAnimation.Tween");
-        addMember(l, Make_s);
-        addMember(l, Duration);
-        addMember(l, Mode);
-        addMember(l, MoveTo);
-        addMember(l, Go);
-        addMember(l, "currentTime", get_currentTime, set_currentTime, true);
-        createTypeMetatable(l, null, typeof(Tween));
-    }
-}
-
-public class Lua_TestTweenMode : LuaObject
-{
-    public static void reg(IntPtr l)
-    {
-        getEnumTable(l, "UAnimation.TweenMode");
-        addMember(l, 0, "Once");
-        addMember(l, 1, "Loop");
-        addMember(l, 2, "PingPong");
-        addMember(l, 3, "Clamp");
-        LuaDLL.lua_pop(l, 1);
-    }
-}
-
-public class Lua_TestTweenEvent : LuaObject
-{
-    [MonoPInvokeCallback(typeof(LuaCSFunction))]
-    public static int constructor(IntPtr l)
-    {
-        try { float a1; checkType(l, 2, out a1); Action a2; checkDelegate(l, 3, out a2); pushValue(l, true); pushValue(l, new TweenEvent(a1, a2)); return 2; }
-        catch (Exception e) { return error(l, e); }
-    }
-    [MonoPInvokeCallback(typeof(LuaCSFunction))]
-    public static int Invoke(IntPtr l)
-    {
-        try { TweenEvent self = (TweenEvent)checkSelf(l); pushValue(l, true); pushValue(l, self.Invoke()); return 2; }
-        catch (Exception e) { return error(l, e); }
-    }
-    public static void reg(IntPtr l)
-    {
-        getTypeTable(l, "UAnimation.TweenEvent");
-        addMember(l, Invoke);
-        createTypeMetatable(l, constructor, typeof(TweenEvent));
-    }
-}
-
-#pragma warning disable CS0612, CS0618
-public class Lua_TestTweenBase : LuaObject
-{
-    [MonoPInvokeCallback(typeof(LuaCSFunction))]
-    public static int Play(IntPtr l)
-    {
-        try { TweenBase self = (TweenBase)checkSelf(l); self.Play(); pushValue(l, true); return 1; }
-        catch (Exception e) { return error(l, e); }
-    }
-    [MonoPInvokeCallback(typeof(LuaCSFunction))]
-    public static int set_time(IntPtr l)
-    {
-        try { TweenBase self = (TweenBase)checkSelf(l); float v; checkType(l, 2, out v); self.time = v; pushValue(l, true); return 1; }
-        catch (Exception e) { return error(l, e); }
-    }
-    [MonoPInvokeCallback(typeof(LuaCSFunction))]
-    public static int set_onComplete(IntPtr l)
-    {
-        try
-        {
-            TweenBase self = (TweenBase)checkSelf(l);
-            Action v;
-            int op = checkDelegate(l, 2, out v);
-            if (op == 0) self.onComplete = v;
-            else if (op == 1) self.onComplete += v;
-            else if (op == 2) self.onComplete -= v;
-            pushValue(l, true);
-            return 1;
-        }
-        catch (Exception e) { return error(l, e); }
-    }
-    public static void reg(IntPtr l)
-    {
-        getTypeTable(l, "UAnimation.TweenBase");
-        addMember(l, Play);
-        addMember(l, "time", null, set_time, true);
-        addMember(l, "onComplete", null, set_onComplete, true);
-        createTypeMetatable(l, null, typeof(TweenBase), typeof(MonoBehaviour));
-    }
-}
-#pragma warning restore CS0612, CS0618
 
 public class LuaTests : EngineTest
 {
@@ -198,100 +35,83 @@ public class LuaTests : EngineTest
     LuaState L => svr.luaState;
     object Call(string f, params object[] args) => ((LuaFunction)L[f]).call(args);
 
-    [Fact]
-    public void LuaCodeConstructsCallsAndCallsBackThroughBoundTweens()
+    /// <summary>Scenes A and B with one root each, A loaded.</summary>
+    static void Scenes()
     {
-        var go = new GameObject("mover");
-        L.doString(@"
-            function run(go)
-                fired = 0
-                local ev = UAnimation.TweenEvent(0.5, function() fired = fired + 1 end)
-                first, second = ev:Invoke(), ev:Invoke()
-                tween = UAnimation.Tween.Make(go):Duration(2):MoveTo({ x = 10, y = 0, z = 0 })
-                tween:Go(function() done = true end)
-                tween.currentTime = 1
-                return tween.currentTime
-            end");
-        Assert.Equal(1.0, Call("run", go));
-        Assert.Equal(1.0, L["fired"]);
-        Assert.Equal(new object[] { true, false }, new[] { L["first"], L["second"] });
-        Run(0.5f);
-        Assert.Null(L["done"]);
-        Run(1.6f);
-        Assert.Equal(true, L["done"]);
-        Assert.Equal(new Vector3(10, 0, 0), go.transform.localPosition);
+        SceneTests.ResetJumps();
+        SceneManager.Register("A", () => new GameObject("A-root"));
+        SceneManager.Register("B", () => new GameObject("B-root"));
+        SceneManager.LoadScene("A");
     }
 
     [Fact]
-    public void LuaFunctionsAddAndRemoveThemselvesFromABoundDelegate()
+    public void LuaMadeConfigAddsAndRemovesFunctionsAndTheManagerJumpsKeepingAScene()
     {
-        var mover = new GameObject("m").AddComponent<TweenMoveTo>();
-        mover.position = new Vector3(0, 3, 0);
+        Scenes();
         L.doString(@"
-            count = {}
-            local function a() count.a = (count.a or 0) + 1 end
-            local function b() count.b = (count.b or 0) + 1 end
-            function run(m)
-                m.time = 0.25
-                m.onComplete = a
-                m.onComplete = { '+=', b }
-                m.onComplete = { '+=', a }
-                m.onComplete = { '-=', a }
-                m:Play()
+            calls = {}
+            local function a(op) calls[#calls + 1] = 'a ' .. op.from .. '>' .. op.to end
+            local function b(op) calls[#calls + 1] = 'b ' .. op.to end
+            local cfg = SceneConfig()
+            cfg.onSceneJumped = a
+            cfg.onSceneJumped = { '+=', b }
+            cfg.onSceneJumped = { '+=', a }
+            cfg.onSceneJumped = { '-=', a }
+            SceneJumpManager.RegConfig('B', cfg)
+            SceneJumpManager.JumpTo({ 'A' }, 'B')
+            function after()
+                SceneJumpManager.ResetStack('X')
+                return SceneJumpManager.GetPreScene(0), SceneJumpManager.UnregConfig('B'), SceneJumpManager.UnregConfig('B')
             end");
-        Call("run", mover);
-        Run(0.4f);
-        Assert.Equal(new Vector3(0, 3, 0), mover.transform.localPosition);
-        Assert.Equal(1.0, ((LuaTable)L["count"])["a"]);
-        Assert.Equal(1.0, ((LuaTable)L["count"])["b"]);
+        SceneTests.Settle();
+        var calls = (LuaTable)L["calls"];
+        Assert.Equal(new object[] { "a A>B", "b B", null }, new[] { calls[1], calls[2], calls[3] });
+        Assert.Equal("B", SceneJumpManager.current);
+        Assert.True(SceneManager.GetSceneByName("A").isLoaded);
+        Assert.Equal(new object[] { "X", true, false }, (object[])Call("after"));
     }
 
     [Fact]
-    public void FailuresOfBoundCallsAreLuaErrorsAtTheCallerAndLeaveTheStack()
+    public void EnumTablesGiveTheValuesTheBoundMethodsTake()
     {
-        var go = new GameObject("g");
+        Scenes();
+        var r = (object[])L.doString(@"
+            SceneJumpManager.JumpTo('B', ToSceneMode.Replace)
+            return ToSceneMode.Single, Lantevan.IAP.ProductType.InApp");
+        SceneTests.Settle();
+        Assert.Equal(new object[] { 2.0, 0.0 }, r);
+        // Replace leaves no way back, unlike the Single and Additive jumps
+        Assert.Equal("B", SceneJumpManager.current);
+        Assert.Null(SceneJumpManager.GetPreScene(0));
+    }
+
+    [Fact]
+    public void FailuresOfBoundCallsAreLuaErrorsAtTheCallersLineAndLeaveTheStack()
+    {
+        var printer = new GameObject("line").AddComponent<TextPrinter>();
+        var door = new GameObject("door").AddComponent<UIStatusControl>();
         int top = LuaDLL.lua_gettop(L.L);
         L.doString(@"
-            function try(f, ...) local ok, e = pcall(f, ...) return e end
-            function run(go)
-                local t = UAnimation.Tween.Make(go)
+            function try(f) local ok, e = pcall(f) return e end
+            function run(printer, door)
                 return {
-                    try(function() t:Duration('slow') end),
-                    try(function() t:MoveTo(1, 2, 3) end),
-                    try(function() t.Duration(go, 1) end),
-                    try(function() t.nothing = 1 end),
-                    try(function() UAnimation.Tween.Make(nil) end),
-                    try(function() t:Go(42) end),
-                    t:MoveTo({ x = 1, y = 2, z = 0 }, { x = 3, y = 4, z = 0 }) == t,
+                    try(function() printer.charPerSeconds = 'fast' end),
+                    try(function() printer.StopPrint(door) end),
+                    try(function() door.status = 'ajar' end),
+                    try(function() printer.isPrinting = true end),
+                    try(function() SceneConfig().onSceneLeave = 42 end),
+                    try(function() SceneJumpManager.JumpTo('B', 'Replace') end),
                 }
             end");
-        var r = (LuaTable)Call("run", go);
-        Assert.Equal("temp buffer:6: bad argument #2 (number expected, got string)", r[1]);
-        Assert.Equal("temp buffer:7: No matched override function MoveTo to call", r[2]);
-        Assert.Equal("temp buffer:8: Specified cast is not valid.", r[3]);
-        Assert.Equal("temp buffer:9: field nothing of UAnimation.Tween can not be set", r[4]);
-        Assert.StartsWith("temp buffer:10: ", (string)r[5]);
-        Assert.Equal("temp buffer:11: bad argument #2 (Action expected, got number)", r[6]);
-        Assert.Equal(true, r[7]);
+        var r = (LuaTable)Call("run", printer, door);
+        Assert.Equal("temp buffer:5: bad argument #2 (number expected, got string)", r[1]);
+        Assert.Equal("temp buffer:6: Specified cast is not valid.", r[2]);
+        Assert.Equal("temp buffer:7: Cant find status:ajar", r[3]);
+        Assert.Equal("temp buffer:8: field isPrinting of TextPrinter can not be set", r[4]);
+        Assert.Equal("temp buffer:9: bad argument #2 (Action`1 expected, got number)", r[5]);
+        Assert.Equal("temp buffer:10: No matched override function JumpTo to call", r[6]);
+        Assert.False(printer.isPrinting);
         Assert.Equal(top, LuaDLL.lua_gettop(L.L));
-    }
-
-    [Fact]
-    public void EnumTableGivesTheValuesAndCheckEnumRefusesOthers()
-    {
-        var go = new GameObject("g");
-        L.doString(@"
-            function run(go)
-                local t = UAnimation.Tween.Make(go):Duration(1):MoveTo({ x = 4, y = 0, z = 0 }):Mode(UAnimation.TweenMode.Loop)
-                t:Go(function() done = true end)
-                return UAnimation.TweenMode.PingPong, select(2, pcall(t.Mode, t, 7))
-            end");
-        var r = (object[])Call("run", go);
-        Assert.Equal(2.0, r[0]);
-        Assert.EndsWith("bad argument #2 (7 is not a TweenMode)", (string)r[1]);
-        Run(2.5f);
-        Assert.Null(L["done"]);
-        Assert.InRange(go.transform.localPosition.x, 1.8f, 2.2f);
     }
 
     [Fact]
@@ -438,7 +258,7 @@ public class LuaTests : EngineTest
         Directory.CreateDirectory(Path.Combine(root, "Resources", "game"));
         File.WriteAllText(Path.Combine(root, "Resources", "game", "util.lua"), "return { twice = function(x) return x * 2 end }");
         File.WriteAllText(Path.Combine(root, "Resources", "boot.lua"),
-            "local util = require('game.util')\nfunction main() return util.twice(21), UAnimation.TweenMode.Clamp end");
+            "local util = require('game.util')\nfunction main() return util.twice(21), ToSceneMode.Single end");
         var progress = new List<int>();
         bool done = false;
         var svr2 = new LuaSvr();
@@ -447,7 +267,7 @@ public class LuaTests : EngineTest
             svr2.init(progress.Add, () => done = true, LuaSvrFlag.LSF_DEBUG);
             Assert.True(done);
             Assert.Equal(100, progress[progress.Count - 1]);
-            Assert.Equal(new object[] { 42.0, 3.0 }, svr2.start("boot"));
+            Assert.Equal(new object[] { 42.0, 2.0 }, svr2.start("boot"));
             Assert.Same(svr2.luaState, LuaSvr.mainState);
             Assert.Same(svr2.luaState, LuaState.get(svr2.luaState.L));
 

@@ -12,7 +12,10 @@ public class SceneTests : EngineTest
 {
     readonly List<string> _log = new List<string>();
 
-    public SceneTests()
+    public SceneTests() { ResetJumps(); }
+
+    /// <summary>Clears the manager's static state a test before may have left.</summary>
+    internal static void ResetJumps()
     {
         SceneJumpManager.Reset();
         var t = typeof(SceneJumpManager);
@@ -48,7 +51,7 @@ public class SceneTests : EngineTest
         return SceneManager.GetSceneByName(scene).GetRootGameObjects().Single(g => g.name == scene + "-root");
     }
 
-    static void Settle()
+    internal static void Settle()
     {
         for (int i = 0; i < 30 && SceneJumpManager.isJumping; i++) PlayerLoop.Tick(0.02f);
         PlayerLoop.Tick(0.02f);

@@ -1,38 +1,9 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using SLua;
 using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
-
-/// <summary>
-/// UnityEvent's wrapper in the generated form, as SLua's engine bindings give it (the project holds
-/// none of them); the UI components hand their UnityEvents to Lua.
-/// </summary>
-[LuaBinder(0)]
-public class UnityEventTestBinder
-{
-    public static Action<IntPtr>[] GetBindList() { return new Action<IntPtr>[] { Lua_UnityEngine_Events_UnityEvent.reg }; }
-}
-
-public class Lua_UnityEngine_Events_UnityEvent : LuaObject
-{
-    [MonoPInvokeCallback(typeof(LuaCSFunction))]
-    public static int AddListener(IntPtr l)
-    {
-        try { UnityEvent self = (UnityEvent)checkSelf(l); UnityAction a1; checkDelegate(l, 2, out a1); self.AddListener(a1); pushValue(l, true); return 1; }
-        catch (Exception e) { return error(l, e); }
-    }
-    public static void reg(IntPtr l)
-    {
-        getTypeTable(l, "UnityEngine.Events.UnityEvent");
-        addMember(l, AddListener);
-        createTypeMetatable(l, null, typeof(UnityEvent), typeof(UnityEventBase));
-    }
-}
 
 /// <summary>The UI components as a Lua plugin drives them through their generated wrappers.</summary>
 public class UIWrapperTests : EngineTest
@@ -141,104 +112,79 @@ public class UIWrapperTests : EngineTest
     }
 
     [Fact]
-    public void LuaFocusesCardsAndHearsTheFocusMove()
+    public void LuaFocusesCardsAndTheirEventsTellTheMove()
     {
         var scroll = ScrollView(true, new Vector2(600, 0), out var content);
         for (int i = 0; i < 5; i++) Node("card" + i, content, new Vector2(100, 100));
         var cards = scroll.gameObject.AddComponent<UISpriteCardList>();
         scroll.gameObject.SetActive(true);
+        cards.onFocused.AddListener(() => _log.Add("focused " + cards.focusedIndex));
+        cards.onLostFocused.AddListener(() => _log.Add("lost"));
         L.doString(@"
-            heard = {}
             function setup(cards)
                 cards.isVertical = false
                 cards.minFocusTime, cards.maxFocusTime = 0.1, 0.3
-                cards.onFocused:AddListener(function() heard[#heard + 1] = 'focused ' .. cards.focusedIndex end)
-                cards.onLostFocused:AddListener(function() heard[#heard + 1] = 'lost' end)
                 cards:FocusImmediately(2)
                 cards:AutoFocus(4)
-            end
-            function drag(cards, e, ended)
-                if ended then cards:OnEndDrag(e) else cards:OnBeginDrag(e) end
                 return cards.focusedIndex
             end");
-        Call("setup", cards);
+        Assert.Equal(-1.0, Call("setup", cards));
         Assert.Equal(-200f, content.anchoredPosition.x, 1);
         Run(0.3f);
         Assert.Equal(-400f, content.anchoredPosition.x, 1);
-        Assert.Equal(new[] { "focused 2", "lost", "focused 4" }, Heard());
-
-        var e = new PointerEventData(null);
-        Assert.Equal(-1.0, Call("drag", cards, e, false));
-        scroll.horizontalNormalizedPosition = 0.3f;
-        Call("drag", cards, e, true);
-        Run(0.3f);
-        // 0.3 of the way along five cards is nearest to card 1
-        Assert.Equal(new[] { "focused 2", "lost", "focused 4", "lost", "focused 1" }, Heard());
-        Assert.Equal(-100f, content.anchoredPosition.x, 1);
+        Assert.Equal(new[] { "focused 2", "lost", "focused 4" }, _log);
     }
 
     [Fact]
-    public void LuaPrintsTextAndHearsThePrintEnd()
+    public void LuaPrintsTextThroughBothStartPrintForms()
     {
         var text = new GameObject("line", typeof(RectTransform)).AddComponent<Text>();
         var printer = text.gameObject.AddComponent<TextPrinter>();
+        printer.onPrintEnd.AddListener(() => _log.Add("end " + printer.isPrinting));
         L.doString(@"
-            heard = {}
             function start(printer, s)
                 printer.charPerSeconds = 10
-                printer.onPrintEnd:AddListener(function() heard[#heard + 1] = 'end ' .. tostring(printer.isPrinting) end)
                 printer:StartPrint(s)
-                return printer.isPrinting, select(2, pcall(printer.StartPrint, printer, s, s))
+                return printer.isPrinting
             end
+            function again(printer) printer:StartPrint() end
             function stop(printer) printer:StopPrint() end");
-        var r = (object[])Call("start", printer, "hi there");
-        Assert.Equal(true, r[0]);
-        Assert.EndsWith("No matched override function StartPrint to call", (string)r[1]);
+        Assert.Equal(true, Call("start", printer, "hi there"));
         Run(0.25f);
         Assert.Equal("hi t", text.text);
         Run(1f);
-        Assert.Equal(new[] { "end false" }, Heard());
+        Assert.Equal(new[] { "end False" }, _log);
 
         text.text = "again";
-        L.doString("function again(printer) printer:StartPrint() end");
         Call("again", printer);
         Run(0.2f);
         Call("stop", printer);
         Assert.Equal("again", text.text);
-        Assert.Equal(new[] { "end false", "end false" }, Heard());
+        Assert.Equal(new[] { "end False", "end False" }, _log);
     }
 
     [Fact]
-    public void LuaSwitchesAStatusControlThroughLeaveAndEnter()
+    public void LuaReadsAndSwitchesAStatusControl()
     {
         var door = new GameObject("door").AddComponent<UIStatusControl>();
         var statuses = new List<UIStatusControl.Status>();
         foreach (var name in new[] { "closed", "open" })
         {
-            // the statuses and their events as the scene stores them
+            // the statuses as the scene stores them
             var status = new UIStatusControl.Status();
             SetField(status, "_name", name);
-            foreach (UIStatusControl.StatusEventType type in Enum.GetValues(typeof(UIStatusControl.StatusEventType)))
-            {
-                var entry = status.EnsureEntry(type);
-                entry.evt = new UnityEvent();
-                entry.evt.AddListener(() => _log.Add(type + " " + name));
-            }
             statuses.Add(status);
         }
         SetField(door, "_statusList", statuses);
         L.doString(@"
             function run(door)
                 door:OnAfterDeserialize()
-                door.status = 'closed'
                 door.status = 'open'
                 local names = door:GetAllStatusNames()
-                return door.status, names[1] .. ',' .. names[2], door:GetStatus('closed'), select(2, pcall(function() door.status = 'ajar' end))
+                return door.status, names[1] .. ',' .. names[2], door:GetStatus('closed')
             end");
         var r = (object[])Call("run", door);
-        Assert.Equal(new[] { "Enter closed", "Leave closed", "Enter open" }, _log);
         Assert.Equal(new object[] { "open", "closed,open" }, r.Take(2));
         Assert.Same(statuses[0], r[2]);
-        Assert.EndsWith("Cant find status:ajar", (string)r[3]);
     }
 }

@@ -468,7 +468,7 @@ local function defclass(rec, ctor, key, parentkey)
     mt.__newindex = function(o, k, v)
         local s = find(rec, 'setters', k)
         if not s then error('field ' .. tostring(k) .. ' of ' .. rec.name .. ' can not be set', 2) end
-        s(o, v)
+        return s(o, v)
     end
     rec.mt = mt
     local static = {}
@@ -487,7 +487,7 @@ local function defclass(rec, ctor, key, parentkey)
         __newindex = function(t, k, v)
             local s = find(rec, 'ssetters', k)
             if not s then error('field ' .. tostring(k) .. ' of ' .. rec.name .. ' can not be set', 2) end
-            s(t, v)
+            return s(t, v)
         end,
         __call = ctor and wrap(ctor) or nil,
     })
