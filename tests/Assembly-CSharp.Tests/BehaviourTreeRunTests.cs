@@ -81,12 +81,10 @@ public class BehaviourTreeRunTests : EngineTest
         Assert.Equal(2, tree.layer);
     }
 
+    // the rows BehaviourTreeLuaTests' tree does not reach
     [Theory]
-    [InlineData("BTSequence", "a+ b- c+", "a b", false)]
     [InlineData("BTSequence", "a+ b+", "a b", true)]
-    [InlineData("BTSelector", "a- b+ c+", "a b", true)]
     [InlineData("BTSelector", "a- b-", "a b", false)]
-    [InlineData("BTForceSequnce", "a- b+ c+", "a b c", false)]
     [InlineData("BTForceSequnce", "a+ b+", "a b", true)]
     [InlineData("BTParallelSequence", "a+ b- c+", "a b c", false)]
     public void BranchRunsChildrenByItsRule(string type, string children, string called, bool valid)
@@ -114,24 +112,6 @@ public class BehaviourTreeRunTests : EngineTest
         Assert.Equal(BTNodeStatus.End, tree.status);
         Assert.True(tree.isValid);
         Assert.Equal(new[] { "a", "b" }, calls);
-    }
-
-    [Fact]
-    public void RepeatLoopsEveryLoopTimeUntilStopped()
-    {
-        answers["a"] = true;
-        var tree = Tree("{'type':'BTRepeat','tag':'r','children':[" + Act("a") + "],'loopTime':0.1}");
-        var repeat = (BTRepeat)tree.root;
-        int loops = 0;
-        repeat.onRepeatLoop = (r, ctx) => { if (++loops == 3) r.Stop(false); };
-        Run(0.2f, 0.05f);
-        Assert.Equal(2, loops);
-        Assert.Equal(new[] { "a", "a" }, calls);
-        PlayerLoop.Tick(0.05f);
-        Assert.Equal(3, loops);
-        Assert.Equal(2, calls.Count);
-        Assert.Equal(BTNodeStatus.End, tree.status);
-        Assert.False(tree.isValid);
     }
 
     [Fact]

@@ -529,18 +529,24 @@ public class BootTests : EngineTest
     }
 
     [Fact]
-    public void BootRecordsAFailingBootPluginAsErrorLuaMain()
+    public void BootLogsThePluginThroughUnityAndRecordsItsFailureAsErrorLuaMain()
     {
         ResetBootStatics();
-        Plugins(true, Lua("resupdater", "main.lua", "function main() error('no network') end"));
+        Plugins(true, Lua("resupdater", "main.lua", "function main() print('boot', 1) error('no network') end"));
         var s = Boot("release", "resupdater", null);
-        RunBoot(s);
-        Run(0.1f);
+        var logs = new List<string>();
+        Application.LogCallback log = (c, st, t) => logs.Add(t + ":" + c);
+        Application.logMessageReceived += log;
+        try { RunBoot(s); Run(0.1f); }
+        finally { Application.logMessageReceived -= log; }
 
         var failed = CountlyManager.Instance.events.Single(e => e.key == "Error_Lua_Main");
         Assert.Contains("no network", failed.segmentation["reason"]);
         Assert.Contains("no network", CountlyManager.Instance.events.First(e => e.key == "Error_Lua").segmentation["reason"]);
         Assert.Equal("Error_Lua_Main", Countly().Last());
+        // AppLaunch, run before the first tick, hands SLua's log to Unity's at its level
+        Assert.Contains("Log:boot\t1", logs);
+        Assert.Contains(logs, m => m.StartsWith("Error:") && m.Contains("no network"));
     }
 
     [Fact]

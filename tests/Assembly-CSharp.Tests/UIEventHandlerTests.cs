@@ -1,32 +1,34 @@
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// UIEventHandler's setters and SetTouchable on the current UI scene. Kept as .pending (not compiled)
-/// until UISceneManager is in the build; then rename to .cs and take UIEventHandler.cs off the
-/// Remove list.
+/// UIEventHandler as the scene's UI events call it: SetTouchable stops and lets through the pointer
+/// on the whole current UI scene.
 /// </summary>
-public class UIEventHandlerTests : EngineTest
+public class UIEventHandlerTests : UITest
 {
     [Fact]
-    public void UIEventHandlerMovesSizesScalesAndBlocksTheCurrentScene()
+    public void AClickThatMakesTheSceneUntouchableBlocksLaterClicksUntilItIsTouchableAgain()
     {
-        var scene = new GameObject("HandlerScene", typeof(RectTransform)).AddComponent<UIScene>();
-        var handler = new GameObject("box", typeof(RectTransform)).AddComponent<UIEventHandler>();
-        handler.transform.SetParent(scene.transform, false);
-        handler.SetPositionX(30);
-        handler.SetPositionY(-20);
-        handler.SetWidth(300);
-        handler.SetHeight(50);
-        handler.SetScale(2);
-        var rt = (RectTransform)handler.transform;
-        Assert.Equal(new Vector2(30, -20), rt.anchoredPosition);
-        Assert.Equal(new Vector2(300, 50), rt.sizeDelta);
-        Assert.Equal(new Vector3(2, 2, 1), rt.localScale);
+        var scene = Make<UIScene>("HandlerScene", Vector2.zero, new Vector2(1280, 720));
+        var block = Make<Image>("block", new Vector2(-200, 0), new Vector2(100, 100), scene.transform).gameObject.AddComponent<Button>();
+        var other = Make<Image>("other", new Vector2(200, 0), new Vector2(100, 100), scene.transform).gameObject.AddComponent<Button>();
+        var handler = block.gameObject.AddComponent<UIEventHandler>();
+        // the call the scene sets on the button's onClick
+        block.onClick.AddListener(() => handler.SetTouchable(false));
+        int clicks = 0;
+        other.onClick.AddListener(() => clicks++);
+        PlayerLoop.Tick(0.02f);
 
-        handler.SetTouchable(false);
-        Assert.False(UISceneManager.current.GetComponent<CanvasGroup>().blocksRaycasts);
+        Click(center + new Vector2(200, 0));
+        Click(center + new Vector2(-200, 0));
+        Click(center + new Vector2(200, 0));
+        Assert.Equal(1, clicks);
+        Assert.False(scene.GetComponent<CanvasGroup>().blocksRaycasts);
+
         handler.SetTouchable(true);
-        Assert.True(UISceneManager.current.GetComponent<CanvasGroup>().blocksRaycasts);
+        Click(center + new Vector2(200, 0));
+        Assert.Equal(2, clicks);
     }
 }
