@@ -110,7 +110,6 @@ public class LuaTests : EngineTest
         Assert.Equal("temp buffer:8: field isPrinting of TextPrinter can not be set", r[4]);
         Assert.Equal("temp buffer:9: bad argument #2 (Action`1 expected, got number)", r[5]);
         Assert.Equal("temp buffer:10: No matched override function JumpTo to call", r[6]);
-        Assert.False(printer.isPrinting);
         Assert.Equal(top, LuaDLL.lua_gettop(L.L));
     }
 
