@@ -291,30 +291,6 @@ public class BootTests : EngineTest
     }
 
     [Fact]
-    public void ObbStepDownloadsTheMainObbFromTheTestUrl()
-    {
-        Directory.CreateDirectory(Path.GetDirectoryName(MainObb));
-        using (var server = new HttpTestServer())
-        {
-            var data = Enumerable.Range(0, 100000).Select(i => (byte)i).ToArray();
-            server["main.obb"] = data;
-            GooglePlayObbDownloadManager.testDownloadURL = server.url + "main.obb";
-            int dummy = UnityObbDownloader.current == null ? 0 : UnityObbDownloader.current.dummyActivityShown;
-            var states = new List<GooglePlayObbDownloadManager.STATE>();
-            var obb = Obb(states);
-            obb.Begin();
-            Assert.True(obb.downloading);
-
-            Until(() => states.Contains(GooglePlayObbDownloadManager.STATE.COMPLETED));
-            Assert.Equal(new[] { GooglePlayObbDownloadManager.STATE.DOWNLOADING, GooglePlayObbDownloadManager.STATE.COMPLETED }, states.ToArray());
-            Assert.Equal(data, File.ReadAllBytes(MainObb));
-            Assert.Equal("COMPLETED", Field(obb, "_stateText"));
-            Assert.False(obb.downloading);
-            Assert.Equal(dummy + 1, UnityObbDownloader.current.dummyActivityShown);
-        }
-    }
-
-    [Fact]
     public void ObbStepFollowsThePluginsDownloadService()
     {
         var states = new List<GooglePlayObbDownloadManager.STATE>();
@@ -560,9 +536,13 @@ public class BootTests : EngineTest
             GooglePlayObbDownloadManager.testDownloadURL = server.url + "main.obb";
             var s = Boot("release", "resupdater", null, obbExists: false);
             Assert.DoesNotContain("Boot_CompleteObbDownload", Countly());
+            int dummy = UnityObbDownloader.current == null ? 0 : UnityObbDownloader.current.dummyActivityShown;
             RunBoot(s);
             Assert.Equal("after download", LuaManager.L["booted"]);
             Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(MainObb));
+            Assert.Equal("COMPLETED", Field(s.boot.obbDownloader, "_stateText"));
+            Assert.False(s.boot.obbDownloader.downloading);
+            Assert.Equal(dummy + 1, UnityObbDownloader.current.dummyActivityShown);
             Assert.Single(Countly(), "Boot_CompleteObbDownload");
         }
     }
