@@ -191,10 +191,30 @@ namespace UnityEngine
         public static event Action<RectTransform> reapplyDrivenProperties;
         internal void Changed() { hasChanged = true; Messages.SendTree(this, "OnRectTransformDimensionsChange", false); }
 
-        public Vector2 anchorMin { get => _anchorMin; set { _anchorMin = value; Changed(); } }
-        public Vector2 anchorMax { get => _anchorMax; set { _anchorMax = value; Changed(); } }
-        public Vector2 sizeDelta { get => _sizeDelta; set { _sizeDelta = value; Changed(); } }
-        public Vector2 pivot { get => _pivot; set { _pivot = value; Changed(); } }
+        public Vector2 anchorMin { get => _anchorMin; set => Keep(true, () => _anchorMin = value); }
+        public Vector2 anchorMax { get => _anchorMax; set => Keep(true, () => _anchorMax = value); }
+        public Vector2 sizeDelta { get => _sizeDelta; set => Keep(false, () => _sizeDelta = value); }
+        public Vector2 pivot { get => _pivot; set => Keep(true, () => _pivot = value); }
+
+        /// <summary>
+        /// Unity keeps each rect's anchored position when anchors, pivot or a parent's size change,
+        /// and moves the local positions to match: this one's (when asked) and its descendants'.
+        /// </summary>
+        void Keep(bool self, Action change)
+        {
+            var kept = new List<(RectTransform rect, Vector2 position)>();
+            Collect(this, self, kept);
+            change();
+            foreach (var k in kept) k.rect.anchoredPosition = k.position;
+            Changed();
+        }
+
+        static void Collect(RectTransform rect, bool self, List<(RectTransform, Vector2)> kept)
+        {
+            if (self) kept.Add((rect, rect.anchoredPosition));
+            foreach (var child in rect.children)
+                if (child is RectTransform c) Collect(c, true, kept);
+        }
 
         Rect ParentRect => parent is RectTransform p ? p.rect : new Rect(0, 0, 0, 0);
 
@@ -237,9 +257,8 @@ namespace UnityEngine
             set
             {
                 Vector2 d = value - offsetMin;
-                _sizeDelta -= d;
+                Keep(false, () => _sizeDelta -= d);
                 anchoredPosition += Vector2.Scale(d, Vector2.one - _pivot);
-                Changed();
             }
         }
         public Vector2 offsetMax
@@ -248,9 +267,8 @@ namespace UnityEngine
             set
             {
                 Vector2 d = value - offsetMax;
-                _sizeDelta += d;
+                Keep(false, () => _sizeDelta += d);
                 anchoredPosition += Vector2.Scale(d, _pivot);
-                Changed();
             }
         }
 
@@ -267,13 +285,15 @@ namespace UnityEngine
             int axis = edge == Edge.Top || edge == Edge.Bottom ? 1 : 0;
             bool end = edge == Edge.Top || edge == Edge.Right;
             float v = end ? 1f : 0f;
-            Vector2 a = _anchorMin; a[axis] = v; _anchorMin = a;
-            a = _anchorMax; a[axis] = v; _anchorMax = a;
-            Vector2 sd = _sizeDelta; sd[axis] = size; _sizeDelta = sd;
             Vector2 p = anchoredPosition;
+            Keep(false, () =>
+            {
+                Vector2 a = _anchorMin; a[axis] = v; _anchorMin = a;
+                a = _anchorMax; a[axis] = v; _anchorMax = a;
+                Vector2 sd = _sizeDelta; sd[axis] = size; _sizeDelta = sd;
+            });
             p[axis] = end ? -inset - size * (1f - _pivot[axis]) : inset + size * _pivot[axis];
             anchoredPosition = p;
-            Changed();
         }
 
         public void GetLocalCorners(Vector3[] corners)
