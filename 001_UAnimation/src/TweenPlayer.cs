@@ -284,9 +284,8 @@ public class TweenPlayer : MonoBehaviour
             }
 
 
-            // Sync mode uses the local duration, not the preset's, so with a zero local duration
-            // the modulo yields NaN. Example: duration 2 and Time.time 5.5 gives a start time of
-            // 1.5.
+            // Sync mode takes the phase from the duration the tween was built with. Example:
+            // duration 2 and Time.time 5.5 gives a start time of 1.5.
             if (inverse)
             {
                 tween.GoInverse();
@@ -294,7 +293,7 @@ public class TweenPlayer : MonoBehaviour
                 {
                     // Counting down from the mirrored phase keeps inverse playback aligned with
                     // the global clock.
-                    tween.currentTime = _duration - Time.time % _duration;
+                    tween.currentTime = preferDuration - Time.time % preferDuration;
                 }
             }
             else
@@ -302,7 +301,7 @@ public class TweenPlayer : MonoBehaviour
                 tween.Go();
                 if (_syncMode)
                 {
-                    tween.currentTime = Time.time % _duration;
+                    tween.currentTime = Time.time % preferDuration;
                 }
             }
 

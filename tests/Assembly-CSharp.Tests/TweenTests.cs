@@ -111,6 +111,17 @@ public class TweenTests : EngineTest
     }
 
     [Fact]
+    public void GoInverseLoopFiresEventsEveryPass()
+    {
+        int events = 0, passes = 0;
+        Tween.Make(new GameObject()).ValueTo(0, 1).Duration(1f).Mode(TweenMode.Loop)
+            .AddEvent(0.5f, () => events++).OnCompleteOnce(n => passes = n).GoInverse();
+        Run(2.75f);
+        Assert.Equal(3, events);
+        Assert.Equal(2, passes);
+    }
+
+    [Fact]
     public void EaseFunctionsReachTheirEnds()
     {
         Assert.Equal(0.0625f, Tween.EaseFunc.EaseInOutCubic(0.25f), 5);
@@ -254,6 +265,12 @@ public class TweenTests : EngineTest
         action.AddFunc(func);
         player.AddAction(action);
         Run(1.5f);
+        player.Play();
+        Assert.Equal(1.5f, player.tween.currentTime, 2);
+        SetField(player, "_duration", 0f);
+        var preset = ScriptableObject.CreateInstance<TweenDataObject>();
+        SetField(preset.tweenData, "_duration", 2f);
+        SetField(player, "_tweenInheritedData", preset);
         player.Play();
         Assert.Equal(1.5f, player.tween.currentTime, 2);
     }

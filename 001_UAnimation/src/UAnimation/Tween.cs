@@ -117,7 +117,7 @@ namespace UAnimation
                 {
                     continue;
                 }
-                float evTime = ev.time + _loopCount * _seconds;
+                float evTime = ev.time + _loopCount * _seconds * Mathf.Sign(_timeScale);
                 if(evTime >=  fromTime && evTime <= toTime)
                 {
                     ev.Invoke();
@@ -576,9 +576,9 @@ namespace UAnimation
 
 
 
-            // Counts whole durations passed, e.g. 2.5 s over 1 s gives 2, reported once per new
-            // count; reverse time never lowers it.
-            int loop = (int)(currentTime / _seconds);
+            // Counts whole durations passed from the start in the direction of play, e.g. 2.5 s
+            // over 1 s gives 2, reported once per new count; seeking back never lowers it.
+            int loop = (int)((_timeScale < 0 ? _seconds - currentTime : currentTime) / _seconds);
             if(loop > _loopCount)
             {
                 _loopCount = loop;
