@@ -67,6 +67,17 @@ public class UISoundAndEventsTests : UITest
     }
 
     [Fact]
+    public void ResumedCountedMusicStillCountsItsPasses()
+    {
+        var player = SetUpPlayer();
+        player.PlayMusicNow("a");
+        player.PlayMusicNow("b", true, 1, true);
+        player.PlayMusicNow("other", false, 0, true);
+        Run(3.5f);
+        Assert.Equal("a", player.currentMusic);
+    }
+
+    [Fact]
     public void MusicPlayerDrivesTheSharedPlayer()
     {
         var player = SetUpPlayer();

@@ -116,7 +116,7 @@ public class UITests : UITest
     public void TagTextPlacesImagesCountersAndClickableLinks()
     {
         var tagText = MakeTagText(new Vector2(400, 100), out var clicks);
-        long target = (long)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds + 2 * 86400;
+        long target = (long)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds + 3600;
         tagText.text = "Go <Link=shop>buy</Link> <Image=coin width=20 height=20/> in <TimeCount=" + target + "/>";
         PlayerLoop.Tick(0.02f);
 
@@ -128,7 +128,7 @@ public class UITests : UITest
         Assert.Equal(new Vector2(20, 20), image.rectTransform.sizeDelta);
         var counter = tagText.GetComponentInChildren<UITimeCounter>();
         Assert.Equal(new Vector3(-70, 50, 0), counter.transform.localPosition);
-        Assert.InRange(counter.totalTime, 2 * 86400 - 400, 2 * 86400 + 400);
+        Assert.InRange(counter.totalTime, 3598, 3600);
 
         // The placeholder glyph under the image (character 7) is blanked, other glyphs keep their UVs.
         var verts = uiText.canvasRenderer.vertices;

@@ -182,7 +182,9 @@ public class UIWidgetsTests : UITest
             limit.AddListener(type, () => log.Add(type.ToString()));
         PlayerLoop.Tick(0.02f);
         slider.value = 0.9f;
+        slider.value = 0.95f;
         Assert.Equal(0.8f, slider.value);
+        Assert.Equal(new[] { "Normal", "ExceedMax" }, log);
         slider.value = 0.5f;
         limit.moveType = SliderLimit.MovementType.Unrestricted;
         slider.value = 0.1f;

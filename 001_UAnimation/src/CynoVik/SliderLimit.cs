@@ -189,9 +189,15 @@ namespace CynoVik
 			float val = limitedValue;
 			int exceedState = CheckOverflow();
 			// Writing slider.value re-enters ValidValue through onValueChanged before the flags
-			// below change. The inner call sees an in-range value and fires nothing.
+			// below change. _overflow is cleared around the write, so the inner call sees an
+			// in-range value and fires nothing.
 			if (exceedState != 0 && _moveType == MovementType.Clamp)
+			{
+				bool overflow = _overflow;
+				_overflow = false;
 				slider.value = val; // event trigger
+				_overflow = overflow;
+			}
 			// Jumping straight from above max to below min fires nothing new. Only a return into
 			// range resets _overflow.
 			if (exceedState > 0 && !_overflow)

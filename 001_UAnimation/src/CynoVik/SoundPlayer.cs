@@ -172,7 +172,7 @@ namespace CynoVik
             // Stops a pending StopDelay so the resumed track is not cut off.
             StopAllCoroutines();
 			var task = _taskStack.Peek ();
-			PlayMusicRaw (task.musicPath, task.loop);
+			PlayMusicRaw (task.musicPath, task.loop && !(task.loopCount > 0));
 		}
 
         public bool isPlaying {

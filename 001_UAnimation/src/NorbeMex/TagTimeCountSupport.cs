@@ -114,7 +114,7 @@ namespace NorbeMex
                     fontSize = int.Parse(fontSizeValue);
                 }
 
-                float targetTime = float.Parse(tagInfo.tagValue);
+                double targetTime = double.Parse(tagInfo.tagValue);
 
                 var timeCounter = new GameObject().AddComponent<UITimeCounter>();
                 timeCounter.SetTimeFormat(UITimeCounter.Format.DHHMMSS);
@@ -155,7 +155,7 @@ namespace NorbeMex
 
                 // Converts the absolute Unix target into seconds left; a past target gives a
                 // negative value, which totalTime clamps to 0.
-                float remainTime = targetTime - (float)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds;
+                float remainTime = (float)(targetTime - (DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds);
                 timeCounter.totalTime = remainTime;
                 timeCounter.Begin();
 
