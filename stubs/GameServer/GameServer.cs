@@ -222,12 +222,6 @@ public sealed class GameServer : IDisposable
                 if (pongDelayMs > 0) Thread.Sleep(pongDelayMs);
                 Send(c, Pong, f.msgIdx, f.payload);
                 break;
-            case Subscribe:
-            case Unsubscribe:
-            case Publish:
-            case RoomMsg:
-                Send(c, Response, f.msgIdx, new byte[0]);
-                break;
         }
     }
 

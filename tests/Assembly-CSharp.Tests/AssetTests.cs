@@ -366,10 +366,10 @@ public class AssetTests : EngineTest
     [Fact]
     public void AtlasSettingFindsItsSpritesByName()
     {
-        LoadShipped(new AssetBundleBuilder("atlas").Add("Assets/Atlas/red.png", Filled(Color.red)).Add("Assets/Atlas/blue.png", Filled(Color.blue))
+        LoadShipped(new AssetBundleBuilder("atlas").Add("Assets/Atlas/Red.png", Filled(Color.red)).Add("Assets/Atlas/blue.png", Filled(Color.blue))
             .Add("AtlasSetting", "Assets/Atlas/icons.asset", System.Text.Encoding.UTF8.GetBytes("{\"sprites\":[\"Assets/Atlas/red.png\"]}")), "atlas");
         var atlas = (AtlasSetting)GameRes.Load("Assets/Atlas/icons.asset", typeof(AtlasSetting));
-        var red = atlas.GetSprite("red");
+        var red = atlas.GetSprite("Red");
         Assert.Equal(Color.red, red.texture.GetPixels()[3]);
         Assert.Null(atlas.GetSprite("blue"));
 

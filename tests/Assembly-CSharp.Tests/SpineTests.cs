@@ -272,11 +272,14 @@ public class SpineTests : EngineTest
         var spine = MakeSpine(Asset());
         var renderer = spine.GetComponent<MeshRenderer>();
         var originals = new[] { new Material(Shader.Find("Spine/Skeleton")), new Material(Shader.Find("Spine/Skeleton")) };
+        originals[0].SetFloat("_Cutoff", 0.1f);
+        originals[0].color = Color.red;
         renderer.sharedMaterials = originals;
 
         var glow = spine.gameObject.AddComponent<SpineGlow>();
         Material[] glowing = renderer.sharedMaterials;
         Assert.Equal(2, glowing.Length);
+        Assert.Equal((0.1f, Color.red), (glowing[0].GetFloat("_Cutoff"), glowing[0].color));
         Assert.All(glowing, m => Assert.Equal("Spine/Skeleton-Glow", m.shader.name));
         Assert.All(glowing, m => Assert.Equal(2f, m.GetFloat("_Glow")));
         Assert.Equal(0f, originals[0].GetFloat("_Glow"));

@@ -20,7 +20,7 @@ namespace UnityEngine
 
         sealed class Entry
         {
-            public string type, path;
+            public string type, path, name;
             public byte[] data;
         }
 
@@ -58,7 +58,7 @@ namespace UnityEngine
                 {
                     string[] h = ReadLine(data, ref pos).Split(new[] { ' ' }, 3);
                     int length = int.Parse(h[1]);
-                    var e = new Entry { type = h[0], path = h[2].ToLowerInvariant(), data = new byte[length] };
+                    var e = new Entry { type = h[0], path = h[2].ToLowerInvariant(), name = Path.GetFileNameWithoutExtension(h[2]), data = new byte[length] };
                     Array.Copy(data, pos, e.data, 0, length);
                     pos += length;
                     if (data[pos++] != '\n') throw new FormatException();
@@ -138,7 +138,7 @@ namespace UnityEngine
             {
                 obj = sprite ? MakeSprite(e) : Make(e);
                 if (obj == null) return null;
-                obj.name = e.type == "AssetBundleManifest" ? "AssetBundleManifest" : Path.GetFileNameWithoutExtension(e.path);
+                obj.name = e.type == "AssetBundleManifest" ? "AssetBundleManifest" : e.name;
                 _objects[key] = obj;
             }
             return type.IsInstanceOfType(obj) ? obj : null;

@@ -26,7 +26,13 @@ namespace UnityEngine
     {
         public Shader shader { get; set; }
         public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source) { shader = source.shader; name = source.name; }
+        public Material(Material source)
+        {
+            shader = source.shader; name = source.name; color = source.color; enableInstancing = source.enableInstancing;
+            _keywords.UnionWith(source._keywords);
+            foreach (var f in source._floats) _floats[f.Key] = f.Value;
+            foreach (var t in source._textureOffsets) _textureOffsets[t.Key] = t.Value;
+        }
     }
 
     public sealed partial class Mesh : Object { }
