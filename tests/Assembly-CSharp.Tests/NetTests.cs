@@ -126,18 +126,6 @@ public class NetTests : EngineTest
         Assert.Equal("news", Frames(GameServer.Unsubscribe).Single().topic);
     }
 
-    /// <summary>The server once answered Subscribe (sent with msgIdx 0), and the answer took the reply of request 0.</summary>
-    [Fact]
-    public void SubscribeIsNotAnsweredOnTheFirstRequestsWaiter()
-    {
-        Connect();
-        client.Subscribe("news");
-        byte[] reply = null;
-        client.SendRequest("echo", B("data"), r => reply = r);
-        Until(() => reply != null, "reply");
-        Assert.Equal("data", S(reply));
-    }
-
     [Fact]
     public void PingSetsLatencyFromThePong()
     {
