@@ -11,7 +11,7 @@ using Align = FastTableView.AlignDirection;
 
 /// <summary>
 /// The UI components of 001 under a canvas, driven by ticking the player loop; pointer input comes
-/// through the event system from a test BaseInput.
+/// through the event system from Input.
 /// </summary>
 public class UIComponentTests : EngineTest
 {
@@ -207,27 +207,12 @@ public class UIComponentTests : EngineTest
 
     // ---- pointer events ---------------------------------------------------------------------
 
-    /// <summary>The mouse as the input module reads it.</summary>
-    class TestPointer : BaseInput
-    {
-        public Vector2 position;
-        public bool held, down, up;
-        public override Vector2 mousePosition => position;
-        public override bool GetMouseButtonDown(int button) { return button == 0 && down; }
-        public override bool GetMouseButtonUp(int button) { return button == 0 && up; }
-    }
-
-    TestPointer _pointer;
-
-    /// <summary>A canvas with a raycaster and an event system reading <see cref="_pointer"/>.</summary>
+    /// <summary>A canvas with a raycaster and an event system reading the mouse from Input.</summary>
     GameObject PointerCanvas()
     {
         var canvas = Canvas();
         canvas.AddComponent<GraphicRaycaster>();
-        var es = new GameObject("EventSystem", typeof(EventSystem));
-        var module = es.AddComponent<StandaloneInputModule>();
-        _pointer = es.AddComponent<TestPointer>();
-        module.inputOverride = _pointer;
+        new GameObject("EventSystem", typeof(EventSystem), typeof(StandaloneInputModule));
         PlayerLoop.Tick(0.02f);
         return canvas;
     }
@@ -235,15 +220,9 @@ public class UIComponentTests : EngineTest
     /// <summary>Moves the mouse to <paramref name="x"/>, <paramref name="y"/> (from the screen centre), pressing or releasing it, for one frame.</summary>
     void Mouse(float x, float y, bool? press = null)
     {
-        _pointer.position = new Vector2(960 + x, 540 + y);
-        if (press.HasValue)
-        {
-            _pointer.down = press.Value;
-            _pointer.up = !press.Value;
-            _pointer.held = press.Value;
-        }
+        Input.mousePosition = new Vector2(960 + x, 540 + y);
+        if (press.HasValue) Input.SetMouseButton(0, press.Value);
         PlayerLoop.Tick(0.02f);
-        _pointer.down = _pointer.up = false;
     }
 
     void Click(float x, float y) { Mouse(x, y, true); Mouse(x, y, false); }

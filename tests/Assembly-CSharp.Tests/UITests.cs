@@ -11,22 +11,12 @@ using Xunit;
 
 /// <summary>
 /// A world with a 1280x720 overlay canvas (world units are screen pixels, its centre is at
-/// (640, 360)) and an EventSystem whose pointer the test moves and presses.
+/// (640, 360)) and an EventSystem reading the mouse the test moves and presses through Input.
 /// </summary>
 public abstract class UITest : EngineTest
 {
-    protected class TestInput : BaseInput
-    {
-        public Vector2 position;
-        public bool pressed, released;
-        public override Vector2 mousePosition => position;
-        public override bool GetMouseButtonDown(int button) { return button == 0 && pressed; }
-        public override bool GetMouseButtonUp(int button) { return button == 0 && released; }
-    }
-
     protected static readonly Vector2 center = new Vector2(640, 360);
     protected readonly Canvas canvas;
-    protected readonly TestInput input;
     protected readonly Font font;
 
     protected UITest()
@@ -35,7 +25,7 @@ public abstract class UITest : EngineTest
         canvas = new GameObject("Canvas", typeof(RectTransform)).AddComponent<Canvas>();
         canvas.gameObject.AddComponent<GraphicRaycaster>();
         var es = new GameObject("EventSystem").AddComponent<EventSystem>();
-        es.gameObject.AddComponent<StandaloneInputModule>().inputOverride = input = es.gameObject.AddComponent<TestInput>();
+        es.gameObject.AddComponent<StandaloneInputModule>();
         PlayerLoop.Tick(0.02f);
     }
 
@@ -70,23 +60,21 @@ public abstract class UITest : EngineTest
 
     protected void Press(Vector2 p)
     {
-        input.position = p;
-        input.pressed = true;
+        Input.mousePosition = p;
+        Input.SetMouseButton(0, true);
         PlayerLoop.Tick(0.02f);
-        input.pressed = false;
     }
 
     protected void Move(Vector2 p)
     {
-        input.position = p;
+        Input.mousePosition = p;
         PlayerLoop.Tick(0.02f);
     }
 
     protected void Release()
     {
-        input.released = true;
+        Input.SetMouseButton(0, false);
         PlayerLoop.Tick(0.02f);
-        input.released = false;
     }
 
     protected void Click(Vector2 p)

@@ -1,8 +1,8 @@
 // Stand-in for UnityEngine.EventSystems' EventSystem, input modules and raycasters. Each frame the
 // current EventSystem lets its input module read the pointer from BaseInput, raycast through the
 // enabled raycasters and send enter/exit, down, up, click, drag and scroll to the handlers, as
-// Unity's StandaloneInputModule does for the left mouse button. The stand-in has no input device:
-// BaseInput reports no pointer until a host or test overrides it (BaseInputModule.inputOverride).
+// Unity's StandaloneInputModule does for the left mouse button. BaseInput reads the pointer from
+// Input, where the host sets it; a host or test may override it (BaseInputModule.inputOverride).
 using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
@@ -133,13 +133,13 @@ namespace UnityEngine.EventSystems
         }
     }
 
-    /// <summary>The pointer as the input module reads it. The stand-in has no device: nothing is pressed.</summary>
+    /// <summary>The pointer as the input module reads it, from <see cref="Input"/>.</summary>
     public class BaseInput : UIBehaviour
     {
-        public virtual Vector2 mousePosition => Vector2.zero;
-        public virtual Vector2 mouseScrollDelta => Vector2.zero;
-        public virtual bool GetMouseButtonDown(int button) { return false; }
-        public virtual bool GetMouseButtonUp(int button) { return false; }
+        public virtual Vector2 mousePosition => Input.mousePosition;
+        public virtual Vector2 mouseScrollDelta => Input.mouseScrollDelta;
+        public virtual bool GetMouseButtonDown(int button) { return Input.GetMouseButtonDown(button); }
+        public virtual bool GetMouseButtonUp(int button) { return Input.GetMouseButtonUp(button); }
     }
 
     [RequireComponent(typeof(EventSystem))]

@@ -1,5 +1,6 @@
-// Stand-in for UnityEngine.Input and KeyCode: keys, mouse buttons and the mouse position are state the
-// host sets; a key or button's Down/Up answer holds until the end of the frame after the change.
+// Stand-in for UnityEngine.Input and KeyCode: keys, mouse buttons, the mouse position and scroll are
+// state the host sets; a key or button's Down/Up answer and the scroll hold until the end of the
+// frame after the change.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -22,12 +23,13 @@ namespace UnityEngine
 
         static Input()
         {
-            PlayerLoop.onLateFrame += () => { _down.Clear(); _up.Clear(); _buttonsDown.Clear(); _buttonsUp.Clear(); };
+            PlayerLoop.onLateFrame += () => { _down.Clear(); _up.Clear(); _buttonsDown.Clear(); _buttonsUp.Clear(); mouseScrollDelta = Vector2.zero; };
             PlayerLoop.onReset += () =>
             {
                 _held.Clear(); _down.Clear(); _up.Clear();
                 _buttons.Clear(); _buttonsDown.Clear(); _buttonsUp.Clear();
                 mousePosition = Vector3.zero;
+                mouseScrollDelta = Vector2.zero;
             };
         }
 
@@ -43,6 +45,9 @@ namespace UnityEngine
 
         /// <summary>In pixels from the bottom left of the screen; set by the host.</summary>
         public static Vector3 mousePosition { get; set; }
+
+        /// <summary>This frame's scroll; set by the host.</summary>
+        public static Vector2 mouseScrollDelta { get; set; }
 
         /// <summary>Presses or releases mouse button 0 (left), 1 (right) or 2 (middle) (the host's side).</summary>
         public static void SetMouseButton(int button, bool pressed)
