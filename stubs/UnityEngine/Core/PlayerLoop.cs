@@ -92,6 +92,8 @@ namespace UnityEngine
         static void RunInitializeOnLoadMethods()
         {
             var methods = new List<(RuntimeInitializeLoadType, MethodInfo)>();
+            // Loads the script assembly, as Unity does, whether or not a type of it was used yet.
+            Assembly.Load("Assembly-CSharp");
             foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
             {
                 if (asm.IsDynamic || asm.GetName().Name != "Assembly-CSharp") continue;
