@@ -277,7 +277,6 @@ public class BootTests : EngineTest
     [Fact]
     public void ObbStepCompletesAtOnceWhenTheMainObbExists()
     {
-        Directory.CreateDirectory(Path.GetDirectoryName(MainObb));
         File.WriteAllBytes(MainObb, new byte[] { 1 });
         var states = new List<GooglePlayObbDownloadManager.STATE>();
         var obb = Obb(states);
@@ -384,7 +383,6 @@ public class BootTests : EngineTest
         Directory.CreateDirectory(Resources.folder);
         File.WriteAllText(Path.Combine(Resources.folder, "buildSetting.asset"), "{\"_mode\":\"" + mode + "\",\"_appVersion\":\"1.2.0.5\"}");
         Directory.CreateDirectory(Application.persistentDataPath);
-        Directory.CreateDirectory(Path.GetDirectoryName(MainObb));
         if (obbExists) File.WriteAllBytes(MainObb, new byte[] { 1 });
 
         var s = new Scene();

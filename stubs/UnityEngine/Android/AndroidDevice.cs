@@ -1,14 +1,22 @@
 // Stand-in for the Java side of an Android device as the scripts reach it through the bridge:
-// the external storage folder (under Application.root), the current activity, its package name
-// and package info. Settings here are the stand-in's side.
+// the external storage folder (under Application.root) with the installed app's folder
+// Android/obb/<package>, the current activity, its package name and package info. Settings here are
+// the stand-in's side.
 using System.IO;
 
 namespace UnityEngine
 {
     public static class AndroidDevice
     {
-        /// <summary>The folder the device reports as external storage.</summary>
-        public static string externalStorage => Path.Combine(Application.root, "ExternalStorage");
+        /// <summary>The folder the device reports as external storage; Android gives the installed app its folder Android/obb/&lt;package&gt; there.</summary>
+        public static string externalStorage
+        {
+            get
+            {
+                Directory.CreateDirectory(Path.Combine(Application.root, "ExternalStorage", "Android", "obb", Application.identifier));
+                return Path.Combine(Application.root, "ExternalStorage");
+            }
+        }
         /// <summary>Environment.getExternalStorageState(): "mounted" unless set otherwise.</summary>
         public static string externalStorageState = "mounted";
         /// <summary>The versionCode the package manager reports for this app.</summary>
