@@ -187,7 +187,7 @@ namespace UnityEngine.UI
             get => m_Color;
             set
             {
-                if (m_Color == value) return;
+                if (m_Color.Equals(value)) return;
                 m_Color = value;
                 SetVerticesDirty();
             }
