@@ -88,7 +88,6 @@ public static class Program
 
         UnityObbDownloader.Register();
         string obb = string.Format("{0}/Android/obb/{1}/main.{2}.{1}.obb", AndroidDevice.externalStorage, Application.identifier, AndroidDevice.versionCode);
-        Directory.CreateDirectory(Path.GetDirectoryName(obb));
         File.WriteAllBytes(obb, new byte[] { 0x50, 0x4b, 0x05, 0x06 });
     }
 
