@@ -314,7 +314,7 @@ public class UIPageGroup
     public int Count { get { return _pageStack.Count; } }
     public List<UIPageMeta> ClonePageStack()
     {
-        return new List<UIPageMeta>(this._pageStack);
+        return this._pageStack.ConvertAll(page => new UIPageMeta() { pageUrl = page.pageUrl, visible = page.visible });
     }
     public override string ToString()
     {

@@ -973,7 +973,7 @@ public class UIParticleSystem : MaskableGraphic
         private float _lastBurstTime = -1;
 
 
-        private int _currentCycle = 0;
+        private int _currentCycle = -1;
 
 
         public BurstUnit()
@@ -983,7 +983,7 @@ public class UIParticleSystem : MaskableGraphic
         public void Reset()
         {
             _lastBurstTime = -1;
-            _currentCycle = 0;
+            _currentCycle = -1;
         }
 
         /// <summary>

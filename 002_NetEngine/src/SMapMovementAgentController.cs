@@ -320,7 +320,7 @@ public class SMapMovementAgentController : MonoBehaviour {
 		}
 
 		// Overshoot test: the corner is closer than a full step would go.
-		if ((targetPoint - _physicPosition).magnitude < (forward - _physicPosition).magnitude) {
+		if ((targetPoint - _physicPosition).magnitude < speed * deltaTime * speedRate) {
 
 
 			if (currentPointIndex < buffer.Count - 1) {
@@ -338,6 +338,7 @@ public class SMapMovementAgentController : MonoBehaviour {
 				_dirDirty = true;
 				// Recursion spends the leftover time on the next segment. Each call advances the
 				// index, so it ends at the last point.
+				_physicPosition = targetPoint;
 				return MoveNext (startTime);
 			}
 

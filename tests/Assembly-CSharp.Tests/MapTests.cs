@@ -465,6 +465,22 @@ public class MapTests : EngineTest
     }
 
     [Fact]
+    public void AgentArrivesWhenTheLastStepEndsOnTheTarget()
+    {
+        MakeMap();
+        var agent = MakeHero(new Vector3(1, 0, 1), 3);
+        var reached = 0;
+        agent.OnTargetReachedAction += () => reached++;
+        agent.onPathUpdate += path => agent.Sync(path, agent.transform.position, 0, agent.speed, 0);
+        PlayerLoop.Tick(0.02f);
+        // 6 units at 0.15 a frame: the last step ends within 1e-5 of the target
+        agent.MoveTo(To2D(7, 0, 1));
+        Run(2.5f, 0.05f);
+        Assert.False(agent.isMoving);
+        Assert.Equal(1, reached);
+    }
+
+    [Fact]
     public void PathsAreClaimedOnceAndReleasedWhenReplacedOrInError()
     {
         MakeMap();
@@ -538,6 +554,16 @@ public class MapTests : EngineTest
         Assert.True(agent.isDirMovingBlock);
         Assert.InRange(agent.physicPosition.z, 0, 0.1f);
         Assert.Equal(7, agent.physicPosition.x, 2);
+    }
+
+    [Fact]
+    public void AgentSyncSpendsTheTimeLeftAfterACornerFromTheCorner()
+    {
+        MakeMap();
+        var agent = MakeHero(new Vector3(3, 0, 1));
+        PlayerLoop.Tick(0.02f);
+        agent.Sync(new[] { new Vector3(1, 0, 1), new Vector3(5, 0, 1), new Vector3(5, 0, 5) }, agent.transform.position, 1, 2, 1.5f);
+        Near(new Vector3(5, 0, 2), agent.physicPosition);
     }
 
     static SkeletonAnimation MakeSpine(Transform parent)

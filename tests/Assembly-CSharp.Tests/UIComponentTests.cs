@@ -475,6 +475,16 @@ public class UIComponentTests : EngineTest
     }
 
     [Fact]
+    public void ParticleSystemBurstWithALongIntervalFiresAtOnceInItsFirstRound()
+    {
+        var burst = new UIParticleSystem.BurstUnit();
+        SetField(burst, "_interval", 5f);
+        var ps = Particles(("_emitter._rateOverTime", 0), ("_emitter._bursts", new List<UIParticleSystem.BurstUnit> { burst }));
+        PlayerLoop.Tick(0.02f);
+        Assert.Equal(29, ps.particleCount);
+    }
+
+    [Fact]
     public void ParticleSystemAppliesItsOverLifetimeModulesToTheMesh()
     {
         var size = new UIParticleSystem.MinMaxVector2Curve();

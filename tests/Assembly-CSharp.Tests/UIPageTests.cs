@@ -179,6 +179,24 @@ public class UIPageTests : EngineTest
     }
 
     [Fact]
+    public void ACopiedStateKeepsItsPagesAfterBack()
+    {
+        var s = Scene("A", "B", "C", "D");
+        Frame();
+        s.ToPage("B");
+        s.ToPage("C");
+        s.ToPage("D");
+        var state = s.CopyState();
+        s.Back();
+        s.Back();
+        Frame();
+        Assert.Equal("B", Shown(s));
+        s.RestoreToState(state);
+        Frame();
+        Assert.Equal("D", Shown(s));
+    }
+
+    [Fact]
     public void UIAssembliesShowOnTopLoadingMissingOnesAndHide()
     {
         var s = Scene("{}", new[] { "A", "Panel" }, "Popup");
