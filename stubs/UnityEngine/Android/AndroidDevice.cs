@@ -13,8 +13,9 @@ namespace UnityEngine
         {
             get
             {
-                Directory.CreateDirectory(Path.Combine(Application.root, "ExternalStorage", "Android", "obb", Application.identifier));
-                return Path.Combine(Application.root, "ExternalStorage");
+                string storage = Path.Combine(Application.root, "ExternalStorage");
+                Directory.CreateDirectory(Path.Combine(storage, "Android", "obb", Application.identifier));
+                return storage;
             }
         }
         /// <summary>Environment.getExternalStorageState(): "mounted" unless set otherwise.</summary>
