@@ -192,6 +192,7 @@ public class GooglePlayObbDownloadManager
         // path.
         if (string.IsNullOrEmpty(req.error))
         {
+            System.IO.Directory.CreateDirectory(GetExpansionFilePath());
             System.IO.File.WriteAllBytes(GetMainOBBPath(), req.downloadHandler.data);
 
             if (downloadStateChanged != null)
