@@ -448,11 +448,14 @@ public class LogCollector : MonoBehaviour
                 // Dedup uses the condition alone, so the same message with a different stack trace
                 // is dropped, as is any message whose hash matches an earlier one.
                 var hash = condition.GetHashCode();
-                if (_duplicationLogHash.Contains(hash))
-                    return;
+                lock (_duplicationLogHash)
+                {
+                    if (_sendLogCount > _maxLogCountPerSession || _duplicationLogHash.Contains(hash))
+                        return;
 
-                _sendLogCount++;
-                _duplicationLogHash.Add(hash);
+                    _sendLogCount++;
+                    _duplicationLogHash.Add(hash);
+                }
 
                 lock (_receivedLogs)
                 {
@@ -509,13 +512,17 @@ public class LogCollector : MonoBehaviour
                 request.ContentLength = body.Length;
                 request.Timeout = 8000;
 
-                request.GetRequestStream().Write(body, 0, body.Length);
-                request.GetRequestStream().Close();
+                using (Stream requestStream = request.GetRequestStream())
+                {
+                    requestStream.Write(body, 0, body.Length);
+                }
 
-                WebResponse response = request.GetResponse();
-                StreamReader sr = new StreamReader(response.GetResponseStream());
-                string json = sr.ReadToEnd();
-                return json;
+                using (WebResponse response = request.GetResponse())
+                using (StreamReader sr = new StreamReader(response.GetResponseStream()))
+                {
+                    string json = sr.ReadToEnd();
+                    return json;
+                }
             }
             catch (Exception)
             {
