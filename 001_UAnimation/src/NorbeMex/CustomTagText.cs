@@ -187,7 +187,7 @@ namespace NorbeMex
 
             // Number of copies of the text in the mesh, e.g. 2 when a shadow effect doubles the
             // vertices.
-            int textVCount = vh.currentVertCount / perCharVertexCount;
+            int textVCount = Math.Max(1, vh.currentVertCount / perCharVertexCount);
 
             vh.GetUIVertexStream(_tempStream);
 
