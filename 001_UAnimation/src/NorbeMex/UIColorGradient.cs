@@ -179,9 +179,9 @@ namespace NorbeMex
                     switch (_direction)
                     {
                         case GradientDirection.Both:
-                            if (owner == 0)
+                            if (owner == 0 || owner == 5)
                                 vertex.color = multColor * _colorTop * _colorLeft;
-                            else if (owner == 1 || owner == 5)
+                            else if (owner == 1)
                                 vertex.color = multColor * _colorTop * _colorRight;
                             else if (owner == 2 || owner == 3)
                                 vertex.color = multColor * _colorBottom * _colorRight;
