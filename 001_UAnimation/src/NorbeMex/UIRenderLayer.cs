@@ -175,9 +175,9 @@ namespace NorbeMex
                 return;
             }
 
-            if (image.texture == null)
+            if (image.texture != EnsureRenderTexture())
             {
-                image.texture = EnsureRenderTexture();
+                image.texture = _renderTexture;
             }
 
             // Children sit on the render layer only during this Render call and are moved to the
