@@ -49,7 +49,7 @@ namespace UAnimation
             {
                 if (tween.enableMatrix)
                 {
-                    _startScale = tween.matrix.MultiplyPoint3x4(_startScale);
+                    _startScale = tween.matrix.MultiplyVector(_startScale);
                 }
             }
 
