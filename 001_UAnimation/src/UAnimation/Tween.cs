@@ -556,6 +556,7 @@ namespace UAnimation
                 {
                     return;
                 }
+                _delaySeconds = -1f;
 
                 if(_onStart!=null)
                 {
