@@ -196,7 +196,7 @@ public class UIAssembly : MonoBehaviour
     /// </summary>
     public UIAssembly attachedUIAssembly
     {
-        get { return GetComponentInParent<UIAssembly>(); }
+        get { return transform.parent != null ? transform.parent.GetComponentInParent<UIAssembly>() : null; }
     }
 
     /// <summary>
@@ -287,7 +287,7 @@ public class UIAssembly : MonoBehaviour
 
         if (_hidingCoroutine != null)
         {
-            UIAssemblyCache.Instance.StopCoroutine(_hidingCoroutine);
+            StopCoroutine(_hidingCoroutine);
             _hidingCoroutine = null;
         }
     }
