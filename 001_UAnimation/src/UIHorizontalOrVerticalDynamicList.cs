@@ -656,7 +656,7 @@ public abstract class UIHorizontalOrVerticalDynamicList : MonoBehaviour
         // trailing padding. Both are clamped to 0 so the index search starts from the first or
         // last item.
         float currentValue = scrollValidContentSize * normalized - contentPading.x;
-        float nextValue = scrollValidContentSize - currentValue - contentPading.y;
+        float nextValue = scrollValidContentSize - (currentValue + contentPading.x) - contentPading.y;
         if (currentValue < 0) currentValue = 0;
         if (nextValue < 0) nextValue = 0;
 
