@@ -110,8 +110,8 @@ public partial class UIScene : MonoBehaviour
         {
             string fromPage = this.currentPageID;
             var fromGroup = currentPageGroup;
-            // This index is one higher than ToPageGroup would give for the same stack.
-            var toGroup = new UIPageGroup(this, _pageGroupStack.Count + 1);
+            // This index matches what ToPageGroup would give for the same stack.
+            var toGroup = new UIPageGroup(this, _pageGroupStack.Count);
             toGroup.debugOn = this.debugLogOn;
             if (debugLogOn)
             {
