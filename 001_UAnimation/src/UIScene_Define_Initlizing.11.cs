@@ -47,7 +47,7 @@ public partial class UIScene : MonoBehaviour {
         }
         public void Pop()
         {
-            if (currentGroup == null)
+            if (currentGroup == null || currentGroup.Count == 0)
             {
                 return;
             }
