@@ -984,6 +984,12 @@ public class AssetBundleGroup : MonoBehaviour
                     req.progress = Mathf.Lerp(idx * delta, (idx + 1) * delta, subReq.progress);
                     yield return null;
                 }
+
+                if (!subReq.success)
+                {
+                    req.NotifyDone(null, false);
+                    yield break;
+                }
             }
             idx++;
         }

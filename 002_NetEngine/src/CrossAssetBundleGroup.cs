@@ -1010,9 +1010,9 @@ public class CrossAssetBundleGroup
         GameRes.RunCoroutine ( _LoadAllBundlesAsync ( ( progress ) =>
          {
              req.progress = progress;
-         }, () =>
+         }, ( success ) =>
          {
-             req.NotifyDone ( null, true );
+             req.NotifyDone ( null, success );
          } ) );
 
         return req;
@@ -1032,16 +1032,17 @@ public class CrossAssetBundleGroup
     /// Already-loaded bundles are skipped without advancing index, so progress is spread over the
     /// remaining loads and may end below 1 before onDone.
     /// </summary>
-    IEnumerator _LoadAllBundlesAsync( Action<float> onProgress, Action onDone )
+    IEnumerator _LoadAllBundlesAsync( Action<float> onProgress, Action<bool> onDone )
     {
         if ( _gameBundleLoaders.Count == 0 )
         {
-            onDone ();
+            onDone ( true );
             yield break;
         }
 
         var intervalProgress = 1.0f / _gameBundleLoaders.Count;
         int index = 0;
+        bool success = true;
         foreach ( var bundleWrapper in _gameBundleLoaders.Values )
         {
             if ( bundleWrapper.isLoaded )
@@ -1056,10 +1057,11 @@ public class CrossAssetBundleGroup
                 yield return null;
             }
             onProgress(  Mathf.Lerp ( index * intervalProgress, ( index + 1 ) * intervalProgress, subReq.progress ) );
+            success = success && subReq.success;
             index++;
         }
 
-        onDone ();
+        onDone ( success );
     }
 
     /// <summary>

@@ -158,7 +158,7 @@ return {
             yield return null;
         }
 
-        req.NotifyDone(null, true);
+        req.NotifyDone(null, bundlesReq.success);
     }
 
     private static void UpdateURLs(CrossAssetBundleGroup group, string[] manifestUrls, int? version, Dictionary<string, List<string>> resUrls)
