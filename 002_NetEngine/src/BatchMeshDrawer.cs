@@ -14,6 +14,7 @@ public class BatchMeshDrawer : IDrawer
         public Material material;
         Mesh _mesh;
         Texture _texture;
+        public Vector2 quadSize = Vector2.one;
         public MaterialPropertyBlock materialBlock = new MaterialPropertyBlock();
         public List<Matrix4x4> matrixs = new List<Matrix4x4>();
         public List<Vector4> uvOffset = new List<Vector4>();
@@ -48,12 +49,12 @@ public class BatchMeshDrawer : IDrawer
         {
             // Builds the mesh from the collected matrices and UVs. Entries added after Flush are
             // not drawn until Flush runs again.
-            _mesh = BuildMesh(Vector2.one, matrixs, uvOffset);
+            _mesh = BuildMesh(quadSize, matrixs, uvOffset);
         }
 
         /// <summary>
         /// Each instance gives 4 vertices, transformed on the CPU, and 2 triangles. quadSize is
-        /// always one here.
+        /// the batch's quad size.
         /// </summary>
         Mesh BuildMesh(Vector2 quadSize, List<Matrix4x4> transformMatrixs, List<Vector4> uvOffsets)
         {
@@ -186,6 +187,7 @@ public class BatchMeshDrawer : IDrawer
                 var batch = new MeshInstanceBatch();
                 batch.material = material;
                 batch.texture = texture;
+                batch.quadSize = quadSize;
                 _batches.Add(batch);
             }
             currentBatch.matrixs.Add(instances[i].matrix);
