@@ -320,62 +320,73 @@ public class GameBoot : MonoBehaviour
         {
             if (File.Exists(luaJson))
             {
-                var content = File.ReadAllText(luaJson);
-                var j = JsonMapper.ToObject<JsonData>(content);
-                JsonData manifests = j["Manifests"];
-                // Forces array type so an empty or missing manifest list reads as zero entries.
-                manifests.SetJsonType(JsonType.Array);
-
-                bool findLuaPlugins = false;
-
-                for (int i = 0; i < manifests.Count; i++)
+                try
                 {
-                    JsonData manifest = manifests[i];
-                    if ((string) manifest["Name"] == "LuaPlugins")
+                    var content = File.ReadAllText(luaJson);
+                    var j = JsonMapper.ToObject<JsonData>(content);
+                    JsonData manifests = j["Manifests"];
+                    // Forces array type so an empty or missing manifest list reads as zero entries.
+                    manifests.SetJsonType(JsonType.Array);
+
+                    bool findLuaPlugins = false;
+
+                    for (int i = 0; i < manifests.Count; i++)
                     {
-                        var urls = manifest["Urls"];
-                        if (urls.IsArray)
+                        JsonData manifest = manifests[i];
+                        if ((string) manifest["Name"] == "LuaPlugins")
                         {
-                            for (int j1 = 0; j1 < urls.Count; j1++)
+                            var urls = manifest["Urls"];
+                            if (urls.IsArray)
                             {
-                                manifestUrls.Add((string) urls[j1]);
-                            }
-                        }
-
-                        manifestVersion = (int) manifest["Version"];
-
-                        var res = manifest["Resources"];
-
-                        for (int j1 = 0; j1 < res.Count; j1++)
-                        {
-                            JsonData r = res[j1];
-                            string resName = r["Name"].ToString();
-                            JsonData resourceUrls = r["Urls"];
-
-                            // A duplicate resource name throws here and ends the coroutine.
-                            resUrls.Add(resName, new List<string>());
-
-                            if (resourceUrls.IsArray)
-                            {
-                                for (int j2 = 0; j2 < resourceUrls.Count; j2++)
+                                for (int j1 = 0; j1 < urls.Count; j1++)
                                 {
-                                    resUrls[resName].Add(resourceUrls[j2].ToString());
+                                    manifestUrls.Add((string) urls[j1]);
                                 }
                             }
+
+                            manifestVersion = (int) manifest["Version"];
+
+                            var res = manifest["Resources"];
+
+                            for (int j1 = 0; j1 < res.Count; j1++)
+                            {
+                                JsonData r = res[j1];
+                                string resName = r["Name"].ToString();
+                                JsonData resourceUrls = r["Urls"];
+
+                                // A duplicate resource name throws here, and the built-in bundles
+                                // are used.
+                                resUrls.Add(resName, new List<string>());
+
+                                if (resourceUrls.IsArray)
+                                {
+                                    for (int j2 = 0; j2 < resourceUrls.Count; j2++)
+                                    {
+                                        resUrls[resName].Add(resourceUrls[j2].ToString());
+                                    }
+                                }
+                            }
+
+                            Debug.Log("Read LuaPlugins from SDCard");
+
+                            findLuaPlugins = true;
+
+                            // Only the first "LuaPlugins" manifest is read.
+                            break;
                         }
+                    }
 
-                        Debug.Log("Read LuaPlugins from SDCard");
-
-                        findLuaPlugins = true;
-
-                        // Only the first "LuaPlugins" manifest is read.
-                        break;
+                    if (!findLuaPlugins)
+                    {
+                        Debug.Log("Do not find luaPlugins in AssetBundle.json. Use Internal LuaPlugins instead");
                     }
                 }
-
-                if (!findLuaPlugins)
+                catch (Exception e)
                 {
-                    Debug.Log("Do not find luaPlugins in AssetBundle.json. Use Internal LuaPlugins instead");
+                    Debug.LogException(e);
+                    manifestUrls.Clear();
+                    resUrls.Clear();
+                    manifestVersion = -1;
                 }
             }
             else
