@@ -35,15 +35,15 @@ public class InputEventManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// A handler that calls Reg or Unreg during this loop changes the collection being enumerated,
-    /// which throws.
+    /// A handler may call Reg or Unreg during this loop, since the keys and handlers are copied
+    /// before they are enumerated.
     /// </summary>
     void Update() {
-        var keys = _actionMap.Keys;
+        var keys = new List<KeyCode>(_actionMap.Keys);
         foreach (var key in keys) {
             var actionSet = _actionMap[key];
             if (Input.GetKeyDown(key)) {
-                foreach (var action in actionSet) {
+                foreach (var action in new List<Action>(actionSet)) {
                     action();
                 }
             }
