@@ -76,10 +76,7 @@ namespace NetEngine
 		}
 
 		public static int toIntValue(byte[] intBytes){
-			if (BitConverter.IsLittleEndian) {
-				Array.Reverse(intBytes);
-			}
-			return BitConverter.ToInt32 (intBytes, 0);
+			return toIntValue (intBytes, 0);
 		}
 
 		public static string getSimpleHex(byte[] ba)
