@@ -76,20 +76,22 @@ namespace NetEngine.core
         }
 
         /// <summary>
-        /// Join waits under the same lock as start and stop, so calls to those block until the
-        /// thread ends.
+        /// Join reads the thread under the same lock as start and stop, then waits outside it, so
+        /// those calls are not blocked until the thread ends.
         /// </summary>
         public void join()
         {
+            Thread t;
             lock (this)
             {
-                if (_thread != null)
-                {
-                    _thread.Join();
-                }
-                else
-                    logger.error("thread not started!");
+                t = _thread;
             }
+            if (t != null)
+            {
+                t.Join();
+            }
+            else
+                logger.error("thread not started!");
         }
 
         /// <summary>
@@ -115,6 +117,7 @@ namespace NetEngine.core
     {
         private static ILogger logger = LogUtils.getLogger(typeof(TaskQueue<T>));
         private System.Collections.Generic.Queue<T> _queue = new System.Collections.Generic.Queue<T>();
+        private readonly object _lock = new object();
 
         /// <summary>
         /// Hands over the whole current queue and installs an empty one, so the caller drains it
@@ -122,7 +125,7 @@ namespace NetEngine.core
         /// </summary>
         public System.Collections.Generic.Queue<T> getAll()
         {
-            lock (_queue)
+            lock (_lock)
             {
                 Queue<T> iq = _queue;
                 _queue = new Queue<T>();
@@ -136,7 +139,7 @@ namespace NetEngine.core
         /// </summary>
         public T get()
         {
-            lock (_queue)
+            lock (_lock)
             {
                 if (_queue.Count == 0)
                 {
@@ -148,7 +151,7 @@ namespace NetEngine.core
 
         public void put(T task)
         {
-            lock (_queue)
+            lock (_lock)
             {
                 _queue.Enqueue(task);
             }
@@ -157,7 +160,7 @@ namespace NetEngine.core
         //队列长度
         public int size()
         {
-            lock (_queue)
+            lock (_lock)
             {
                 return _queue.Count;
             }
@@ -165,7 +168,7 @@ namespace NetEngine.core
 
         public void clear()
         {
-            lock (_queue)
+            lock (_lock)
             {
                 _queue.Clear();
             }
