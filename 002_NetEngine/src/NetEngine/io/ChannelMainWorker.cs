@@ -394,7 +394,7 @@ namespace NetEngine.io
         /// <summary>
         /// Reads exactly count bytes into recvBuf starting at offset. It calls itself again for the
         /// rest after a short read, and calls onCompelted only after the whole range is filled. A
-        /// zero-byte asynchronous read means the peer closed the connection.
+        /// zero-byte read of a non-empty range means the peer closed the connection.
         /// </summary>
         private void StartReceive(byte[] recvBuf, int offset, int count, Action onCompelted)
         {
@@ -406,7 +406,7 @@ namespace NetEngine.io
                  {
                      int readCount = _client.GetStream().EndRead(ar);
 
-                     if (readCount == 0 && !ar.CompletedSynchronously)
+                     if (readCount == 0 && count > 0)
                      {
                          logger.error("read no byte:{0},{1}", ar.IsCompleted, ar.CompletedSynchronously);
                          OnConnectionBroken();
