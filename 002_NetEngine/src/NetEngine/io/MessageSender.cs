@@ -96,6 +96,7 @@ namespace NetEngine.io
 					return true;
 				}catch(Exception ex){
 					logger.error (ex);
+					this._broken = true;
 					if (onConnectionBroken != null)
 						onConnectionBroken ();
 				}
