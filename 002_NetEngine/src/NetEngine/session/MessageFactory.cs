@@ -427,8 +427,17 @@ namespace NetEngine.session
                 case MessageType.ResendResponse:
                     message = new ResendResponse();
                     break;
+                case MessageType.Unsubscribe:
+                    message = new Unsubscribe();
+                    break;
             }
-            message.fromByte(rawData);
+            byte[] data = rawData;
+            if (offset != 0)
+            {
+                data = new byte[rawData.Length - offset];
+                Array.Copy(rawData, offset, data, 0, data.Length);
+            }
+            message.fromByte(data);
             return message;
         }
 	}
