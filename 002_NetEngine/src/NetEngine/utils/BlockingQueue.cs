@@ -63,7 +63,13 @@ namespace NetEngine.utils
 		{
 			lock(queue)
 			{
-				return queue.Dequeue ();
+				T item = queue.Dequeue ();
+				if (queue.Count == maxSize - 1)
+				{
+					// wake up any blocked enqueue
+					Monitor.PulseAll(queue);
+				}
+				return item;
 			}
 		}
 
@@ -108,6 +114,8 @@ namespace NetEngine.utils
 			lock (queue) 
 			{
 				queue.Clear ();
+				// wake up any blocked enqueue
+				Monitor.PulseAll(queue);
 			}
 		}
 
