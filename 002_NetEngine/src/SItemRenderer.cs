@@ -58,7 +58,10 @@ public class SItemRenderer : MonoBehaviour {
           new Vector2(newRect.xMax, newRect.yMax),
         };
         
-      GetComponent<MeshFilter>().sharedMesh.uv = newUV;
+      var mesh = GetComponent<MeshFilter>().sharedMesh;
+      if(mesh != null) {
+        mesh.uv = newUV;
+      }
     }
   }
 
