@@ -61,7 +61,7 @@ public class SMapCharactorController : MonoBehaviour {
             // Angle from +X, counter-clockwise 0 to 360 once flipped by dir.y; 90 to 270 faces
             // left, and 205 to 335 plays the back animations.
             float angle = Quaternion.Angle(Quaternion.FromToRotation(dir, Vector3.right), Quaternion.identity);
-            if (agent.dir.y > 0)
+            if (dir.y > 0)
             {
                 angle = 360 - angle;
             }
