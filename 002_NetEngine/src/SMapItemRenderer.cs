@@ -18,6 +18,8 @@ public class SMapItemRenderer : MonoBehaviour {
 
 	private MaterialPropertyBlock _matBlock;
 
+	private Mesh _ownMesh;
+
     private MaterialPropertyBlock matBlock {
 		get {
 			if (_matBlock == null) {
@@ -51,12 +53,19 @@ public class SMapItemRenderer : MonoBehaviour {
 		} set {
 			_sprite = value;
 			UpdateMesh();
+			if (_sprite != null) {
+				UpdateTexture();
+			}
 		} 
 	}
 
     void UpdateMesh () {
 
-        var mesh = sharedMesh;
+        if (_ownMesh == null) {
+            _ownMesh = new Mesh();
+        }
+        sharedMesh = _ownMesh;
+        var mesh = _ownMesh;
 
         if (_sprite == null) {
             mesh.Clear();
