@@ -33,6 +33,7 @@ public class SMapLayerRenderer : MonoBehaviour
             {
                 GameObject.Destroy(c.gameObject);
             }
+            _chunks.Clear();
         }
     }
 
