@@ -36,7 +36,7 @@ public static class SMapTransformUtil
         {
             // Treats the 3D point as local to the path mesh and maps it into world (2D) space.
             // With no generator the point passes through unchanged.
-            return generator.pathMesh.localToWorldMatrix * p; 
+            return generator.pathMesh.localToWorldMatrix.MultiplyPoint3x4(p); 
         }
         return p;
     }
@@ -46,7 +46,7 @@ public static class SMapTransformUtil
         var generator = SMapGenerater.Instance;
         if (generator != null)
         {
-            return generator.pathMesh.worldToLocalMatrix * p;
+            return generator.pathMesh.worldToLocalMatrix.MultiplyPoint3x4(p);
         }
         return p;
     }
@@ -60,7 +60,7 @@ public static class SMapTransformUtil
         float distance;
         // If the ray misses or runs parallel to the plane, Raycast returns false and distance is
         // left at 0 or negative, but it is used anyway.
-        world3DPlane.Raycast(new Ray(new Vector3(p.x, p.y, 0), Vector3.forward), out distance);
+        new Plane(world3DPlane.normal, SMapGenerater.Instance.pathMesh.position).Raycast(new Ray(new Vector3(p.x, p.y, 0), Vector3.forward), out distance);
         var point3 = new Vector3(p.x, p.y, distance);
         return ConvertWorld2DPointTo3D(point3);
     }
