@@ -67,6 +67,20 @@ public class AssetTests : EngineTest
     }
 
     [Fact]
+    public void LoadingAllBundlesFailsWhenOneCannotBeRead()
+    {
+        var hUi = Bundle("ui", "Assets/UI/Hello.txt", "hello").Save(SA("ui"));
+        new AssetBundleBuilder("main").AddManifestEntry("ui", hUi).AddManifestEntry("gone", new Hash128(0, 0, 0, 1)).Save(SA("main"));
+        var group = AssetBundleGroup.CreateManager("main");
+        var manifestReq = group.LoadManifest(null);
+        Until(() => manifestReq.isDone);
+
+        var req = group.LoadAllAssetBundles();
+        Until(() => req.isDone);
+        Assert.False(req.success);
+    }
+
+    [Fact]
     public void GroupUpgradesAndReloadsBundlesFromUrlsWhenTheirHashChanges()
     {
         using (var server = new HttpTestServer())

@@ -110,10 +110,16 @@ public class BootTests : EngineTest
     }
 
     [Fact]
-    public void LuaManagerLoadBundlesFailsWithoutAManifest()
+    public void LuaManagerLoadBundlesFailsWithoutAManifestOrAPluginBundle()
     {
         Wait(LuaManager.Setup(null));
         var req = LuaManager.LoadBundles(null, null, null);
+        Until(() => req.isDone);
+        Assert.False(req.success);
+
+        var plugins = Plugins(false, Lua("resupdater", "main.lua", "function main() end"));
+        plugins[LuaManager.LuaPluginsManifest].Save(SA(LuaManager.LuaPluginsManifest));
+        req = LuaManager.LoadBundles(null, null, null);
         Until(() => req.isDone);
         Assert.False(req.success);
     }
@@ -500,6 +506,18 @@ public class BootTests : EngineTest
         Assert.False(s.logCollector.enabled);
         Assert.False(s.reporter.gameObject.activeSelf);
         Assert.Equal("", s.des.text);
+    }
+
+    [Fact]
+    public void BootUsesTheShippedPluginsWhenTheCachedBundleDescriptionIsCutShort()
+    {
+        ResetBootStatics();
+        Plugins(true, Lua("resupdater", "main.lua", "function main() _G.booted = 'shipped' end"));
+        File.WriteAllText(Path.Combine(Application.persistentDataPath, "AssetBundles.json"), "{\"Manifests\":[{\"Name\":\"LuaPlug");
+        PlayerPrefs.SetString("st_app_version", "1.2.0.5");
+
+        RunBoot(Boot("release", "resupdater", null));
+        Assert.Equal("shipped", LuaManager.L["booted"]);
     }
 
     [Fact]

@@ -197,6 +197,10 @@ public class MapTests : EngineTest
         Assert.Equal(0.75f, req.progress);
         Assert.Equal(4, layer.GetComponentsInChildren<SMapChunk>().Length);
         Assert.False(layer.CheckIfNeedRebuild());
+        req = layer.SetupAsync(data, 10, 10, new Material(Shader.Find("Sprites/Default")), new List<string> { "tiles/grass", "tiles/sand" });
+        Until(() => req.completed, "the layer again");
+        Run(0.1f);
+        Assert.Equal(4, layer.GetComponentsInChildren<SMapChunk>().Length);
 
         // The request holds a coroutine until it completes, and tells onCompleted each time.
         var request = new SMap.AsyncRequest();

@@ -179,6 +179,15 @@ public class UIPageTests : EngineTest
     }
 
     [Fact]
+    public void AReplaceBeforeStartWithNothingSavedOpensThePage()
+    {
+        var s = Scene("A", "B");
+        s.ToPage("B", UIScene.PageMode.Replace);
+        Frame();
+        Assert.Equal("B", Shown(s));
+    }
+
+    [Fact]
     public void ACopiedStateKeepsItsPagesAfterBack()
     {
         var s = Scene("A", "B", "C", "D");

@@ -39,6 +39,16 @@ public class UtilityTests : EngineTest
         Input.SetKey(KeyCode.Return, true);
         Run(0.1f);
         Assert.Equal((1, 1), (space, ret));
+
+        // A handler may drop itself while its key is handled.
+        Input.SetKey(KeyCode.Space, false);
+        Action once = null;
+        once = () => { space++; InputEventManager.Unreg(KeyCode.Space, once); };
+        InputEventManager.Reg(KeyCode.Space, once);
+        InputEventManager.Reg(KeyCode.Space, onSpace);
+        Input.SetKey(KeyCode.Space, true);
+        Run(0.1f);
+        Assert.Equal(3, space);
     }
 
     [Fact]
