@@ -38,12 +38,12 @@ public class UIEventHandler : MonoBehaviour
     /// </summary>
     public void SetTouchable(bool touchable)
     {
-        CanvasGroup canvas = UISceneManager.current.GetComponent<CanvasGroup>();
+        CanvasGroup canvasGroup = UISceneManager.current.GetComponent<CanvasGroup>();
 
-        if(canvas == null)
+        if(canvasGroup == null)
         {
-            canvas = UISceneManager.current.gameObject.AddComponent<CanvasGroup>();
+            canvasGroup = UISceneManager.current.gameObject.AddComponent<CanvasGroup>();
         }
-        canvas.blocksRaycasts = touchable;
+        canvasGroup.blocksRaycasts = touchable;
     }
 }
