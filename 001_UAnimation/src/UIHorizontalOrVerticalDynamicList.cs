@@ -132,10 +132,10 @@ public abstract class UIHorizontalOrVerticalDynamicList : MonoBehaviour
                 _itemContainer = new GameObject("ItemContainer").AddComponent<RectTransform>();
                 if (!horizontal)
                 {
-                    VerticalLayoutGroup horizontalLayout = _itemContainer.GetComponent<VerticalLayoutGroup>();
-                    if (horizontalLayout == null)
+                    VerticalLayoutGroup verticalLayout = _itemContainer.GetComponent<VerticalLayoutGroup>();
+                    if (verticalLayout == null)
                     {
-                        horizontalLayout = _itemContainer.gameObject.AddComponent<VerticalLayoutGroup>();
+                        verticalLayout = _itemContainer.gameObject.AddComponent<VerticalLayoutGroup>();
                     }
                 }
                 else
@@ -238,7 +238,7 @@ public abstract class UIHorizontalOrVerticalDynamicList : MonoBehaviour
 
 
     /// <summary>
-    /// Not called in the shown code. It clamps the rendered range so it ends at the last old index,
+    /// Not called by any code here. It clamps the rendered range so it ends at the last old index,
     /// e.g. end 9 with 8 old items shifts both ends down by 2.
     /// </summary>
     private void FixOldRendererRange()
@@ -603,9 +603,8 @@ public abstract class UIHorizontalOrVerticalDynamicList : MonoBehaviour
     public float CalculateProgress(int dataIndex)
     {
         float preSize = CalculateContentSize(0, dataIndex - 1);
-        float wholeMaxHeight = this.contentSize - viewSize;
-        float outValue = preSize / wholeMaxHeight;
-        return outValue;
+        float scrollableSize = this.contentSize - viewSize;
+        return preSize / scrollableSize;
     }
 
     /// <summary>
