@@ -37,8 +37,8 @@ public partial class UIScene : MonoBehaviour
         }
         for (int i = 0; i < go.transform.childCount; i++)
         {
-            GameObject gameObject = go.transform.GetChild(i).gameObject;
-            this.Warm(gameObject);
+            GameObject child = go.transform.GetChild(i).gameObject;
+            this.Warm(child);
         }
         if (!activeSelf)
         {
