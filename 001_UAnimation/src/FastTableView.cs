@@ -577,8 +577,8 @@ public class FastTableView : MonoBehaviour
 
 		// Width still uncovered after column xMin ends; one extra column is added so a partly
 		// shown item at the far edge is still created.
-		var last = visibleRect.width - (paddingLeft + (xMin + 1) * (itemSize.x + interval.x) - visibleRect.position.x);
-		var xCount = Mathf.CeilToInt(last / (itemSize.x + interval.x)) + 1;
+		var remainingWidth = visibleRect.width - (paddingLeft + (xMin + 1) * (itemSize.x + interval.x) - visibleRect.position.x);
+		var xCount = Mathf.CeilToInt(remainingWidth / (itemSize.x + interval.x)) + 1;
 		xCount = Mathf.Min(_layoutParams.itemCountPerLine - xMin, xCount);
 
 		int lineCount = Mathf.CeilToInt(_datas.Count * 1.0f / _layoutParams.itemCountPerLine);
@@ -613,12 +613,12 @@ public class FastTableView : MonoBehaviour
 					yMinFind = true;
 					// The first visible line falls inside that default-height run; compute which
 					// line of the run, stepping past it if the view starts in the gap after it.
-					int tmp = Mathf.FloorToInt((visibleRect.position.y - lastPosition) / (itemSize.y + interval.y));
-					if ((tmp * (itemSize.y + interval.y)) + itemSize.y < visibleRect.position.y - lastPosition)
+					int lineInRun = Mathf.FloorToInt((visibleRect.position.y - lastPosition) / (itemSize.y + interval.y));
+					if ((lineInRun * (itemSize.y + interval.y)) + itemSize.y < visibleRect.position.y - lastPosition)
 					{
-						tmp++;
+						lineInRun++;
 					}
-					yMin = lastLine + 1 + tmp;
+					yMin = lastLine + 1 + lineInRun;
 				}
 			}
 
@@ -981,12 +981,12 @@ public class FastTableView : MonoBehaviour
 
 				if (startItem != null)
 				{
-					var nd = _datas[index];
-					var od = GetDataByItem(startItem);
+					var newData = _datas[index];
+					var oldData = GetDataByItem(startItem);
 					// The callback may reject reuse when the new data differs from the data the
 					// object was showing; the old object stays in the old map and is released
 					// below.
-					if (_onDetermineRelease != null && _onDetermineRelease(nd, od, index))
+					if (_onDetermineRelease != null && _onDetermineRelease(newData, oldData, index))
 					{
 						startItem = null;
 					}
