@@ -1005,16 +1005,16 @@ public class UIParticleSystem : MaskableGraphic
                 return 0;
             }
 
-            bool flag = false;
+            bool newRound = false;
             if (round > _currentCycle)
             {
                 _currentCycle = round;
                 _lastBurstTime = -1;
-                flag = true;
+                newRound = true;
             }
             // A new round forces a burst at once. Inside a round, bursts repeat every _interval
             // seconds of loop time.
-            if ((time - _lastBurstTime >= _interval) || flag)
+            if ((time - _lastBurstTime >= _interval) || newRound)
             {
                 // The int overload of Range excludes its upper bound, so +1 makes _max reachable;
                 // min 30 and max 30 always yield 30.
