@@ -522,8 +522,8 @@ public class TweenPlayer : MonoBehaviour
         [SerializeField]
         private List<FuncParam> _params = new List<FuncParam>();
 
-        static System.Func<FuncParam, Type> _getprmtT = GetParamType;
-        static System.Func<FuncParam, object> _getprmtV = GetParamValue;
+        static System.Func<FuncParam, Type> _getParamType = GetParamType;
+        static System.Func<FuncParam, object> _getParamValue = GetParamValue;
         private static Type GetParamType(FuncParam arg)
         {
             return arg.type;
@@ -544,13 +544,13 @@ public class TweenPlayer : MonoBehaviour
             try
             {
                 Type t = obj.GetType();
-                Type[] paramTypes = _params.Select(_getprmtT).ToArray();
+                Type[] paramTypes = _params.Select(_getParamType).ToArray();
                 MethodInfo method = t.GetMethod(_funcName, paramTypes);
-                var paramValues = _params.Select(_getprmtV).ToArray();
+                var paramValues = _params.Select(_getParamValue).ToArray();
                 method.Invoke(obj, paramValues);
             }catch (Exception e)
             {
-                Type[] paramTypes = _params.Select(_getprmtT).ToArray();
+                Type[] paramTypes = _params.Select(_getParamType).ToArray();
                 var sb = new System.Text.StringBuilder();
                 foreach (var t in paramTypes)
                 {
@@ -628,15 +628,14 @@ public class TweenPlayer : MonoBehaviour
                     parseMethod = t.GetMethod("Parse", BindingFlags.Static | BindingFlags.Public, null, new Type[] { typeof(string) }, null);
                     _parseMethonds.Add(t, parseMethod);
                 }
-                var obj = parseMethod.Invoke(null, new object[] { _json });
-                this.value = obj;
+                this.value = parseMethod.Invoke(null, new object[] { _json });
             }
             else if(t.IsSubclassOf(typeof(UnityEngine.Object)))
             {
                 this.value = _refValue;
             }else
             {
-                this.value = (object)UnityEngine.JsonUtility.FromJson(_json, t);
+                this.value = UnityEngine.JsonUtility.FromJson(_json, t);
             }
         }
 
