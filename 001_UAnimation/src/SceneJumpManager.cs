@@ -437,8 +437,8 @@ public class SceneJumpManager : MonoBehaviour
         int getIndex = _sceneStack.Count - index -1;
         if (getIndex < 0)
             return null;
-        var scenes = _sceneStack[getIndex];
-        return scenes.activeSceneName;
+        var entry = _sceneStack[getIndex];
+        return entry.activeSceneName;
     }
     static IEnumerator _Back(string[] keepingScene =  null)
     {
