@@ -50,13 +50,13 @@ public class UIPageTransitionEvent : MonoBehaviour
 
 	void OnPageTransition(string from, string to)
 	{
-		foreach (var o in _transitionEvents)
+		foreach (var entry in _transitionEvents)
 		{
 			// An empty fromPage or toPage matches any page.
-			if (string.IsNullOrEmpty(o.fromPage) || o.fromPage == from)
+			if (string.IsNullOrEmpty(entry.fromPage) || entry.fromPage == from)
 			{
-				if (string.IsNullOrEmpty(o.toPage) || o.toPage == to)
-					o.onTransition.Invoke();
+				if (string.IsNullOrEmpty(entry.toPage) || entry.toPage == to)
+					entry.onTransition.Invoke();
 			}
 		}
 	}
