@@ -6,19 +6,19 @@ public class UIBGFit : MonoBehaviour {
     public float height = 1280;
     void Awake()
     {
-        var t = ((float)Screen.width) / ((float) Screen.height);
-        var ori = width / height;
+        var screenAspect = ((float)Screen.width) / ((float) Screen.height);
+        var designAspect = width / height;
         float scale = 1f;
         // Uses the wider of the screen aspect and the width/height aspect. For example, a
-        // 2560x1080 screen gives about 2.37 * 1080 / 1920 ≈ 1.33. With the default 1920x1280, ori
-        // is 1.5, giving about 0.84.
-        if (t > ori)
+        // 2560x1080 screen gives about 2.37 * 1080 / 1920 ≈ 1.33. With the default 1920x1280,
+        // designAspect is 1.5, giving about 0.84.
+        if (screenAspect > designAspect)
         {
-            scale = ((float)t) * 1080f / 1920f;
+            scale = screenAspect * 1080f / 1920f;
         }
         else
         {
-            scale = ((float)ori) * 1080f / 1920f;
+            scale = designAspect * 1080f / 1920f;
         }
         // A maxScale of 0 means no cap.
         if (maxScale == 0)
