@@ -79,20 +79,20 @@ public class UICache : ISerializationCallbackReceiver
 
     public HashSet<string> KeySet => new HashSet<string>(_normalCache.Keys);
 
-    public void Set(string key, UIAssembly go)
+    public void Set(string key, UIAssembly ui)
     {
         if (!_normalCache.ContainsKey(key))
         {
-            _normalCache.Add(key, go);
+            _normalCache.Add(key, ui);
         }
         else
         {
-            _normalCache[key] = go;
+            _normalCache[key] = ui;
         }
 
-        if (go is UIPage)
+        if (ui is UIPage)
         {
-            var page = go as UIPage;
+            var page = ui as UIPage;
             if (page.unloadStrategy == UIPage.UnloadStrategy.Auto)
             {
                 _lruCache.Set(key, page);

@@ -82,21 +82,21 @@ public class UIIdentifier : MonoBehaviour, ISerializationCallbackReceiver
 	}
 
     #region editor
-    public void CopyFrom(UIIdentifier id)
+    public void CopyFrom(UIIdentifier source)
     {
 		if(Application.isPlaying)
 			Debug.LogError("set_id only can be called in editorMode");
 		
-        _identifier = id.ID;
+        _identifier = source.ID;
         _pNames.Clear();
         _pValues.Clear();
-        for (int i = 0; i < id._pNames.Count; i++)
+        for (int i = 0; i < source._pNames.Count; i++)
         {
-            _pNames.Add(id._pNames[i]);
+            _pNames.Add(source._pNames[i]);
         }
-        for (int i = 0; i < id._pValues.Count; i++)
+        for (int i = 0; i < source._pValues.Count; i++)
         {
-            _pValues.Add(id._pValues[i]);
+            _pValues.Add(source._pValues[i]);
         }
         // Rebuilds the lookup table so the copied parameters take effect without reserializing.
         OnAfterDeserialize();
