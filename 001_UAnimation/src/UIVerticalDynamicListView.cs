@@ -44,8 +44,7 @@ public class UIVerticalDynamicListView : UIHorizontalOrVerticalDynamicList
     {
         get
         {
-            float spacing = ((HorizontalOrVerticalLayoutGroup) containerLayout).spacing;
-            return spacing;
+            return containerLayout.spacing;
         }
     }
 
