@@ -52,8 +52,7 @@ public static class EventTriggerUtil
             return null;
         }
 
-        EventTrigger.Entry entry = trigger.triggers.Find(obj => { return obj.eventID == type; });
-        return entry;
+        return trigger.triggers.Find(obj => { return obj.eventID == type; });
     }
 
     public static void Add(GameObject go, EventTriggerType type, UnityAction<BaseEventData> action)

@@ -242,8 +242,7 @@ public class GooglePlayObbDownloadManager
 
         // The plugin's int result is cast to StartResult, so values 0 to 2 must match the Java
         // side.
-        var ret = (StartResult)_downloader.Call<int>("startDownloadServiceIfRequired", activity);
-        return ret;
+        return (StartResult)_downloader.Call<int>("startDownloadServiceIfRequired", activity);
     }
     public static void resume()
     {
@@ -427,8 +426,7 @@ public class GooglePlayObbDownloadManager
 			return null;
 		}
 
-		string ret = string.Format("{0}/{1}.{2}.{3}.obb", expansionFilePath, prefix, ObbVersion, ObbPackage);
-		return ret;
+		return string.Format("{0}/{1}.{2}.{3}.obb", expansionFilePath, prefix, ObbVersion, ObbPackage);
 	}
 
     /// <summary>

@@ -520,8 +520,7 @@ public class LogCollector : MonoBehaviour
                 using (WebResponse response = request.GetResponse())
                 using (StreamReader sr = new StreamReader(response.GetResponseStream()))
                 {
-                    string json = sr.ReadToEnd();
-                    return json;
+                    return sr.ReadToEnd();
                 }
             }
             catch (Exception)

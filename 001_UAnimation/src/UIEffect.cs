@@ -143,8 +143,7 @@ public class UIEffect : BaseMeshEffect ,IMaterialModifier {
 
         if (_cachedMaterials.ContainsKey(key))
         {
-            var retMat = _cachedMaterials[key];
-            return retMat;
+            return _cachedMaterials[key];
         }
 
         var newMaterial = new Material(baseMaterial);
@@ -207,9 +206,7 @@ public class UIEffect : BaseMeshEffect ,IMaterialModifier {
             }
         }
 
-        var newMaterial = FindMaterial(keywords, baseMaterial);
-
-        return newMaterial;
+        return FindMaterial(keywords, baseMaterial);
     }
 
     protected override void OnEnable()

@@ -37,9 +37,7 @@ public class ZipUtil
 
             // ToArray still works after the using block has closed outputStream along with the zip
             // stream.
-            byte[] buff = outputStream.ToArray();
-
-            return buff;
+            return outputStream.ToArray();
         }
         catch (System.Exception ex)
         {
