@@ -46,9 +46,9 @@ namespace UAnimation
         {
             // For example with radius 100 at 90 degrees the offset is (0, 100).
             var a = Mathf.LerpUnclamped(_fromDegree * Mathf.Deg2Rad, _toDegree * Mathf.Deg2Rad, t);
-            float sin = Mathf.Cos(a);
-            float cos = Mathf.Sin(a);
-            Vector2 pos = _center + new Vector2(sin, cos) * _radius;
+            float cos = Mathf.Cos(a);
+            float sin = Mathf.Sin(a);
+            Vector2 pos = _center + new Vector2(cos, sin) * _radius;
             // The Vector2 becomes a Vector3 with z set to 0, so any depth the object had is lost.
             tween.transform.localPosition = pos;
         }
