@@ -65,8 +65,8 @@ namespace UAnimation
         {
             // Unclamped linear blend, so an overshooting ease can push the scale past the target
             // or below the start.
-            var targetScale = _startScale + (_targetScale - _startScale) * t;
-            tween.transform.localScale = targetScale;
+            var newScale = _startScale + (_targetScale - _startScale) * t;
+            tween.transform.localScale = newScale;
         }
 
         #endregion
