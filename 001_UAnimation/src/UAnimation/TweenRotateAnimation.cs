@@ -15,12 +15,10 @@ namespace UAnimation
 		/// </summary>
 		public override void Play(GameObject go)
 		{
-			var ediFrom = from;
-			var ediTo = to;
-			go.transform.localRotation = Quaternion.Euler(ediFrom);
+			go.transform.localRotation = Quaternion.Euler(from);
 			Tween.Make(go)
 				.Duration(duration).Delay(delay)
-				.RotateTo(ediTo)
+				.RotateTo(to)
 				.IgnoreSystemTimeScale(ignoreTimeScale)
 				.Mode(tweenMode).Ease(ease.func).Go(onComplete);
 		}
