@@ -21,7 +21,7 @@ namespace UAnimation
 		/// </summary>
 		public override void Play()
 		{
-			var tween = Tween.Make(this.availableTarget)
+			Tween.Make(this.availableTarget)
 					.Duration(this.time)
 					.Ease(this.availableEaseFunc)
 					.IgnoreSystemTimeScale(ignoreTimeScale)
