@@ -154,7 +154,7 @@ namespace NorbeMex
             generator.Populate(this.uiText.text,
                 this.uiText.GetGenerationSettings(this.uiText.rectTransform.rect.size));
             int total = generator.characterCount;
-            var gs = this.uiText.pixelsPerUnit;
+            var pixelsPerUnit = this.uiText.pixelsPerUnit;
             for (int i = 0; i < _tags.Count; i++)
             {
                 TagGenerator.TagInfo tag = _tags[i];
@@ -163,7 +163,7 @@ namespace NorbeMex
                 Vector2 tagLocalPos = generator.characters[tag.formatedPositionIndex].cursorPos;
                 // Converts generator pixels to local units; the callbacks receive positions in
                 // local space.
-                tagLocalPos /= gs;
+                tagLocalPos /= pixelsPerUnit;
                 if (_tagLayouter.ContainsKey(tag.tagName))
                 {
                     _tagLayouter[tag.tagName](tag, tagLocalPos);
@@ -180,31 +180,31 @@ namespace NorbeMex
           
             // Ratio of vertices to indices times 6. It is 4 for plain quads; mesh effects that add
             // copies change the counts used below.
-            int perCharQuadCount = vh.currentIndexCount  == 0 ? 0 : (6 * vh.currentVertCount) / vh.currentIndexCount;
+            int vertexCountPerChar = vh.currentIndexCount  == 0 ? 0 : (6 * vh.currentVertCount) / vh.currentIndexCount;
             int charCount = this.uiText.cachedTextGenerator.characterCountVisible;
-            if (charCount == 0 || perCharQuadCount == 0) return;
-            int perCharVertexCount = perCharQuadCount * charCount;
+            if (charCount == 0 || vertexCountPerChar == 0) return;
+            int vertexCountPerCopy = vertexCountPerChar * charCount;
 
             // Number of copies of the text in the mesh, e.g. 2 when a shadow effect doubles the
             // vertices.
-            int textVCount = Math.Max(1, vh.currentVertCount / perCharVertexCount);
+            int textCopyCount = Math.Max(1, vh.currentVertCount / vertexCountPerCopy);
 
             vh.GetUIVertexStream(_tempStream);
 
             // Recomputed from the triangle stream, where each glyph takes 6 vertices per copy.
-            perCharVertexCount = _tempStream.Count / textVCount;
-            perCharQuadCount = 6;
+            vertexCountPerCopy = _tempStream.Count / textCopyCount;
+            vertexCountPerChar = 6;
 
             for (int i = 0; i < _tags.Count; i++)
             {
                 TagGenerator.TagInfo tag = _tags[i];
                 int at = tag.formatedPositionIndex;
                 if (at < 0 || !tag.quad) continue;
-                for (int j = 0; j < textVCount; j++)
+                for (int j = 0; j < textCopyCount; j++)
                 {
-                    for (int k = 0; k < perCharQuadCount; k++)
+                    for (int k = 0; k < vertexCountPerChar; k++)
                     {
-                        int vIndex = j * perCharVertexCount + at * perCharQuadCount + k;
+                        int vIndex = j * vertexCountPerCopy + at * vertexCountPerChar + k;
                         if (vIndex >= _tempStream.Count)
                         {
                             continue;
