@@ -142,21 +142,21 @@ namespace NorbeMex
 
                     Color multColor = Color.white;
                     // Color.Lerp clamps t to 0 to 1.
-                    Color vertColor = Color.Lerp(_colorBottom, _colorTop, perY);
-                    Color lerpColor = Color.Lerp(_colorLeft, _colorRight, perX);
+                    Color verticalColor = Color.Lerp(_colorBottom, _colorTop, perY);
+                    Color horizontalColor = Color.Lerp(_colorLeft, _colorRight, perX);
 
                     switch (_direction)
                     {
                         case GradientDirection.Both:
                             // Colours multiply per channel, e.g. (1,0.5,1,1) times (0.5,1,1,1)
                             // gives (0.5,0.5,1,1).
-                            vertex.color = multColor * vertColor * lerpColor;
+                            vertex.color = multColor * verticalColor * horizontalColor;
                             break;
                         case GradientDirection.Vertical:
-                            vertex.color = multColor * vertColor;
+                            vertex.color = multColor * verticalColor;
                             break;
                         case GradientDirection.Horizontal:
-                            vertex.color = multColor * lerpColor;
+                            vertex.color = multColor * horizontalColor;
                             break;
                         default:
                             break;
@@ -169,33 +169,33 @@ namespace NorbeMex
                 // Each glyph quad arrives as two triangles of six vertices, so i % 6 picks the
                 // corner. Every glyph gets its own gradient rather than one across the whole text,
                 // and this relies on the stream keeping that six-vertex order.
-                int owner = 0;
+                int corner = 0;
                 UIVertex vertex = verts[0];
                 for (int i = 0; i < verts.Count; ++i)
                 {
                     vertex = verts[i];
-                    owner = i % 6;
+                    corner = i % 6;
                     Color multColor = Color.white;
                     switch (_direction)
                     {
                         case GradientDirection.Both:
-                            if (owner == 0 || owner == 5)
+                            if (corner == 0 || corner == 5)
                                 vertex.color = multColor * _colorTop * _colorLeft;
-                            else if (owner == 1)
+                            else if (corner == 1)
                                 vertex.color = multColor * _colorTop * _colorRight;
-                            else if (owner == 2 || owner == 3)
+                            else if (corner == 2 || corner == 3)
                                 vertex.color = multColor * _colorBottom * _colorRight;
                             else
                                 vertex.color = multColor * _colorBottom * _colorLeft;
                             break;
                         case GradientDirection.Vertical:
-                            if (owner == 0 || owner == 1 || owner == 5)
+                            if (corner == 0 || corner == 1 || corner == 5)
                                 vertex.color = multColor * _colorTop;
                             else
                                 vertex.color = multColor * _colorBottom;
                             break;
                         case GradientDirection.Horizontal:
-                            if (owner == 0 || owner == 4 || owner == 5)
+                            if (corner == 0 || corner == 4 || corner == 5)
                                 vertex.color = multColor * _colorLeft;
                             else
                                 vertex.color = multColor * _colorRight;
