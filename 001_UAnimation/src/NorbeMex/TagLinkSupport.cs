@@ -102,8 +102,8 @@ namespace NorbeMex
 			linkInfo = null;
 			charIndex = 0;
 
-			Vector2 lp;        
-			RectTransformUtility.ScreenPointToLocalPointInRectangle(rectTransform, evt.position, evt.pressEventCamera, out lp);        
+			Vector2 localPoint;        
+			RectTransformUtility.ScreenPointToLocalPointInRectangle(rectTransform, evt.position, evt.pressEventCamera, out localPoint);        
 			var text = GetComponent<Text>();
 			var characters = text.cachedTextGenerator.characters;
 			var lines = text.cachedTextGenerator.lines;
@@ -126,7 +126,7 @@ namespace NorbeMex
 					// Character rects extend downward from cursorPos by the line height.
 					float height = GetLineInfo (i, lines).Value.height * scaley;
 					var rect = new Rect (new Vector2 (cpos.x, cpos.y - height),new Vector2 (width, height));
-					if (rect.Contains (lp)) {
+					if (rect.Contains (localPoint)) {
 						linkInfo = tag;
 						charIndex = i;
 						return true;
