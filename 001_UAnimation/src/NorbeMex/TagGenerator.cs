@@ -124,13 +124,13 @@ namespace NorbeMex
 
 				endIndex = valueStart;
 
-				bool mulitipLine = false;
+				bool inQuotes = false;
 
 				for (int i = valueStart; i < text.Length; i++) {
 					if (text [i] == '"') {
-						mulitipLine = !mulitipLine;
+						inQuotes = !inQuotes;
 					}
-					if (!mulitipLine) {
+					if (!inQuotes) {
 						if (CheckValueEnd (text, i)) {
 							string val = text.Substring (valueStart, i - valueStart);
 							val = val.Trim (' ', '"');
@@ -181,11 +181,11 @@ namespace NorbeMex
 			/// </summary>
 			public int globalCharIndex{
 				get{
-					int pi = 0;
+					int parentContentStart = 0;
 					if (_parent != null) {
-						pi = _parent.globalCharIndex + _parent.contentOffset;
+						parentContentStart = _parent.globalCharIndex + _parent.contentOffset;
 					}
-					return pi + localStartCharIndex;
+					return parentContentStart + localStartCharIndex;
 				}
 			}
 
