@@ -64,17 +64,17 @@ namespace NorbeMex
                 // Throws if the first caller has no Canvas parent; OnEnable disables such
                 // instances first.
                 Canvas canvas = holder.GetComponentInParent<Canvas>();
-                Camera camera = canvas.worldCamera;
+                Camera canvasCamera = canvas.worldCamera;
                 
 
 
                 GameObject go = new GameObject("UIRenderLayerCamera");
-                Camera l_camera = go.AddComponent<Camera>();
-                if (camera != null)
+                Camera renderCamera = go.AddComponent<Camera>();
+                if (canvasCamera != null)
                 {
                     // Copies the canvas camera's settings so the offscreen render matches the
                     // canvas view.
-                    l_camera.CopyFrom(camera);
+                    renderCamera.CopyFrom(canvasCamera);
                 }
                 else
                 {
@@ -82,17 +82,17 @@ namespace NorbeMex
                 }
 
                 // Disabled so it renders only through the explicit Render call in LateUpdate.
-                l_camera.enabled = false;
+                renderCamera.enabled = false;
                 // Sees only the render layer, so just the children switched to it below are drawn.
-                l_camera.cullingMask = 1 << LayerMask.NameToLayer(renderLayerName);
+                renderCamera.cullingMask = 1 << LayerMask.NameToLayer(renderLayerName);
 
-                Color color = l_camera.backgroundColor;
+                Color color = renderCamera.backgroundColor;
                 // Zero alpha on the background keeps the uncovered parts of the texture
                 // transparent in the RawImage.
                 color.a = 0;
-                l_camera.backgroundColor = color;
+                renderCamera.backgroundColor = color;
 
-                _particleCamera = l_camera;
+                _particleCamera = renderCamera;
             }
 
             return _particleCamera;
