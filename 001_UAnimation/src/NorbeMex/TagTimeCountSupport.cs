@@ -20,7 +20,6 @@ namespace NorbeMex
             // Counters are rebuilt on every layout pass, so the old ones must be destroyed first
             // or they would pile up at stale positions.
             customText.onLayoutBegin += OnGenerateBegin;
-            var uiText = GetComponent<Text>();
             customText.AddTagFormatter(TAGNAME, OnTagFormatter);
             customText.RegOnTagLayout(TAGNAME, OnTagLayout);
         }
