@@ -30,8 +30,8 @@ namespace CynoVik {
 		/// <summary>
 		/// Stores the enum name, so renaming an enum member orphans its saved entry.
 		/// </summary>
-		public EnumableUnityEventEntry(Enum enumType) {
-			_enumName = enumType.ToString ();
+		public EnumableUnityEventEntry(Enum enumValue) {
+			_enumName = enumValue.ToString ();
 		}
 
 		public string enumName {
@@ -135,13 +135,13 @@ namespace CynoVik {
 		/// </summary>
 		public void InvokeEvent (T type)
 		{
-			var group = GetEntry (type);
-			if (group == null) {
+			var entry = GetEntry (type);
+			if (entry == null) {
 				Debug.LogWarning ("Can not find event by type = " + type);
 				return;
 			}
 
-			group.Invoke ();
+			entry.Invoke ();
 		}
 	}
 }

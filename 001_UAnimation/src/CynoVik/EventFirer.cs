@@ -54,9 +54,9 @@ namespace CynoVik
 		/// </summary>
 		public void InvokeEvent (string eventName)
 		{
-			var group = FindEntry (eventName);
-			if (group != null) {
-				group.Invoke ();
+			var entry = FindEntry (eventName);
+			if (entry != null) {
+				entry.Invoke ();
 			}
 		}
 	}
@@ -71,8 +71,8 @@ namespace CynoVik
 
 		private UnityAction _runtimeCall;
 
-		public EventEntry (string type) {
-			_eventName = type;
+		public EventEntry (string eventName) {
+			_eventName = eventName;
 		}
 
 		public string eventName {
