@@ -101,18 +101,18 @@ namespace CynoVik
         /// </summary>
         public void AddValue(int delta)
         {
-            int tmp = _value;
-            tmp += delta;
+            int newValue = _value;
+            newValue += delta;
             // Max is tested before min, so with min above max an over-range value ends at max.
-            if(_enableMax && tmp > _max)
+            if(_enableMax && newValue > _max)
             {
-                tmp = _max;
+                newValue = _max;
             }
-            else if(_enableMin && tmp <  _min)
+            else if(_enableMin && newValue <  _min)
             {
-                tmp = _min;
+                newValue = _min;
             }
-            value = tmp;
+            value = newValue;
         }
 
         public int value

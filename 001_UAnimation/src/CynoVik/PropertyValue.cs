@@ -98,18 +98,18 @@ namespace CynoVik
         /// </summary>
         public void AddValue(T delta)
         {
-            T tmp = _value;
-            tmp = (T)Convert.ChangeType( Convert.ToDouble(tmp) + Convert.ToDouble(delta), typeof(T) );
+            T newValue = _value;
+            newValue = (T)Convert.ChangeType( Convert.ToDouble(newValue) + Convert.ToDouble(delta), typeof(T) );
             // Max is checked first, so if min is greater than max a value above max ends at max.
-            if(_enableMax && tmp.CompareTo(_max)>0 )
+            if(_enableMax && newValue.CompareTo(_max)>0 )
             {
-                tmp = _max;
+                newValue = _max;
             }
-            else if(_enableMin && tmp.CompareTo(_min)<0)
+            else if(_enableMin && newValue.CompareTo(_min)<0)
             {
-                tmp = _min;
+                newValue = _min;
             }
-            value = tmp;
+            value = newValue;
         }
 
         public T value
