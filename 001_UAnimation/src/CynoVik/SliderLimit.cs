@@ -122,13 +122,13 @@ namespace CynoVik
 		{
 			// Reports the starting state unconditionally, including Normal, so listeners begin in
 			// sync.
-			int ret = this.CheckOverflow();
-			if (ret > 0)
+			int exceedState = this.CheckOverflow();
+			if (exceedState > 0)
 			{
 				_events.InvokeEvent(EventType.ExceedMax);
 				_overflow = true;
 			}
-			else if (ret < 0)
+			else if (exceedState < 0)
 			{
 				_events.InvokeEvent(EventType.ExceedMin);
 				_overflow = true;
