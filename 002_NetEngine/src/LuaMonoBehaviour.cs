@@ -54,8 +54,7 @@ public class LuaMonoBehaviour : MonoBehaviour
                 var callback = luatable[callbackName] as LuaFunction;
                 _luaCallbacks.Add(callbackName, callback);
             }
-            var result = _luaCallbacks[callbackName];
-            return result;
+            return _luaCallbacks[callbackName];
         }
 
         /// <summary>
@@ -251,7 +250,7 @@ public class LuaMonoBehaviour : MonoBehaviour
     static object[] _params1 = new object[1];
     static object[] _params2 = new object[2];
 
-    List<LuaMonoObject> _temp = new List<LuaMonoObject>();
+    List<LuaMonoObject> _dispatchSnapshot = new List<LuaMonoObject>();
 
     /// <summary>
     /// Loops over a snapshot, so a callback that adds or removes tables does not change the list
@@ -259,29 +258,29 @@ public class LuaMonoBehaviour : MonoBehaviour
     /// </summary>
     void CallLuaFunction(string funcName)
     {
-        _temp.Clear();
-        _temp.AddRange(_luaTables);
-        for (int i = 0; i < _temp.Count; i++)
+        _dispatchSnapshot.Clear();
+        _dispatchSnapshot.AddRange(_luaTables);
+        for (int i = 0; i < _dispatchSnapshot.Count; i++)
         {
-            _temp[i].Call(funcName);
+            _dispatchSnapshot[i].Call(funcName);
         }
-        _temp.Clear();
+        _dispatchSnapshot.Clear();
     }
 
     void CallLuaFunction(string funcName, object p1)
     {
-        _temp.Clear();
-        _temp.AddRange(_luaTables);
-        for (int i = 0; i < _temp.Count; i++)
+        _dispatchSnapshot.Clear();
+        _dispatchSnapshot.AddRange(_luaTables);
+        for (int i = 0; i < _dispatchSnapshot.Count; i++)
         {
             // Destroyed tables are skipped here, because Call(string, object) has no destroyed
             // check of its own.
-            if (_temp[i].isDestroyed)
+            if (_dispatchSnapshot[i].isDestroyed)
                 continue;
 
-            _temp[i].Call(funcName, p1);
+            _dispatchSnapshot[i].Call(funcName, p1);
         }
-        _temp.Clear();
+        _dispatchSnapshot.Clear();
     }
 
 
@@ -291,7 +290,7 @@ public class LuaMonoBehaviour : MonoBehaviour
         // skipped inside Call.
         CallLuaFunction(FUNC_ONDESTROY);
         _luaTables.Clear();
-        _temp.Clear();
+        _dispatchSnapshot.Clear();
     }
 
     private void OnBecameVisible()
