@@ -195,10 +195,10 @@ public class CrossAssetBundleGroup
         {
             _config = config;
 
-            var parts = Path.GetExtension ( loader.name );
-            if ( !string.IsNullOrEmpty ( parts ) )
+            var extension = Path.GetExtension ( loader.name );
+            if ( !string.IsNullOrEmpty ( extension ) )
             {
-                _variant = parts.Substring ( 1 );
+                _variant = extension.Substring ( 1 );
             }
         }
 
@@ -276,8 +276,7 @@ public class CrossAssetBundleGroup
         {
             path = GetPathWithVariant ( path );
 
-            var result = loader.LoadAsset ( path, type );            
-            return result;            
+            return loader.LoadAsset ( path, type );            
         }
 
         public override void LoadAssetAsync ( string path, Type type, Action<Object> callback )
@@ -586,7 +585,7 @@ public class CrossAssetBundleGroup
             settingName = settingName.ToLower();
             if ( _bundleGroup.ContainsBundleLoader ( settingName ) )
             {
-                var settingLoader = _bundleGroup.GetBundleLoader( settingName ) as AssetBundleLoader;
+                var settingLoader = _bundleGroup.GetBundleLoader( settingName );
                 if ( _delayAssignUrlMap.ContainsKey ( settingName ) )
                 {
                     settingLoader.UpdateUrl( _delayAssignUrlMap [ settingName ] ); 
@@ -836,10 +835,10 @@ public class CrossAssetBundleGroup
         {
             if ( allBundles.ContainsKey ( dName ) && !checkedNames.Contains ( dName ) )
             {
-                var bb = allBundles [ dName ];
-                var dBubs = GetDependBundles ( bb, allBundles, checkedNames );
-                result.AddRange ( dBubs );
-                result.Add ( bb );
+                var dependBundle = allBundles [ dName ];
+                var nestedDepends = GetDependBundles ( dependBundle, allBundles, checkedNames );
+                result.AddRange ( nestedDepends );
+                result.Add ( dependBundle );
             }
         }
 
@@ -937,8 +936,7 @@ public class CrossAssetBundleGroup
         AssertBundleExist ( bundleName );
 
         var bundle = _gameBundleLoaders [ bundleName ];
-        var req = bundle.LoadAsync ();
-        return req;
+        return bundle.LoadAsync ();
     }
 
     public void UnloadBundle( string bundleName, bool all = false )
