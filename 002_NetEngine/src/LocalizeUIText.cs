@@ -46,9 +46,9 @@ public class LocalizeUIText : MonoBehaviour
 	public string Set(string key)
 	{
 		string value;
-		string other;
+		string moduleName;
 		// _key changes only on success, so a failed Set keeps the previous key.
-		if (Localize.TryGetValue(key, out value, out other))
+		if (Localize.TryGetValue(key, out value, out moduleName))
 		{
 			_key = key;
 			GetComponent<Text>().text = value;
@@ -104,16 +104,16 @@ public class LocalizeUIText : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The second out value, the one Set displays, is used here as the format string. A bad format
+	/// The first out value, the one Set displays, is used here as the format string. A bad format
 	/// is logged rather than thrown, and the label keeps its old text.
 	/// </summary>
 	public void SetParams(params object[] ps)
 	{
 		try
 		{
-			string value;
+			string moduleName;
 			string fmt;
-			if (Localize.TryGetValue(_key, out fmt, out value))
+			if (Localize.TryGetValue(_key, out fmt, out moduleName))
 			{
 				GetComponent<Text>().text = string.Format(fmt, ps);
 			}
