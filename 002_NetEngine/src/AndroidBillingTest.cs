@@ -37,9 +37,9 @@ public class AndroidBillingTest : MonoBehaviour
             status.text = "Purchase Compelted: " + result.productId;
             _purchaseData = result;
         };
-        UnityIAP.onPurchaseFailed += (arg1, arg2, err) =>
+        UnityIAP.onPurchaseFailed += (code, result, err) =>
         {
-            Debug.LogError("OnPurchaseFailed:" + arg1);
+            Debug.LogError("OnPurchaseFailed:" + code);
         };
         UnityIAP.onConsumeSuccess += (result) => { status.text = "Consume Success: " + result.productId; };
         UnityIAP.onConsumeFailed += ((code, result, err) => { status.text = "Consume Failed: " + code; });
