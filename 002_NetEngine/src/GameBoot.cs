@@ -301,7 +301,7 @@ public class GameBoot : MonoBehaviour
         }
 
         RecordEventWithNew("Boot_Setup_Lua");
-        yield return LuaManager.Setup(obj => { UpdateProgress(obj); });
+        yield return LuaManager.Setup(progress => { UpdateProgress(progress); });
 
         RecordEventWithNew("Boot_Decode_AssetBundles_JSON");
 
@@ -323,8 +323,8 @@ public class GameBoot : MonoBehaviour
                 try
                 {
                     var content = File.ReadAllText(luaJson);
-                    var j = JsonMapper.ToObject<JsonData>(content);
-                    JsonData manifests = j["Manifests"];
+                    var root = JsonMapper.ToObject<JsonData>(content);
+                    JsonData manifests = root["Manifests"];
                     // Forces array type so an empty or missing manifest list reads as zero entries.
                     manifests.SetJsonType(JsonType.Array);
 
