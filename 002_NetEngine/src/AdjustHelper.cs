@@ -14,9 +14,8 @@ public class AdjustHelper {
     {
         //“AdjustEnvironmentSandbox" 测试环境
         AdjustEnvironment environment = sandbox ? AdjustEnvironment.Sandbox : AdjustEnvironment.Production;
-        AdjustConfig adjustConfig = new AdjustConfig(token, environment, allowSuppress);
 
-        return adjustConfig;
+        return new AdjustConfig(token, environment, allowSuppress);
     }
 
     /// <summary>

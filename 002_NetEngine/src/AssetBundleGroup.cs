@@ -172,8 +172,7 @@ public class AssetBundleLoader
     {
         get
         {
-            var path = Application.streamingAssetsPath;
-            return path;
+            return Application.streamingAssetsPath;
         }
     }
 
@@ -279,8 +278,7 @@ public class AssetBundleLoader
             throw new Exception("bundle should be loaded first :" + _bundleName);
         }
 
-        var b = _raw.Contains(assetPath);
-        return b;
+        return _raw.Contains(assetPath);
     }
 
     public T LoadAsset<T>(string assetPath) where T: UnityEngine.Object
@@ -291,8 +289,7 @@ public class AssetBundleLoader
         }
 
 
-        var obj = _raw.LoadAsset<T>(assetPath);
-        return obj;
+        return _raw.LoadAsset<T>(assetPath);
     }
 
     public UnityEngine.Object LoadAsset(string assetPath, System.Type type)
@@ -303,8 +300,7 @@ public class AssetBundleLoader
         }
 
         assetPath = assetPath.ToLower();
-        var obj = _raw.LoadAsset(assetPath, type);
-        return obj;
+        return _raw.LoadAsset(assetPath, type);
     }
 
     public Coroutine LoadAssetAsync(string assetPath, System.Type type, System.Action<UnityEngine.Object> onDone)

@@ -120,7 +120,6 @@ public class CoreUtils
 	}
 		
     public static UnityEngine.Object[] FindObjectsOfTypeAll(Type type) {
-		var os = Resources.FindObjectsOfTypeAll (type);
-        return os;
+        return Resources.FindObjectsOfTypeAll(type);
     }
 }

@@ -71,9 +71,7 @@ public class GameRes : MonoBehaviour
     public static UnityEngine.Object Load(string fullPath, Type type)
     {
 
-        var res = AssetBundleLoader.LoadAsset_S(fullPath, type);
-
-        return res;
+        return AssetBundleLoader.LoadAsset_S(fullPath, type);
     }
 
     public static void LoadAsync(string fullPath, Type type, Action<UnityEngine.Object> onDone)
