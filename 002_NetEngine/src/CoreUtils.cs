@@ -68,7 +68,7 @@ public class CoreUtils
     /// </summary>
     public static string FormatTimeFromSeconds(double seconds, string format) {
         var ts = TimeSpan.FromSeconds(seconds);
-        return (new DateTime(1970, 1, 1) + ts).ToString(format);
+        return (UTC_ZERO + ts).ToString(format);
     }
 
     /// <summary>
