@@ -1081,8 +1081,9 @@ public class AssetBundleGroup : MonoBehaviour
             idx++;
         }
 
-        // On success the value passed is the number of dirty loaders reloaded; on failure line
-        // 1004 passes the index of the loader that failed, and later loaders are not attempted.
+        // On success the value passed is the number of dirty loaders reloaded; on failure the
+        // branch above passes the index of the loader that failed, and later loaders are
+        // not attempted.
         req.NotifyDone(loaders.Count(), true);
     }
 
