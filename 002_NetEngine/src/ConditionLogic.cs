@@ -102,13 +102,13 @@ public class ConditionLogic : TreeNode, IJsonSerializable
             if (type == "ConditionLogic")
             {
                 var logic = new ConditionLogic();
-                (logic as IJsonSerializable).Parse(child);
+                logic.Parse(child);
                 this.AddChild(logic);
             }
             else if (type == "ConditionNode")
             {
                 var node = new ConditionNode();
-                (node as IJsonSerializable).Parse(child);
+                node.Parse(child);
                 this.AddChild(node);
             }
         }
