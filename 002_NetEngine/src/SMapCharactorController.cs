@@ -56,8 +56,8 @@ public class SMapCharactorController : MonoBehaviour {
             // Drag direction is screen delta from where the right button went down, converted to
             // the 3D ground plane.
             var dir = new Vector2((Input.mousePosition - lastp.Value).x, (Input.mousePosition - lastp.Value).y);
-            var go= SMapTransformUtil.ConvertWorld2DPointTo3D(new Vector3(dir.x, dir.y, 0)) - SMapTransformUtil.ConvertWorld2DPointTo3D(Vector3.zero);
-            agent.DirMove(new Vector2(go.x,go.z));
+            var dir3D= SMapTransformUtil.ConvertWorld2DPointTo3D(new Vector3(dir.x, dir.y, 0)) - SMapTransformUtil.ConvertWorld2DPointTo3D(Vector3.zero);
+            agent.DirMove(new Vector2(dir3D.x,dir3D.z));
             // Angle from +X, counter-clockwise 0 to 360 once flipped by dir.y; 90 to 270 faces
             // left, and 205 to 335 plays the back animations.
             float angle = Quaternion.Angle(Quaternion.FromToRotation(dir, Vector3.right), Quaternion.identity);
