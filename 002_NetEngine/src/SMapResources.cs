@@ -9,9 +9,9 @@ public class SMapResources {
 
 	private static Dictionary<string, AtlasSetting> _atlas = new Dictionary<string, AtlasSetting>();
 
-	private static string STR1 = "Assets/";
-	private static string STR2 = "Assets/SMap/";
-	private static string STR3 = "Assets/SMap/UserData/";
+	private static string AssetsRoot = "Assets/";
+	private static string SMapAssetsRoot = "Assets/SMap/";
+	private static string SMapUserDataRoot = "Assets/SMap/UserData/";
 
     public static System.Func<string, Sprite> runtimeLoader;
 
@@ -54,17 +54,16 @@ public class SMapResources {
 			Debug.Log(index);
 		}
 		index ++;
-		var string1 = Convert.ToString(index, 2);
-		while (string1.Length < 4) {
-			string1 = "0" + string1;
+		var binaryDigits = Convert.ToString(index, 2);
+		while (binaryDigits.Length < 4) {
+			binaryDigits = "0" + binaryDigits;
 		}
-		string name = "T" + typeID + "-" + string1;
+		string name = "T" + typeID + "-" + binaryDigits;
 		return GetAtlas("tiles").GetSprite(name);
 	}
 
 	public static Sprite FindItemSprite (string name) {
-		var _name = name;
-		return GetAtlas("items").GetSprite (_name);
+		return GetAtlas("items").GetSprite (name);
 	}
 
 	public static Sprite FindBlockSprite (int index) {
@@ -92,7 +91,6 @@ public class SMapResources {
 			return _spritesCache.Get (spritePath);
 		}
 
-        var _spritePath = spritePath;
         Sprite sprite = null;
 
         // runtimeLoader must be set before the first load that misses the cache.
@@ -102,7 +100,7 @@ public class SMapResources {
 
         sprite = runtimeLoader(spritePath);
 
-		_spritesCache.Set (_spritePath, sprite);
+		_spritesCache.Set (spritePath, sprite);
 
 		return sprite;
 	}
