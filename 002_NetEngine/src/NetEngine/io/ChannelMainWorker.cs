@@ -550,16 +550,16 @@ namespace NetEngine.io
                 return 0;
             }
 
-            int len = 0;
+            int sentMsgIdx = 0;
             if (callback != null)
             {
-                len = _sender.SendRequestAsync(message, (msgIdx) => _receiver.AddResponseWaiter(msgIdx, callback, responseWaitTime));
+                sentMsgIdx = _sender.SendRequestAsync(message, (msgIdx) => _receiver.AddResponseWaiter(msgIdx, callback, responseWaitTime));
             }
             else
             {
-                len = _sender.SendInfoAsync(message);
+                sentMsgIdx = _sender.SendInfoAsync(message);
             }
-            return len;
+            return sentMsgIdx;
         }
 
 
