@@ -109,14 +109,14 @@ namespace NetEngine
 		/// <param name="length">显示长度（从指定偏移量往后.</param>
 		public static string getHex(byte[] ba, int offset, int length)
         {
-            byte[] ss = new byte[length];
-            Array.Copy(ba, offset, ss, 0, length);
+            byte[] slice = new byte[length];
+            Array.Copy(ba, offset, slice, 0, length);
 
             StringBuilder hex = new StringBuilder(length * 2);
-            StringBuilder hex2 = new StringBuilder(length * 2);
+            StringBuilder charColumn = new StringBuilder(length * 2);
             int i = 0;
             hex.Append("\n");
-            foreach (byte b in ss)
+            foreach (byte b in slice)
             {
                 if (i % 16 == 0)
                 {
@@ -125,19 +125,19 @@ namespace NetEngine
                 hex.AppendFormat(" {0:x2}", b);
                 if (i % 16 == 0)
                 {
-                    hex2.Append("    ");
+                    charColumn.Append("    ");
                 }
-                hex2.Append((char)getPrintByte(b));
+                charColumn.Append((char)getPrintByte(b));
                 i++;
                 if (i % 8 == 0)
                 {
                     hex.AppendFormat(" ");
-                    hex2.Append(" ");
+                    charColumn.Append(" ");
                 }
                 if (i % 16 == 0)
                 {
-                    hex.Append(hex2);
-                    hex2 = new StringBuilder();
+                    hex.Append(charColumn);
+                    charColumn = new StringBuilder();
                     hex.AppendFormat("\n");
                 }
                 if (i == length)
@@ -148,7 +148,7 @@ namespace NetEngine
                         hex.Append("   ");
                     }
                     hex.Append(" ");
-                    hex.Append(hex2);
+                    hex.Append(charColumn);
                     break;
                 }
                 if (i == length)
