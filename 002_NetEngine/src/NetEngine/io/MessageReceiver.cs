@@ -143,7 +143,7 @@ namespace NetEngine.io
                             case MessageType.RoomMsg:
                                 if (_onRoomMsg != null)
                                 {
-                                    _onRoomMsg((object)message as RoomMsg);
+                                    _onRoomMsg(message as RoomMsg);
                                 }
                                 break;
                             case MessageType.Pong:
@@ -316,29 +316,29 @@ namespace NetEngine.io
                 //保证添加完后，列表是按expireSeconds从小到大排序
                 for (int i = 0; i < _expireTimeZone.Count; i++)
                 {
-                    Timezone p = _expireTimeZone[i];
+                    Timezone zone = _expireTimeZone[i];
 
                      
 
-                    if (p.seconds == expireSeconds)
+                    if (zone.seconds == expireSeconds)
                     {
-                        p.msgIndexes.Add(msgIndex);
+                        zone.msgIndexes.Add(msgIndex);
                         return;
                     }
-                    else if (p.seconds > expireSeconds)
+                    else if (zone.seconds > expireSeconds)
                     {
-                        Timezone newPoint = new Timezone();
-                        newPoint.seconds = expireSeconds;
-                        newPoint.msgIndexes.Add(msgIndex);
-                        _expireTimeZone.Insert(i, newPoint);
+                        Timezone insertedZone = new Timezone();
+                        insertedZone.seconds = expireSeconds;
+                        insertedZone.msgIndexes.Add(msgIndex);
+                        _expireTimeZone.Insert(i, insertedZone);
                         return;
                     }
                 }
 
-                Timezone po = new Timezone();
-                po.seconds = expireSeconds;
-                po.msgIndexes.Add(msgIndex);
-                _expireTimeZone.Add(po);
+                Timezone appendedZone = new Timezone();
+                appendedZone.seconds = expireSeconds;
+                appendedZone.msgIndexes.Add(msgIndex);
+                _expireTimeZone.Add(appendedZone);
 
              
             }
