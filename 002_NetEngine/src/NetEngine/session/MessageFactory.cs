@@ -85,14 +85,14 @@ namespace NetEngine.session
 
 		public override TMessage fromByte (byte[] rawData)
 		{
-			TMessage baseResp = base.fromByte (rawData);
+			TMessage baseResult = base.fromByte (rawData);
 
 			ByteBuffer buf = new ByteBuffer (this.payload);
 			this.opCodeLength = buf.readByte();
 			if (this.opCodeLength != 0)
 				this.opCode = buf.readBytes (this.opCodeLength);
 			this.message = buf.remainData();
-			return baseResp;
+			return baseResult;
 		}
 
 		public override byte[] toBytes ()
@@ -145,7 +145,7 @@ namespace NetEngine.session
 
 		public override TMessage fromByte (byte[] rawData)
 		{
-			TMessage baseResSub = base.fromByte (rawData);
+			TMessage baseResult = base.fromByte (rawData);
 
 			ByteBuffer buf = new ByteBuffer (this.payload);
             
@@ -154,7 +154,7 @@ namespace NetEngine.session
 			this.topicLength = buf.readShort();
 			this.topic = buf.readBytes (this.topicLength);
 			this.message = buf.remainData();
-			return baseResSub;
+			return baseResult;
 		}
 
 		public override byte[] toBytes ()
@@ -186,7 +186,7 @@ namespace NetEngine.session
 
 		public override TMessage fromByte (byte[] rawData)
 		{
-			TMessage baseReqSub = base.fromByte (rawData);
+			TMessage baseResult = base.fromByte (rawData);
 			
 			ByteBuffer buf = new ByteBuffer (this.payload);
 			
@@ -194,7 +194,7 @@ namespace NetEngine.session
 			this.to = buf.readLong();
 			this.topicLength = buf.readShort();
 			this.topic = buf.readBytes (this.topicLength);
-			return baseReqSub;
+			return baseResult;
 		}
 		
 		public override byte[] toBytes ()
@@ -224,7 +224,7 @@ namespace NetEngine.session
 
 		public override TMessage fromByte (byte[] rawData)
 		{
-			TMessage baseResSub = base.fromByte (rawData);
+			TMessage baseResult = base.fromByte (rawData);
 			ByteBuffer byteBuffer = new ByteBuffer(this.payload);
 			this.topicLen = byteBuffer.readShort();
 			this.topic = new byte[this.topicLen];
@@ -244,7 +244,7 @@ namespace NetEngine.session
 				res.message = message;
 				this.historyMsg.Add(res);
 			}
-			return baseResSub;
+			return baseResult;
 		}
 
 		public override byte[] toBytes ()
@@ -284,7 +284,7 @@ namespace NetEngine.session
 
 		public override TMessage fromByte (byte[] rawData)
 		{
-			TMessage baseResp = base.fromByte (rawData);
+			TMessage baseResult = base.fromByte (rawData);
 
 			ByteBuffer buf = new ByteBuffer (this.payload);
             this.roomID = buf.readInt(); 
@@ -294,7 +294,7 @@ namespace NetEngine.session
 			if (this.opCodeLength != 0)
 				this.opCode = buf.readBytes (this.opCodeLength);
 			this.message = buf.remainData();
-			return baseResp;
+			return baseResult;
 		}
 
 		public override byte[] toBytes ()
@@ -327,11 +327,11 @@ namespace NetEngine.session
 
 		public override TMessage fromByte (byte[] rawData)
 		{
-			TMessage baseResp = base.fromByte (rawData);
+			TMessage baseResult = base.fromByte (rawData);
 			ByteBuffer buf = new ByteBuffer (this.payload);
 			this.sequence = buf.readLong();
 			this.timestamp = buf.readLong();
-			return baseResp;
+			return baseResult;
 		}
 
 		public override byte[] toBytes ()
@@ -359,11 +359,11 @@ namespace NetEngine.session
 
 		public override TMessage fromByte (byte[] rawData)
 		{
-			TMessage baseResp = base.fromByte (rawData);
+			TMessage baseResult = base.fromByte (rawData);
 			ByteBuffer buf = new ByteBuffer (this.payload);
 			this.sequence = buf.readLong();
 			this.timestamp = buf.readLong();
-			return baseResp;
+			return baseResult;
 		}
 
 		public override byte[] toBytes ()
