@@ -7,7 +7,7 @@ namespace ULocalization
 	public class LocalizeModule
 	{
 		private string _moduleName;
-		private List<Collection> _fallbacks = new List<Collection>();
+		private List<Collection> _collections = new List<Collection>();
 
 		/// <summary>
 		/// Builds the lookup order: main first, then each non-null fallback in the order given.
@@ -19,7 +19,7 @@ namespace ULocalization
 
 			if (main != null)
 			{
-				_fallbacks.Add(main);
+				_collections.Add(main);
 			}
 
 
@@ -34,7 +34,7 @@ namespace ULocalization
 						main = c;
 					}
 
-					_fallbacks.Add(c);
+					_collections.Add(c);
 				}
 			}
 
@@ -46,14 +46,14 @@ namespace ULocalization
 
 
 		public string moduleName { get { return _moduleName; } }
-		public string mainLanguage { get { return _fallbacks[0].language; } }
+		public string mainLanguage { get { return _collections[0].language; } }
 
 		/// <summary>
 		/// Returns the keys of the first collection only, not the union across fallbacks.
 		/// </summary>
 		public string[] GetAllKeys()
 		{
-			foreach (Collection c in _fallbacks)
+			foreach (Collection c in _collections)
 			{
 				if (c != null)
 				{
@@ -74,7 +74,7 @@ namespace ULocalization
 
 			// The first collection holding the key wins. An empty-string value still counts as
 			// found.
-			foreach (Collection c in _fallbacks)
+			foreach (Collection c in _collections)
 			{
 				if (c != null)
 				{
@@ -97,7 +97,7 @@ namespace ULocalization
 		/// </summary>
 		public string Get(string key)
 		{
-			foreach (Collection c in _fallbacks)
+			foreach (Collection c in _collections)
 			{
 				if (c != null)
 				{
