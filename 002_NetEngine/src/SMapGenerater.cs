@@ -87,8 +87,8 @@ public class SMapGenerater : MonoBehaviour {
 	public int sizeX3D {
 		get {
 			if (_sizeX3D < 0) {
-				var tempSizeX3D = SMapTransformUtil.ConvertWorld3DVectorTo2D(new Vector3 (1, 0, 0));
-				_sizeX3D = Mathf.RoundToInt(mapRenderer.renderData.mapWidth / tempSizeX3D.magnitude);
+				var unitX2D = SMapTransformUtil.ConvertWorld3DVectorTo2D(new Vector3 (1, 0, 0));
+				_sizeX3D = Mathf.RoundToInt(mapRenderer.renderData.mapWidth / unitX2D.magnitude);
 			}
 			return _sizeX3D;
 		}
@@ -98,8 +98,8 @@ public class SMapGenerater : MonoBehaviour {
 	public int sizeZ3D {
 		get {
 			if (_sizeZ3D < 0) {
-				var tempSizeZ3D = SMapTransformUtil.ConvertWorld3DVectorTo2D(new Vector3 (0, 0, 1));
-				_sizeZ3D = Mathf.RoundToInt(mapRenderer.renderData.mapHeight / tempSizeZ3D.magnitude);
+				var unitZ2D = SMapTransformUtil.ConvertWorld3DVectorTo2D(new Vector3 (0, 0, 1));
+				_sizeZ3D = Mathf.RoundToInt(mapRenderer.renderData.mapHeight / unitZ2D.magnitude);
 			}
 			return _sizeZ3D;
 		}
