@@ -172,8 +172,7 @@ public class PositionVisibleChecker : MonoBehaviour
         {
             var cameraPos = (Vector2)this.transform.position;
             // The view rectangle is centered on the camera position.
-            var rect = new Rect(cameraPos - viewSize / 2f, viewSize);
-            return rect;
+            return new Rect(cameraPos - viewSize / 2f, viewSize);
         }
     }
 
