@@ -23,8 +23,7 @@ public class SItemRenderer : MonoBehaviour {
 
   public MeshRenderer renderer {
     get {
-      var meshRenderer = GetComponent<MeshRenderer>();
-      return meshRenderer;
+      return GetComponent<MeshRenderer>();
     }
   }
 
