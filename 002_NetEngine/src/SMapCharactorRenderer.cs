@@ -85,8 +85,7 @@ public class SMapCharactorRenderer : MonoBehaviour {
         {
             height = point.y / MAP_TO3D_MAGIC_NUM;
         }
-        var pos = new Vector3(transform.position.x, transform.position.y, transform.position.y - height * 3);
-        return pos;
+        return new Vector3(transform.position.x, transform.position.y, transform.position.y - height * 3);
     }
 
     public void UpdateHeightOffset(float heightOffset)
