@@ -430,8 +430,7 @@ public static class StorageManager
     }
 
     public static string GetExternalAssetBundlePath(string fileName) {
-        var path = Root + "/package/" + fileName;
-        return path;
+        return Root + "/package/" + fileName;
     }
 
     public static void DeleteAssetBundle(string fileName) {
