@@ -51,8 +51,7 @@ namespace NetEngine.utils
 				{
 					Monitor.Wait(queue);
 				}
-				T item =  queue.Peek();
-				return item;
+				return queue.Peek();
 			}
 		}
 
