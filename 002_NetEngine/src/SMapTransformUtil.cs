@@ -86,7 +86,7 @@ public static class SMapTransformUtil
     /// <param name="target">Target.</param>
     public static bool RaycastWorld2DPointTo3D(Vector2 position, out Vector3 target)
     {
-        // Up to six rays, nudged in y by the sequence 0, +2, -2, +4, -4, +6 so that a point in a
+        // Up to six rays, nudged in y by the sequence 0, -2, +2, -4, +4, -6 so that a point in a
         // gap between colliders still finds ground. Integer division makes (i+1)/2 step as
         // 0,1,1,2,2,3.
         for (int i = 0; i < 6; i++)
@@ -98,8 +98,7 @@ public static class SMapTransformUtil
             // z from -1000 to 2000.
             if (Physics.Raycast(ray, out hit, 3000, 1 << (LayerMask.NameToLayer("Default"))))
             {
-                var targetPoint = SMapTransformUtil.ConvertWorld2DPointTo3D(hit.point);
-                target = targetPoint;
+                target = SMapTransformUtil.ConvertWorld2DPointTo3D(hit.point);
                 return true;
             }
         }
@@ -118,8 +117,7 @@ public static class SMapTransformUtil
         RaycastHit hit;
         if (Physics.Raycast(ray, out hit, 3000, 1 << (LayerMask.NameToLayer("Default"))))
         {
-            var targetPoint = SMapTransformUtil.ConvertWorld2DPointTo3D(hit.point);
-            target = targetPoint;
+            target = SMapTransformUtil.ConvertWorld2DPointTo3D(hit.point);
             return true;
         }
         else
@@ -138,8 +136,7 @@ public static class SMapTransformUtil
         // stays in 2D world space, not converted to 3D.
         if (Physics.Raycast(ray, out hit, 10000))
         {
-            var targetPoint = hit.point;
-            target = targetPoint;
+            target = hit.point;
             return true;
         }
         else
@@ -158,14 +155,12 @@ public static class SMapTransformUtil
         // real hit at the origin.
         if (Physics.Raycast(ray, out hit, 10000, 1 << (LayerMask.NameToLayer("Default"))))
         {
-            Vector3 target = hit.point;
-            return target;
+            return hit.point;
         }
         else
         {
-            Vector3 target = Vector3.zero;
             Debug.LogError("GetRealPositionByXYERROR:" + position);
-            return target;
+            return Vector3.zero;
         }
     }
 
