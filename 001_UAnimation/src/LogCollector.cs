@@ -440,16 +440,13 @@ public class LogCollector : MonoBehaviour
             // Only Exception, Error and Assert are collected; Log and Warning are dropped.
             if (type == LogType.Exception || type == LogType.Error || type == LogType.Assert)
             {
-                // The count is never reset, so once it passes the cap every later log in the
-                // session is dropped.
-                if (_sendLogCount > _maxLogCountPerSession)
-                    return;
-
                 // Dedup uses the condition alone, so the same message with a different stack trace
                 // is dropped, as is any message whose hash matches an earlier one.
                 var hash = condition.GetHashCode();
                 lock (_duplicationLogHash)
                 {
+                    // The count is never reset, so once it passes the cap every later log in the
+                    // session is dropped.
                     if (_sendLogCount > _maxLogCountPerSession || _duplicationLogHash.Contains(hash))
                         return;
 
