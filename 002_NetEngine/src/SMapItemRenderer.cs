@@ -31,20 +31,17 @@ public class SMapItemRenderer : MonoBehaviour {
 	}
 
     /// <summary>
-    /// Writes into the filter's shared mesh. A new empty mesh is made when there is none.
+    /// The mesh this renderer made for itself, put on its filter, so a mesh the filter shares with
+    /// another object is never written.
     /// </summary>
     private Mesh sharedMesh {
         get {
-            var meshFilter = GetComponent<MeshFilter>();
-            if (meshFilter.sharedMesh == null) {
-                meshFilter.sharedMesh = new Mesh();
+            if (_ownMesh == null) {
+                _ownMesh = new Mesh();
             }
-
-            return meshFilter.sharedMesh;
+            GetComponent<MeshFilter>().sharedMesh = _ownMesh;
+            return _ownMesh;
         } 
-        set {
-            GetComponent<MeshFilter>().sharedMesh = value;
-        }
     }
 
 	public Sprite sprite {
@@ -61,11 +58,7 @@ public class SMapItemRenderer : MonoBehaviour {
 
     void UpdateMesh () {
 
-        if (_ownMesh == null) {
-            _ownMesh = new Mesh();
-        }
-        sharedMesh = _ownMesh;
-        var mesh = _ownMesh;
+        var mesh = sharedMesh;
 
         if (_sprite == null) {
             mesh.Clear();
