@@ -134,6 +134,9 @@ public class FastTableView : MonoBehaviour
 		_onRelease = cfg.onRelease;
 		_onRefresh = cfg.onRefresh;
 		_onDetermineRelease = cfg.onDetermineRelease;
+		_overrideLineHeight.Clear();
+		_overrideItemHeight.Clear();
+		_overrideLineDirty.Clear();
 
 		_visibleRectDirty = true;
 		_layoutParamsDirty = true;
@@ -456,11 +459,11 @@ public class FastTableView : MonoBehaviour
 		{
 			if (_alignDirection == AlignDirection.Normal)
 			{
-				visibleRect = new Rect(-marginTop, -marginLeft, visibleRect.height, visibleRect.width);
+				visibleRect = new Rect(-marginBottom, -marginLeft, visibleRect.height, visibleRect.width);
 			}
 			else if (_alignDirection == AlignDirection.Reverse)
 			{
-				visibleRect = new Rect(-marginBottom, -marginLeft, visibleRect.height, visibleRect.width);
+				visibleRect = new Rect(-marginTop, -marginLeft, visibleRect.height, visibleRect.width);
 			}
 		}
 		else if (_flexDirection == FlexDirection.RightToLeft)
