@@ -142,6 +142,10 @@ namespace NorbeMex
 						}
 					}
 				}
+				// No end was found (an unclosed quote or the end of the text), so no parameter follows.
+				if (startIndex < valueStart) {
+					return;
+				}
 			}
 		}
 
