@@ -38,16 +38,23 @@ namespace UAnimation
 				}
 			}
 
+			Action assetOnComplete = null;
 			if (findLargeDurationAnimation != null && onComplete != null)
 			{
-				// This replaces any onComplete already on that shared asset, and the value
-				// persists on the asset between plays.
+				// The shared asset carries this bunch's callback only while it starts playing; its
+				// own onComplete is put back afterwards.
+				assetOnComplete = findLargeDurationAnimation.onComplete;
 				findLargeDurationAnimation.onComplete = () => { onComplete.Invoke(); };
 			}
 
 			for (var i = 0; i < _animations.Count; i++)
 			{
 				_animations[i].Play(go);
+			}
+
+			if (findLargeDurationAnimation != null && onComplete != null)
+			{
+				findLargeDurationAnimation.onComplete = assetOnComplete;
 			}
 		}
 	}
