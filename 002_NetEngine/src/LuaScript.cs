@@ -31,5 +31,6 @@ public class LuaScript : LuaMonoBehaviour
         var instance = table.invoke("new") as LuaTable;
         instance["gameObject"] = gameObject;
         instance["transform"] = transform;
+        _AddLuaTable(instance);
     }
 }
