@@ -260,8 +260,17 @@ namespace NetEngine.io
                 return;
             }
 
-            // The old bucket entry is kept. The msgIndex is added to a later bucket as well, so
-            // the timeout callback can fire at both times.
+            // The msgIndex leaves its old bucket for the new one, so the timeout fires only at the
+            // new time.
+            lock (_expireTimeZone)
+            {
+                int oldSeconds = (int)(old.expireTimestamp - _startTime).TotalSeconds;
+                var oldZone = _expireTimeZone.Find(zone => zone.seconds == oldSeconds);
+                if (oldZone != null)
+                {
+                    oldZone.msgIndexes.Remove(msgIndex);
+                }
+            }
             old.expireTimestamp += TimeSpan.FromSeconds(seconds);
 
             int expireSeconds = (int)(old.expireTimestamp - _startTime).TotalSeconds; //超时时间
