@@ -449,8 +449,9 @@ public class SceneJumpManager : MonoBehaviour
         }
 
         var fromScene = SceneJumpManager.current;
-        // The entry is popped before any handler can cancel, so a cancelled Back still loses it.
-        SceneInfos toSceneInfos = SceneJumpManager.PopScene();
+        // The entry is only read here and popped once no handler can cancel, so a cancelled Back
+        // keeps it.
+        SceneInfos toSceneInfos = _sceneStack[_sceneStack.Count - 1];
         _jumping = true;
 
         List<string> loadedSceneNames = GetAllLoadedSceneNames();
@@ -536,6 +537,7 @@ public class SceneJumpManager : MonoBehaviour
 
 
         }
+        SceneJumpManager.PopScene();
 
         //卸载所有场景（除了keepingScene）
         if (keepingScene != null)
@@ -562,9 +564,17 @@ public class SceneJumpManager : MonoBehaviour
         {
             SceneConfig cfg = GetConfig(toSceneInfos.activeSceneName);
             Debug.LogFormat("[SceneJumpManager]LoadSceneAsync {0}", toSceneInfos.activeSceneName);
-            // A single-mode load replaces all other scenes, so companion scenes cannot be
-            // re-enabled after it.
-            AsyncOperation asyncOp = SceneManager.LoadSceneAsync(toSceneInfos.activeSceneName, LoadSceneMode.Single);
+            // A single-mode load would unload the kept and companion scenes too, so when any of
+            // them stay and the target is not loaded, the others are unloaded by hand and the
+            // target is loaded additively.
+            bool hasScenesStay = GetAllLoadedSceneNames().Except(shouldUnloadScenes).Any()
+                && !SceneManager.GetSceneByName(toSceneInfos.activeSceneName).isLoaded;
+            if (hasScenesStay && keepingScene == null)
+            {
+                foreach (var unloadScene in shouldUnloadScenes)
+                    SceneManager.UnloadScene(unloadScene);
+            }
+            AsyncOperation asyncOp = SceneManager.LoadSceneAsync(toSceneInfos.activeSceneName, hasScenesStay ? LoadSceneMode.Additive : LoadSceneMode.Single);
             asyncOp.allowSceneActivation = false;
             while (asyncOp.progress < 0.9f)
             {
