@@ -335,9 +335,9 @@ public class UIParticleSystem : MaskableGraphic
                     _rotationOverLifeTimeLerp = UnityEngine.Random.value;
                 }
                 var vector = particleSystem._rotationOverLifeTime.Eval(t, _rotationOverLifeTimeLerp);
-                // The evaluated angles are applied as degrees per Update call; the step is not
-                // multiplied by deltaTime.
-                _rotation *= Quaternion.Euler(vector.x, vector.y, vector.z);
+                // The evaluated angular velocity is in degrees per second, so the step is scaled by
+                // deltaTime.
+                _rotation *= Quaternion.Euler(vector.x * deltaTime, vector.y * deltaTime, vector.z * deltaTime);
                 // Renormalising keeps the accumulated rotation at unit length as repeated products
                 // drift.
                 NormalizeQuaternion(ref _rotation);
@@ -1213,8 +1213,8 @@ public class UIParticleSystem : MaskableGraphic
         _time = 0;
         _emitter.Reset();
         // Only the initial capacity is capped at 500; the list still grows past it if maxParticles
-        // is larger.
-        _particles.Capacity = _initial.maxParticles > 500 ? 500 : _initial.maxParticles;
+        // is larger. It never drops below the particles still alive after Stop.
+        _particles.Capacity = Mathf.Max(_particles.Count, _initial.maxParticles > 500 ? 500 : _initial.maxParticles);
     }
 
     private void Reset()
@@ -1360,21 +1360,25 @@ public class UIParticleSystem : MaskableGraphic
         {
             ray2D = _shape.RandomRay(deltaTime);
         }
+        Vector2 direction = ray2D.direction;
 
-        // Origins are stored in the chosen space: World in world coordinates, Custom in the custom
-        // transform's local space. A Custom space with no transform behaves like Local.
+        // Origins and directions are stored in the chosen space: World in world coordinates,
+        // Custom in the custom transform's local space. A Custom space with no transform behaves
+        // like Local.
         if (_initial.simulationSpace == SimulationSpace.World)
         {
             ray2D.origin = transform.localToWorldMatrix.MultiplyPoint3x4(ray2D.origin);
+            direction = transform.localToWorldMatrix.MultiplyVector(direction);
         }
         else if (_initial.simulationSpace == SimulationSpace.Custom && _initial.customSimulationSpace != null)
         {
             Matrix4x4 worldSpaceToCustomSpace = _initial.customSimulationSpace.worldToLocalMatrix;
             ray2D.origin = worldSpaceToCustomSpace.MultiplyPoint3x4(transform.localToWorldMatrix.MultiplyPoint3x4(ray2D.origin));
+            direction = worldSpaceToCustomSpace.MultiplyVector(transform.localToWorldMatrix.MultiplyVector(direction));
         }
 
         //算粒子的起始速度
-        var startSpeed = ray2D.direction * _initial.EvalStartSpeed(normalizedTime);
+        var startSpeed = direction * _initial.EvalStartSpeed(normalizedTime);
         var startSize = _initial.EvalStartSize(normalizedTime);
         var startLiftTime = _initial.EvalStartLifeTime(normalizedTime);
 
