@@ -37,6 +37,11 @@ namespace CynoVik
 		private bool _musicEnable = true;
 
 		/// <summary>
+		/// Set by Stop and StopDelay, so Update leaves the stack alone until music plays again.
+		/// </summary>
+		private bool _stopped;
+
+		/// <summary>
 		/// Finds or creates the player on first use; in edit mode it is hidden and not saved, in
 		/// play mode it survives scene loads.
 		/// </summary>
@@ -222,6 +227,7 @@ namespace CynoVik
 				return;
 			}
 				
+			_stopped = false;
 			bool hasChanged = false;
 
 
@@ -275,6 +281,7 @@ namespace CynoVik
 		}
 
 		public void Stop() {
+			_stopped = true;
 			source.Stop (); 
 		}
 
@@ -287,6 +294,7 @@ namespace CynoVik
         IEnumerator _StopDelay (float delay)
         {
 			yield return new WaitForSeconds (delay);
+			_stopped = true;
 			source.Stop ();
 		}
 
@@ -305,7 +313,7 @@ namespace CynoVik
         /// </summary>
         void Update()
         {
-            if(!isPlaying && _taskStack.Count > 0)
+            if(!isPlaying && !_stopped && _taskStack.Count > 0)
             {
                 var task = _taskStack.Peek();
                 if(task.loopCount > 0)
