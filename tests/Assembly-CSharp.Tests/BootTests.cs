@@ -161,7 +161,7 @@ public class BootTests : EngineTest
     {
         Plugins(true,
             ("refcache", "Assets/refCache.json", "{\"a1\":\"Assets/LuaPlugins/battle/ui/HeroView.lua\",\"b2\":\"Assets/LuaPlugins/battle/ui/Gone.lua\"}"),
-            Lua("battle", "ui/HeroView.lua", "HeroView = { made = {} }\nfunction HeroView.new() local o = {}; table.insert(HeroView.made, o); return o end"));
+            Lua("battle", "ui/HeroView.lua", "HeroView = { made = {} }\nfunction HeroView.new() local o = { Start = function(self) self.started = true end }; table.insert(HeroView.made, o); return o end"));
         Wait(LuaManager.Setup(null));
         var req = LuaManager.LoadBundles(null, null, null);
         Until(() => req.isDone);
@@ -180,6 +180,8 @@ public class BootTests : EngineTest
         Assert.Same(go, ((LuaTable)made[1])["gameObject"]);
         Assert.Same(go.transform, ((LuaTable)made[1])["transform"]);
         Assert.Same(other, ((LuaTable)made[2])["gameObject"]);
+        // the instance once stayed a local of Awake, and no message reached it
+        Assert.Equal(true, ((LuaTable)made[1])["started"]);
 
         var errors = new List<string>();
         Application.LogCallback log = (c, s, t) => { if (t == LogType.Error) errors.Add(c); };

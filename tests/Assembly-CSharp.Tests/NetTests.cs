@@ -224,7 +224,10 @@ public class NetTests : EngineTest
         byte[] last = B("unset");
         int idx = client.SendRequest("slow", B("late"), r => { calls++; last = r; });
         client.AddWaitSeconds(idx, -7); // the 8 s wait, shortened to about one second
+        client.AddWaitSeconds(idx, 2); // then put off to about three: the earlier deadline once still fired
+        var clock = Stopwatch.StartNew();
         Until(() => calls > 0, "timeout");
+        Assert.InRange(clock.Elapsed.TotalSeconds, 1.5, 9);
         Assert.Null(last);
         Assert.False(client.IsPending(idx));
 

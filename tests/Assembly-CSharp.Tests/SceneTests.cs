@@ -137,6 +137,12 @@ public class SceneTests : EngineTest
         Assert.True(Root("B").activeSelf);
         Assert.False(off.activeSelf);
         Assert.Equal("A", SceneJumpManager.GetPreScene(0));
+
+        // back to the unloaded A: a single load once unloaded its companion K too
+        SceneJumpManager.Back();
+        Settle();
+        Assert.Equal(new[] { "K", "A" }, Loaded());
+        Assert.True(rootK.activeSelf);
     }
 
     [Fact]
@@ -169,6 +175,13 @@ public class SceneTests : EngineTest
         held.Pulse();
         Settle();
         Assert.Equal(new[] { "A", "B" }, new[] { SceneJumpManager.GetPreScene(1), SceneJumpManager.GetPreScene(0) });
+
+        // a cancelled Back once lost its entry
+        c.onPreSceneLeave = op => op.Cancel();
+        SceneJumpManager.Back();
+        Settle();
+        Assert.Equal("C", SceneJumpManager.current);
+        Assert.Equal("B", SceneJumpManager.GetPreScene(0));
     }
 
     [Fact]

@@ -170,6 +170,10 @@ public class TweenTests : EngineTest
         Run(0.4f);
         Assert.Equal(2f, go.transform.localPosition.y, 3);
         Assert.Equal(1, done);
+        // the asset played alone once still carried the bunch's completion
+        move.Play(go);
+        Run(1.4f);
+        Assert.Equal(1, done);
     }
 
     [Fact]

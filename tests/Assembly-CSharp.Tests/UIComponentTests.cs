@@ -16,6 +16,7 @@ using Align = FastTableView.AlignDirection;
 public class UIComponentTests : EngineTest
 {
     readonly List<string> _log = new List<string>();
+    FastTableView.FastTableConfig _tableConfig;
 
     public UIComponentTests()
     {
@@ -43,14 +44,14 @@ public class UIComponentTests : EngineTest
 
     // ---- FastTableView ----------------------------------------------------------------------
 
-    /// <summary>A view of 3 x 2.5 items of 100 across the fill, a content anchored to the start edge, and a table logging requests and releases.</summary>
-    FastTableView Table(Flex flex, Align align, int count, Dictionary<int, GameObject> shown)
+    /// <summary>A view of 3 x 2.5 items of 100 across the fill, a content anchored to the start edge (longer across the fill by <paramref name="wider"/>), and a table logging requests and releases.</summary>
+    FastTableView Table(Flex flex, Align align, int count, Dictionary<int, GameObject> shown, float wider = 0)
     {
         bool across = flex == Flex.LeftToRight || flex == Flex.RightToLeft;
         var view = Node("view", Canvas().transform, across ? new Vector2(250, 300) : new Vector2(300, 250));
         view.SetActive(false);
         var scroll = view.AddComponent<ScrollRect>();
-        var content = Rt(Node("content", view.transform, Vector2.zero));
+        var content = Rt(Node("content", view.transform, across ? new Vector2(0, wider) : new Vector2(wider, 0)));
         content.anchorMin = flex == Flex.TopToBottom ? new Vector2(0, 1) : flex == Flex.RightToLeft ? new Vector2(1, 0) : Vector2.zero;
         content.anchorMax = flex == Flex.BottomToTop ? new Vector2(1, 0) : flex == Flex.LeftToRight ? new Vector2(0, 1) : Vector2.one;
         // the pivot the table gives it, as a scroll view's content has in the scene
@@ -66,7 +67,7 @@ public class UIComponentTests : EngineTest
         SetField(table, "_flexDirection", flex);
         SetField(table, "_alignDirection", align);
         view.SetActive(true);
-        table.Setup(new FastTableView.FastTableConfig
+        table.Setup(_tableConfig = new FastTableView.FastTableConfig
         {
             datas = Enumerable.Range(0, count).Select(i => (object)("d" + i)).ToArray(),
             onRequest = (d, i) => { _log.Add("req " + i); var go = Node("item" + i, null, new Vector2(100, 100)); shown[i] = go; return go; },
@@ -95,6 +96,18 @@ public class UIComponentTests : EngineTest
         Assert.Equal(new Vector2(x5, y5), Rt(table.GetItemByIndex(5)).anchoredPosition);
         Assert.Equal(700f, flex == Flex.LeftToRight || flex == Flex.RightToLeft ? table.contentNode.rect.width : table.contentNode.rect.height);
         Assert.Equal("d5", table.GetDataByItem(shown[5]));
+    }
+
+    /// <summary>The start across a left-to-right fill was once measured from the opposite edge.</summary>
+    [Theory]
+    [InlineData(Align.Normal)]
+    [InlineData(Align.Reverse)]
+    public void FastTableViewLeftToRightShowsTheItemsAtTheStartEdgeOfATallerContent(Align align)
+    {
+        var shown = new Dictionary<int, GameObject>();
+        Table(Flex.LeftToRight, align, 40, shown, 300);
+        // six items a column, the three at the start edge in view, in the first three columns
+        Assert.Equal(new[] { 0, 1, 2, 6, 7, 8, 12, 13, 14 }, shown.Keys.OrderBy(i => i));
     }
 
     [Fact]
@@ -142,6 +155,12 @@ public class UIComponentTests : EngineTest
         Assert.Contains("ref 0 z", _log);
         Assert.Contains("ref 3 C", _log);
         Assert.Equal("f", table.GetDataByItem(shown[6]));
+
+        // a new setup drops the old data's size overrides
+        table.OverrideItemSize(0, new Vector2(100, 300));
+        table.Setup(_tableConfig);
+        Run(0.06f);
+        Assert.Equal(700f, table.contentNode.rect.height);
     }
 
     // ---- dynamic lists ----------------------------------------------------------------------
@@ -425,12 +444,31 @@ public class UIComponentTests : EngineTest
         Assert.True(ps.isStopped);
         Assert.Equal(0, ps.particleCount);
 
-        var looping = Particles();
-        Run(0.5f);
+        var looping = Particles(("_initial._maxParticles", 1000), ("_emitter._rateOverTime", 1000));
+        Run(0.6f);
         looping.Stop();
         Run(1f);
         Assert.True(looping.isStopped);
         Assert.False(looping.isPlaying);
+        // Play once threw while more than 500 particles were still alive
+        Assert.True(looping.particleCount > 500);
+        looping.Play();
+        Assert.True(looping.isPlaying);
+    }
+
+    [Fact]
+    public void ParticleSystemInWorldSpaceMovesAlongItsTurnedGraphic()
+    {
+        var ps = Particles(("_initial._simulationSpace", UIParticleSystem.SimulationSpace.World), ("_initial._startSpeed", Constant(100)));
+        ps.transform.localRotation = Quaternion.Euler(0, 0, 90);
+        Run(0.5f);
+        // up the graphic, as in its own space: the start speed once stayed in local units
+        for (int i = 0; i < ps.particleCount; i++)
+        {
+            var center = MeshBounds(ps, 4 * i, 4).center;
+            Assert.Equal(0f, center.x, 2);
+            Assert.True(center.y > 1f);
+        }
     }
 
     [Fact]
@@ -472,7 +510,8 @@ public class UIComponentTests : EngineTest
         SetField(size, "_valueY", Constant(2f));
         var gradient = new Gradient();
         gradient.SetKeys(new[] { new GradientColorKey(Color.red, 0) }, new[] { new GradientAlphaKey(1, 0) });
-        var spin = new UIParticleSystem.MinMaxVector3Curve(90);
+        // degrees a second: a quarter turn in a frame of 0.02 s
+        var spin = new UIParticleSystem.MinMaxVector3Curve(4500);
         var burst = new UIParticleSystem.BurstUnit();
         SetField(burst, "_min", 2);
         SetField(burst, "_max", 2);

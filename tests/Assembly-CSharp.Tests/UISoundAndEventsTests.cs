@@ -46,6 +46,11 @@ public class UISoundAndEventsTests : UITest
         Assert.Equal("a", player.currentMusic);
         Assert.Same(clips["a"], source.clip);
         Assert.True(player.isPlaying && source.loop);
+        // a stop once counted as the music's end and took it off the stack
+        player.Stop();
+        Run(0.1f);
+        Assert.False(player.isPlaying);
+        Assert.Equal("a", player.currentMusic);
 
         player.SetMusicEnable(false);
         Assert.True(source.mute);

@@ -158,6 +158,10 @@ public class UITests : UITest
         Assert.Equal("a <X>b [v]! c</X> d", formatter.Format("a <X>b <Y=v/> c</X> d", tags));
         Assert.Equal(7, tags.Single().formatedPositionIndex);
         Assert.Equal("plain", formatter.Format("plain"));
+        // a value with an unclosed quote once held the parser on the same parameter for ever
+        var unclosed = System.Threading.Tasks.Task.Run(() => formatter.Format("a <Y=v k=\"x/> b"));
+        Assert.True(unclosed.Wait(5000));
+        Assert.Equal("a [v]! b", unclosed.Result);
     }
 
     [Fact]
