@@ -552,8 +552,11 @@ public class BootTests : EngineTest
         {
             server["main.obb"] = new byte[] { 1, 2, 3 };
             GooglePlayObbDownloadManager.testDownloadURL = server.url + "main.obb";
+            server.answering.Reset();
             var s = Boot("release", "resupdater", null, obbExists: false);
+            Run(0.1f);
             Assert.DoesNotContain("Boot_CompleteObbDownload", Countly());
+            server.answering.Set();
             int dummy = UnityObbDownloader.current == null ? 0 : UnityObbDownloader.current.dummyActivityShown;
             RunBoot(s);
             Assert.Equal("after download", LuaManager.L["booted"]);

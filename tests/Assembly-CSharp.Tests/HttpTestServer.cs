@@ -9,7 +9,8 @@ using System.Threading;
 
 /// <summary>
 /// An HTTP server on 127.0.0.1 and a free port: GET serves files by path (404 for others) and counts
-/// the requests; POST bodies are kept and answered with <see cref="postStatus"/>.
+/// the requests; POST bodies are kept and answered with <see cref="postStatus"/>. A GET is answered
+/// only while <see cref="answering"/> is set.
 /// </summary>
 sealed class HttpTestServer : IDisposable
 {
@@ -19,6 +20,7 @@ sealed class HttpTestServer : IDisposable
     readonly List<string> _posts = new List<string>();
     public readonly string url;
     public volatile int postStatus = 200;
+    public readonly ManualResetEvent answering = new ManualResetEvent(true);
 
     public HttpTestServer()
     {
@@ -54,6 +56,7 @@ sealed class HttpTestServer : IDisposable
             }
             else
             {
+                answering.WaitOne();
                 lock (_files)
                 {
                     string path = c.Request.Url.AbsolutePath.TrimStart('/');
